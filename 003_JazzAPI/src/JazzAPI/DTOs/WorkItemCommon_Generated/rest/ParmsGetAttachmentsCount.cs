@@ -1,0 +1,11 @@
+using System.Web;
+
+using com.ibm.team.foundation.dtos;
+
+namespace com.ibm.team.workitem.rest
+{
+	public class ParmsGetAttachmentsCount : IParameterWrapper{
+		public string workItemId;
+
+	}
+}

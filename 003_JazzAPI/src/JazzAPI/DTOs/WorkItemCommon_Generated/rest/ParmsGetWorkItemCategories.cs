@@ -1,0 +1,12 @@
+using System;
+using System.Web;
+
+using com.ibm.team.foundation.dtos;
+
+namespace com.ibm.team.workitem.rest
+{
+	public class ParmsGetWorkItemCategories : IParameterWrapper {
+		public String projectAreaItemId;
+
+	}
+}

@@ -1,0 +1,13 @@
+using System;
+using System.Web;
+
+using com.ibm.team.foundation.dtos;
+
+namespace com.ibm.team.workitem.rest
+{
+	public class ParmsPostWorkItemCategories : IParameterWrapper{
+		public String projectAreaItemId;
+		public String categories;
+
+	}
+}

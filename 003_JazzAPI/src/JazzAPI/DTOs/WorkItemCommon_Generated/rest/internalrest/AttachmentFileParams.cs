@@ -1,0 +1,13 @@
+using System;
+using System.Web;
+using com.ibm.team.foundation.dtos;
+
+namespace com.ibm.team.workitem.common.rest.internalrest
+{
+	public class AttachmentFileParams : IParameterWrapper
+	{
+		public String filename;
+
+
+	}
+}

@@ -1,0 +1,10 @@
+using System;
+using System.Web;
+using com.ibm.team.foundation.dtos;
+
+namespace com.ibm.team.workitem.rest
+{
+	public class ParmsDeleteQuery : IParameterWrapper {
+		public String uuid;
+	}
+}

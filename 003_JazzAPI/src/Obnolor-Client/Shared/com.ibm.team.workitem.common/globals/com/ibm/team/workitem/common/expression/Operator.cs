@@ -1,0 +1,9 @@
+namespace com.ibm.team.workitem.common.expression
+{
+    public enum Operator
+    {
+        AND,
+
+        OR
+    }
+}

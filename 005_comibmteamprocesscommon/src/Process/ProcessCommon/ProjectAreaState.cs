@@ -1,0 +1,13 @@
+namespace com.ibm.team.process.common
+{
+    public enum ContributorSearchField
+    {
+        NAME = 0, USER_ID = 1, EMAIL_ID = 2, ALL_FIELDS = 3,
+    }
+
+    public enum ProjectAreaState
+    {
+        STATE_INITIAL = 0, STATE_LOGGED_IN = 1, STATE_LOGGED_OUT = 2
+    }
+
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace com.ibm.team.repository.common
+{
+	public interface IProxyAuthenticationHandler
+	{
+		Boolean ChallengeNetworkUser(ITeamRepository repository);
+	}
+}
