@@ -3,6 +3,8 @@ namespace com.ibm.team.process.common
     public enum ContributorSearchField
     {
         NAME = 0, USER_ID = 1, EMAIL_ID = 2, ALL_FIELDS = 3,
+        // the names other versions of the code use
+        USERNAME = NAME, USERID = USER_ID, EMAIL = EMAIL_ID, ALL = ALL_FIELDS,
     }
 
     public enum ProjectAreaState

@@ -10,6 +10,7 @@ namespace com.ibm.team.foundation.service.jsondeserializer
     using System.Web;
 
     using com.ibm.team.foundation.core.data;
+    using com.ibm.team.foundation.core.status;
     using com.ibm.team.foundation.json;
     using com.ibm.team.foundation.service.resources;
     using com.ibm.team.repository;
