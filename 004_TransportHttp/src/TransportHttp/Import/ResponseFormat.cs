@@ -13,6 +13,13 @@ namespace com.ibm.team.repository.service.transport.http
         /// <summary>
         /// Prints the text right back to the requestor as plain text
         /// </summary>
-        TEXT_PLAIN
+        TEXT_PLAIN,
+
+        /// <summary>
+        /// The response is an XML document
+        /// </summary>
+        XML,
+
+        TEXT = TEXT_PLAIN
     };
 }

@@ -1,5 +1,4 @@
 using com.ibm.team.repository.common;
-using com.ibm.team.repository.common.service;
 using com.ibm.team.repository.client.internalimpl;
 
 namespace com.ibm.team.repository.client

@@ -5,7 +5,6 @@ using com.ibm.team.foundation.core.locking;
 using com.ibm.team.foundation.core.operationrunner;
 using com.ibm.team.repository.common;
 using com.ibm.team.repository.common.exception;
-using com.ibm.team.repository.common.services;
 using com.ibm.team.repository.client.resources;
 
 namespace com.ibm.team.repository.client.internalimpl

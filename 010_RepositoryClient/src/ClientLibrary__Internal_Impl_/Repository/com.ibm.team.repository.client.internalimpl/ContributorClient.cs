@@ -3,9 +3,6 @@ using System.Diagnostics;
 
 using com.ibm.team.foundation.core.operationrunner;
 using com.ibm.team.repository.common;
-using com.ibm.team.repository.common.services;
-using com.ibm.team.repository.client.resource;
-using com.ibm.team.repository.common.serialize;
 
 using com.ibm.team.repository.service.rest;
 using com.ibm.team.repository.service.rest.internalimpl;

@@ -2,7 +2,6 @@ using System;
 
 using com.ibm.team.foundation.core.operationrunner;
 using com.ibm.team.repository.common;
-using com.ibm.team.repository.common.services;
 using com.ibm.team.repository.client;
 
 using com.ibm.team.repository.service.rest;

@@ -1,8 +1,6 @@
 using com.ibm.team.foundation.core.operationrunner;
 using com.ibm.team.repository.common;
-using com.ibm.team.repository.common.services;
 using com.ibm.team.repository.client;
-using com.ibm.team.repository.client.resource;
 using com.ibm.team.repository.service.rest.internalimpl;
 
 namespace com.ibm.team.repository.client.internalimpl

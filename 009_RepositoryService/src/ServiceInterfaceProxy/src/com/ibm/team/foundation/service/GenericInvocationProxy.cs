@@ -4,13 +4,8 @@ using System.Net;
 using System.Xml.Serialization;
 using com.ibm.team.foundation.core.operationrunner;
 using com.ibm.team.foundation.service;
-using ReadOnly = com.ibm.team.foundation.service.attributes.ReadOnly;
-using SessionData = com.ibm.team.foundation.dtos.SessionData;
-using ContainerDto = com.ibm.team.foundation.dtos.ContainerDto;
 using com.ibm.team.repository.common;
 using com.ibm.team.RTC.NET.diagnostic;
-using com.ibm.team.repository.client.exception;
-using TransportUtil = com.ibm.team.repository.service.transport.http.TransportUtil;
 
 namespace com.ibm.team.repository.service.rest.internalimpl
 {

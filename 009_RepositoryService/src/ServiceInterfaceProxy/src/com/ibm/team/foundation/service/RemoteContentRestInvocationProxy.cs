@@ -3,7 +3,7 @@ using System.Net;
 using System.Runtime.Remoting.Messaging;
 using System.Xml.Serialization;
 
-using VersionedContentDeletedException = com.ibm.team.repository.client.exception.VersionedContentDeletedException;
+using VersionedContentDeletedException = com.ibm.team.foundation.dtos.VersionedContentDeletedException;
 
 namespace com.ibm.team.repository.service.rest.internalimpl
 {
@@ -21,9 +21,9 @@ namespace com.ibm.team.repository.service.rest.internalimpl
 			Object proxy = reqProxy.GetTransparentProxy();
 			return (T) proxy;
         }
-        protected override com.ibm.team.repository.client.exception.TeamRepositoryException ProcessError(System.Net.HttpStatusCode status, System.Net.WebResponse httpWebResponse, String uri) {
+        protected override TeamRepositoryException ProcessError(System.Net.HttpStatusCode status, System.Net.WebResponse httpWebResponse, String uri) {
 
-			com.ibm.team.repository.client.exception.TeamRepositoryException baseException = base.ProcessError(status, httpWebResponse, uri);
+			TeamRepositoryException baseException = base.ProcessError(status, httpWebResponse, uri);
             if (baseException != null && baseException.StatusCode == 410 && baseException.StatusCode != null)
             {
 				return new com.ibm.team.foundation.dtos.VersionedContentDeletedException(baseException);

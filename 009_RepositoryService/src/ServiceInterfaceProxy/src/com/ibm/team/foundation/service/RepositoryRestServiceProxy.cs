@@ -7,7 +7,6 @@ using com.ibm.team.repository.common;
 using com.ibm.team.repository.common.exception;
 using com.ibm.team.repository.common.transport;
 using com.ibm.team.repository.service.@internal.dto;
-using TransportUtil = com.ibm.team.repository.service.transport.http.TransportUtil;
 using com.ibm.team.RTC.NET.diagnostic;
 using System.Diagnostics;
 using IRepositoryRemoteService = com.ibm.team.repository.service.IRepositoryRemoteService;

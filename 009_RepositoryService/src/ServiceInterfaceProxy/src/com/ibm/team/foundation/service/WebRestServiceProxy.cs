@@ -6,10 +6,7 @@ using com.ibm.team.repository.common;
 using com.ibm.team.repository.common.exception;
 using com.ibm.team.repository.common.transport;
 using com.ibm.team.repository.service.@internal.dto;
-using TransportUtil = com.ibm.team.repository.service.transport.http.TransportUtil;
 using com.ibm.team.RTC.NET.diagnostic;
-using IEndPoint = com.ibm.team.foundation.core.web.IEndPoint;
-using IServer = com.ibm.team.foundation.core.web.IServer;
 using WebConnectionInfo = com.ibm.team.foundation.core.web.WebConnectionInfo;
 
 namespace com.ibm.team.repository.service.rest.internalimpl

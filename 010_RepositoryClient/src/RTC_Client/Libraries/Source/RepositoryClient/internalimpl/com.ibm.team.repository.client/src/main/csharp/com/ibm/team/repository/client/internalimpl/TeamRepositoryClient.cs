@@ -6,7 +6,6 @@ using com.ibm.team.foundation.service.cachemanager;
 using com.ibm.team.repository.common;
 using ICache = com.ibm.team.foundation.service.cachemanager.ICache<string>;
 using com.ibm.team.foundation.core.operationrunner;
-using com.ibm.team.foundation.client.internalimpl;
 using com.ibm.team.repository.client.resources;
 using com.ibm.team.repository.common.events;
 

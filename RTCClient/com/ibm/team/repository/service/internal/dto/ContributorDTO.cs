@@ -1,0 +1,10 @@
+using System.Runtime.Serialization;
+using com.ibm.team.repository.dtos;
+
+namespace com.ibm.team.repository.service.@internal.dto
+{
+    [DataContract(Name = "ContributorDTO", Namespace = "com.ibm.team.repository.service.internal.dto")]
+    public class ContributorDTO : Value
+    {
+    }
+}
