@@ -3,7 +3,6 @@ using com.ibm.team.scm.rest.dto;
 using com.ibm.team.scm.dto;
 using com.ibm.team.foundation.dtos;
 using com.ibm.team.foundation.core.operationrunner;
-using com.ibm.team.repository.common.dispatch;
 using com.ibm.team.repository.common.transport;
 
 namespace com.ibm.team.scm.service.rest

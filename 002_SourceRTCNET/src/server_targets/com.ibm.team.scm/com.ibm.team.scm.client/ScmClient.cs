@@ -57,7 +57,7 @@ namespace com.ibm.team.scm.client
 
         public Workspace[] GetCurrentContributorWorkspaces(ITeamRepository repository, IProgressMonitor monitor)
         {
-            monitor = monitor.BeginWork(ScmClientResources.GET_CURRENT_CONTRIBUTOR_WORSKPACES, 100);
+            monitor = ProgressMonitorUtil.BeginWork(monitor, ScmClientResources.GET_CURRENT_CONTRIBUTOR_WORSKPACES, 100);
             try
             {
                 monitor.Worked(MAX_THREADS_DEFAULT);
@@ -110,7 +110,7 @@ namespace com.ibm.team.scm.client
             bool matchWorkspaces, bool matchStreams, Int32? maxResults,
             IProgressMonitor monitor)
         {
-            monitor = monitor.BeginWork(ScmClientResources.GET_WORKSPACE_BY_CRITERIA, MAX_THREADS_DEFAULT);
+            monitor = ProgressMonitorUtil.BeginWork(monitor, ScmClientResources.GET_WORKSPACE_BY_CRITERIA, MAX_THREADS_DEFAULT);
             try
             {
                 monitor.Worked(MAX_THREADS_DEFAULT);
@@ -141,7 +141,7 @@ namespace com.ibm.team.scm.client
         public List<WorkspaceListItemDTO> GetWorkspaceAndStreamsBasedOnCriteria(ITeamRepository repository, String searchCriteria,
             IProgressMonitor monitor, Int32? maxResults)
         {
-            monitor = monitor.BeginWork(ScmClientResources.GET_WORKSPACE_BY_CRITERIA, 200);
+            monitor = ProgressMonitorUtil.BeginWork(monitor, ScmClientResources.GET_WORKSPACE_BY_CRITERIA, 200);
             try
             {
                 monitor.Worked(MAX_THREADS_DEFAULT);
@@ -204,7 +204,7 @@ namespace com.ibm.team.scm.client
 
         private Workspace[] GetWorkspaces(ITeamRepository repository, ParmsGetWorkspaces parms, IProgressMonitor monitor)
         {
-            monitor = monitor.BeginWork(ScmClientResources.FETCHING_WORKSPACES, 100);
+            monitor = ProgressMonitorUtil.BeginWork(monitor, ScmClientResources.FETCHING_WORKSPACES, 100);
             try
             {
                 monitor.Worked(MAX_THREADS_DEFAULT);
@@ -237,7 +237,7 @@ namespace com.ibm.team.scm.client
         /* GET Workspace value objects */
         public WorkspaceDTO GetWorkspace(ITeamRepository repository, string workspaceItemId, IProgressMonitor monitor)
         {
-            monitor = monitor.BeginWork(ScmClientResources.FETCHING_WORKSPACE, 100);
+            monitor = ProgressMonitorUtil.BeginWork(monitor, ScmClientResources.FETCHING_WORKSPACE, 100);
             try
             {
                 monitor.Worked(MAX_THREADS_DEFAULT);
@@ -259,7 +259,7 @@ namespace com.ibm.team.scm.client
         /* GET Child Folder/File Entries VO */
         public ComponentizedFolderEntryReport[] GetBatchChildEntriesForRoot(ITeamRepository repository, string workspaceItemId, IProgressMonitor monitor)
         {
-            monitor = monitor.BeginWork(ScmClientResources.GET_CHILD_FOLDERS, 100);
+            monitor = ProgressMonitorUtil.BeginWork(monitor, ScmClientResources.GET_CHILD_FOLDERS, 100);
             try
             {
                 monitor.Worked(MAX_THREADS_DEFAULT);
@@ -282,7 +282,7 @@ namespace com.ibm.team.scm.client
             List<String> /* <String itemTypeIds> */ componentIds,
             IProgressMonitor monitor)
         {
-            monitor = monitor.BeginWork(String.Format(ScmClientResources.CREATE_WORKSPACE_MESSAGE, workspaceName), MAX_THREADS_DEFAULT);
+            monitor = ProgressMonitorUtil.BeginWork(monitor, String.Format(ScmClientResources.CREATE_WORKSPACE_MESSAGE, workspaceName), MAX_THREADS_DEFAULT);
 
             try
             {
@@ -356,7 +356,7 @@ namespace com.ibm.team.scm.client
         private WorkspaceDTO CreateStream(ITeamRepository repository, String ownerId, String ownerType, String streamName, String streamDescription,
             List<String> componentIds, String seedId, String seedType, IProgressMonitor monitor)
         {
-            monitor = monitor.BeginWork(String.Format(ScmClientResources.CREATE_NEW_STREAM_MESSAGE, streamName), MAX_THREADS_DEFAULT);
+            monitor = ProgressMonitorUtil.BeginWork(monitor, String.Format(ScmClientResources.CREATE_NEW_STREAM_MESSAGE, streamName), MAX_THREADS_DEFAULT);
 
             try
             {
@@ -477,7 +477,7 @@ namespace com.ibm.team.scm.client
         /* ADD Component to Workspace */
         public WorkspaceDTO AddNewComponentToWorkspace(ITeamRepository repository, Workspace workspace, String componentName, IProgressMonitor monitor)
         {
-            monitor = monitor.BeginWork(String.Format(ScmClientResources.CREATE_NEW_COMPONENT_MESSAGE, componentName), MAX_THREADS_DEFAULT);
+            monitor = ProgressMonitorUtil.BeginWork(monitor, String.Format(ScmClientResources.CREATE_NEW_COMPONENT_MESSAGE, componentName), MAX_THREADS_DEFAULT);
 
             try
             {
@@ -511,7 +511,7 @@ namespace com.ibm.team.scm.client
         public WorkspaceDTO DeleteComponentFromWorkspace(ITeamRepository repository, Workspace workspace,
             String componentId, IProgressMonitor monitor)
         {
-            monitor = monitor.BeginWork(ScmClientResources.DELETE_COMPONENT_MESSAGE, 5);
+            monitor = ProgressMonitorUtil.BeginWork(monitor, ScmClientResources.DELETE_COMPONENT_MESSAGE, 5);
 
             try
             {
@@ -545,7 +545,7 @@ namespace com.ibm.team.scm.client
         public WorkspaceDTO AddComponentsToWorkspace(ITeamRepository repository, Workspace workspace, Workspace seedWorkspace,
             List<ComponentWorkingCopy> components, IProgressMonitor monitor)
         {
-            monitor = monitor.BeginWork(ScmClientResources.ADD_COMPONENTS_MESSAGE, 5);
+            monitor = ProgressMonitorUtil.BeginWork(monitor, ScmClientResources.ADD_COMPONENTS_MESSAGE, 5);
 
             try
             {
@@ -585,7 +585,7 @@ namespace com.ibm.team.scm.client
         public WorkspaceDTO AddBaselinedComponentToWorkspace(ITeamRepository repository, Workspace workspace, String baselineId,
             String componentId, IProgressMonitor monitor)
         {
-            monitor = monitor.BeginWork(ScmClientResources.ADD_COMPONENTS_MESSAGE, 5);
+            monitor = ProgressMonitorUtil.BeginWork(monitor, ScmClientResources.ADD_COMPONENTS_MESSAGE, 5);
 
             try
             {
@@ -646,7 +646,7 @@ namespace com.ibm.team.scm.client
                 ownerItemType = null;
             }
 
-            monitor = monitor.BeginWork(ScmClientResources.FETCHING_COMPONENTS, 201);
+            monitor = ProgressMonitorUtil.BeginWork(monitor, ScmClientResources.FETCHING_COMPONENTS, 201);
 
             try
             {
@@ -693,7 +693,7 @@ namespace com.ibm.team.scm.client
 
         public ScmComponent2List GetComponentsByIds(ITeamRepository repository, String[] compItemIds, IProgressMonitor monitor)
         {
-            monitor = monitor.BeginWork(ScmClientResources.FETCHING_COMPONENTS, MAX_THREADS_DEFAULT);
+            monitor = ProgressMonitorUtil.BeginWork(monitor, ScmClientResources.FETCHING_COMPONENTS, MAX_THREADS_DEFAULT);
 
             try
             {
@@ -711,7 +711,7 @@ namespace com.ibm.team.scm.client
 
         public ScmComponent2 GetComponent2ById(ITeamRepository repository, String compItemId, IProgressMonitor monitor)
         {
-            monitor = monitor.BeginWork(ScmClientResources.FETCHING_COMPONENTS, MAX_THREADS_DEFAULT);
+            monitor = ProgressMonitorUtil.BeginWork(monitor, ScmClientResources.FETCHING_COMPONENTS, MAX_THREADS_DEFAULT);
 
             try
             {
@@ -730,7 +730,7 @@ namespace com.ibm.team.scm.client
 
         public ComponentDTO getComponentDTOById(ITeamRepository repository, String ownerItemId, String componentName, IProgressMonitor monitor)
         {
-            monitor = monitor.BeginWork(ScmClientResources.FETCHING_COMPONENTS, MAX_THREADS_DEFAULT);
+            monitor = ProgressMonitorUtil.BeginWork(monitor, ScmClientResources.FETCHING_COMPONENTS, MAX_THREADS_DEFAULT);
 
             try
             {
@@ -759,7 +759,7 @@ namespace com.ibm.team.scm.client
 
         public ComponentDTO getComponentDTOByComparingComponentId(ITeamRepository repository, String componentId, String ownerItemId, IProgressMonitor monitor)
         {
-            monitor = monitor.BeginWork(ScmClientResources.FETCHING_COMPONENTS, MAX_THREADS_DEFAULT);
+            monitor = ProgressMonitorUtil.BeginWork(monitor, ScmClientResources.FETCHING_COMPONENTS, MAX_THREADS_DEFAULT);
 
             try
             {
@@ -789,7 +789,7 @@ namespace com.ibm.team.scm.client
         /* GET Components */
         public Component[] GetComponentsByWorkspace(ITeamRepository repository, Workspace workspace, IProgressMonitor monitor)
         {
-            monitor = monitor.BeginWork(ScmClientResources.FETCHING_COMPONENTS, MAX_THREADS_DEFAULT);
+            monitor = ProgressMonitorUtil.BeginWork(monitor, ScmClientResources.FETCHING_COMPONENTS, MAX_THREADS_DEFAULT);
 
             try
             {
@@ -806,7 +806,7 @@ namespace com.ibm.team.scm.client
         /* GET Components */
         public Component[] GetComponentsByWorkspace(ITeamRepository repository, string workspaceItemId, IProgressMonitor monitor)
         {
-            monitor = monitor.BeginWork(ScmClientResources.FETCHING_COMPONENTS, MAX_THREADS_DEFAULT);
+            monitor = ProgressMonitorUtil.BeginWork(monitor, ScmClientResources.FETCHING_COMPONENTS, MAX_THREADS_DEFAULT);
 
             try
             {
@@ -830,7 +830,7 @@ namespace com.ibm.team.scm.client
         /* GET Component */
         public Component GetComponentByIdFromWorkspace(ITeamRepository repository, string workspaceItemId, String componentId, IProgressMonitor monitor)
         {
-            monitor = monitor.BeginWork(ScmClientResources.FETCHING_COMPONENTS, MAX_THREADS_DEFAULT);
+            monitor = ProgressMonitorUtil.BeginWork(monitor, ScmClientResources.FETCHING_COMPONENTS, MAX_THREADS_DEFAULT);
 
             try
             {
@@ -857,7 +857,7 @@ namespace com.ibm.team.scm.client
 
         public List<ComponentOwnerWorkingCopy> GetProcessAreaDetailsForComponentOwners(ITeamRepository repository, List<ProcessAreaWorkingCopy> processAreaOwners, IProgressMonitor monitor)
         {
-            monitor = monitor.BeginWork(ScmClientResources.GETTING_PROCESS_AREA_DETAILS, MAX_THREADS_DEFAULT);
+            monitor = ProgressMonitorUtil.BeginWork(monitor, ScmClientResources.GETTING_PROCESS_AREA_DETAILS, MAX_THREADS_DEFAULT);
             List<ComponentOwnerWorkingCopy> ownersDetails = new List<ComponentOwnerWorkingCopy>();
 
             try
@@ -957,7 +957,7 @@ namespace com.ibm.team.scm.client
         public List<ComponentOwnerWorkingCopy> GetUserDetailsForComponentOwners(ITeamRepository repository, List<String> userOwnerIds,
             IProgressMonitor monitor)
         {
-            monitor = monitor.BeginWork(ScmClientResources.GETTTING_USER_DETAILS, 100);
+            monitor = ProgressMonitorUtil.BeginWork(monitor, ScmClientResources.GETTTING_USER_DETAILS, 100);
             List<ComponentOwnerWorkingCopy> ownersDetails = new List<ComponentOwnerWorkingCopy>();
 
             try
@@ -992,7 +992,7 @@ namespace com.ibm.team.scm.client
         public ScmContributorList GetUserDetails(ITeamRepository repository, List<String> userOwnerIds,
             IProgressMonitor monitor)
         {
-            monitor = monitor.BeginWork(ScmClientResources.GETTTING_USER_DETAILS, 100);
+            monitor = ProgressMonitorUtil.BeginWork(monitor, ScmClientResources.GETTTING_USER_DETAILS, 100);
 
             try
             {
@@ -1005,7 +1005,7 @@ namespace com.ibm.team.scm.client
 
                 IScmRichClientRestService client = GetScmRichRestService(repository);
                 // get Contributors
-                ParmsGetContributors parms = new ParmsGetContributors();
+                com.ibm.team.scm.common.rest.ParmsGetContributors parms = new com.ibm.team.scm.common.rest.ParmsGetContributors();
                 parms.contributorItemIds = userOwnerIds.ToArray();
                 return client.getContributors(parms, new SubProgressMonitor(monitor, 80));
             }
@@ -1018,7 +1018,7 @@ namespace com.ibm.team.scm.client
 
         public ScmProcessAreaResult GetProjectAreaDetails(ITeamRepository repository, List<String> itemIds, IProgressMonitor monitor)
         {
-            monitor = monitor.BeginWork(ScmClientResources.GETTING_PROCESS_AREA_DETAILS, 100);
+            monitor = ProgressMonitorUtil.BeginWork(monitor, ScmClientResources.GETTING_PROCESS_AREA_DETAILS, 100);
             monitor.Worked(MAX_THREADS_DEFAULT);
             try
             {
@@ -1051,7 +1051,7 @@ namespace com.ibm.team.scm.client
 
         public ScmProcessAreaResult GetTeamAreaDetails(ITeamRepository repository, List<String> itemIds, IProgressMonitor monitor)
         {
-            monitor = monitor.BeginWork(ScmClientResources.GETTING_PROCESS_AREA_DETAILS, 100);
+            monitor = ProgressMonitorUtil.BeginWork(monitor, ScmClientResources.GETTING_PROCESS_AREA_DETAILS, 100);
             monitor.Worked(MAX_THREADS_DEFAULT);
             try
             {
@@ -1085,7 +1085,7 @@ namespace com.ibm.team.scm.client
 
         public List<ComponentWorkingCopy> GetComponentsForContributor(ITeamRepository repository, Contributor user, IProgressMonitor monitor)
         {
-            monitor = monitor.BeginWork(ScmClientResources.FETCHING_COMPONENTS, 100);
+            monitor = ProgressMonitorUtil.BeginWork(monitor, ScmClientResources.FETCHING_COMPONENTS, 100);
             List<ComponentWorkingCopy> components = new List<ComponentWorkingCopy>();
 
             try
@@ -1156,7 +1156,7 @@ namespace com.ibm.team.scm.client
         public List<ComponentWorkingCopy> GetComponentsForProjectArea(ITeamRepository repository,
             ProjectAreaWorkingCopy projectArea, IProgressMonitor monitor)
         {
-            monitor = monitor.BeginWork(ScmClientResources.FETCHING_COMPONENTS, 100);
+            monitor = ProgressMonitorUtil.BeginWork(monitor, ScmClientResources.FETCHING_COMPONENTS, 100);
             List<ComponentWorkingCopy> components = new List<ComponentWorkingCopy>();
             try
             {
@@ -1236,7 +1236,7 @@ namespace com.ibm.team.scm.client
         public HistoryDTO GetFileHistory(ITeamRepository repository, String workspaceId, String componentId,
             String fileItemId, IProgressMonitor monitor)
         {
-            monitor = monitor.BeginWork(ScmClientResources.GET_FILE_HISTORY, MAX_THREADS_DEFAULT);
+            monitor = ProgressMonitorUtil.BeginWork(monitor, ScmClientResources.GET_FILE_HISTORY, MAX_THREADS_DEFAULT);
             try
             {
                 monitor.Worked(1);
@@ -1257,7 +1257,7 @@ namespace com.ibm.team.scm.client
         /* GET History value objects */
         public HistoryDTO GetComponentHistory(ITeamRepository repository, string workspaceId, String componentId, IProgressMonitor monitor)
         {
-            monitor = monitor.BeginWork(ScmClientResources.GET_COMPONENT_HISTORY, MAX_THREADS_DEFAULT);
+            monitor = ProgressMonitorUtil.BeginWork(monitor, ScmClientResources.GET_COMPONENT_HISTORY, MAX_THREADS_DEFAULT);
             try
             {
                 monitor.Worked(1);
@@ -1277,7 +1277,7 @@ namespace com.ibm.team.scm.client
 
         public ScmItemHistory GetItemHistory(ITeamRepository repository, String workspaceId, String componentId, String fileItemId, IProgressMonitor monitor)
         {
-            monitor = monitor.BeginWork(ScmClientResources.GET_FILE_HISTORY, MAX_THREADS_DEFAULT);
+            monitor = ProgressMonitorUtil.BeginWork(monitor, ScmClientResources.GET_FILE_HISTORY, MAX_THREADS_DEFAULT);
             try
             {
                 monitor.Worked(1);
@@ -1334,7 +1334,7 @@ namespace com.ibm.team.scm.client
         {
             Dictionary<string, ScmOslcLink[]> uriMap = new Dictionary<string, ScmOslcLink[]>();
 
-            monitor = monitor.BeginWork(progressMessage, 20);
+            monitor = ProgressMonitorUtil.BeginWork(monitor, progressMessage, 20);
             try
             {
                 ServiceInterfaceManager sim =
@@ -1371,7 +1371,7 @@ namespace com.ibm.team.scm.client
 
         public BaselineSet[] GetBaselines(ITeamRepository repository, String workspaceId, IProgressMonitor monitor)
         {
-            monitor = monitor.BeginWork(ScmClientResources.GETTING_BASELINES, MAX_THREADS_DEFAULT);
+            monitor = ProgressMonitorUtil.BeginWork(monitor, ScmClientResources.GETTING_BASELINES, MAX_THREADS_DEFAULT);
 
             try
             {
@@ -1400,7 +1400,7 @@ namespace com.ibm.team.scm.client
                 return null;
             }
 
-            monitor = monitor.BeginWork(ScmClientResources.GETTING_CONSOLIDATED_CHANGES, 20);
+            monitor = ProgressMonitorUtil.BeginWork(monitor, ScmClientResources.GETTING_CONSOLIDATED_CHANGES, 20);
 
             ScmConsolidatedChangesReport report = null;
 
@@ -1447,7 +1447,7 @@ namespace com.ibm.team.scm.client
             return null;
         }
 
-        monitor = monitor.BeginWork(ScmClientResources.GETTING_CONSOLIDATED_CHANGES, 20);
+        monitor = ProgressMonitorUtil.BeginWork(monitor, ScmClientResources.GETTING_CONSOLIDATED_CHANGES, 20);
 
         ScmConsolidatedChangeSetsPathReport report = null;
 
