@@ -9,7 +9,9 @@ namespace com.ibm.team.process.common
 
     public enum ProjectAreaState
     {
-        STATE_INITIAL = 0, STATE_LOGGED_IN = 1, STATE_LOGGED_OUT = 2
+        STATE_INITIAL = 0, STATE_LOGGED_IN = 1, STATE_LOGGED_OUT = 2,
+        // the names other versions of the code use
+        INITIALIZED = STATE_INITIAL, LOGGED_IN = STATE_LOGGED_IN, Connected = STATE_LOGGED_IN, LoggedOut = STATE_LOGGED_OUT,
     }
 
 }

@@ -4,13 +4,11 @@ using System.Linq;
 using System.Diagnostics;
 
 using com.ibm.team.repository;
-using com.ibm.team.repository.serviceability.diagnostic;
 using com.ibm.team.repository.client;
 using com.ibm.team.repository.common;
 using com.ibm.team.foundation.core.operationrunner;
 using com.ibm.team.process.common;
 using com.ibm.team.process.common.events;
-using com.ibm.team.repository.common.serviceability.diagnostic;
 using com.ibm.team.process.client.resources;
 using com.ibm.team.RTC.NET.diagnostic;
 using com.ibm.team.vs.@internal.service.dto;
@@ -511,6 +509,58 @@ namespace com.ibm.team.process.client.internalimpl
                 monitor.Worked(10);
                 monitor.Done();
             }
+        }
+
+        public List<ContributorWorkingCopy> GetContributorsForTeamArea(ITeamRepository repository, string strUUID, IProgressMonitor monitor)
+        {
+            monitor = ProgressMonitorUtil.BeginWork(monitor, ProcessClientResources.FETCHING_CONTRIBUTORS, 120);
+            try
+            {
+                monitor.Worked(10);
+                TeamAreaDTO teamArea = GetTeamAreaByUUID(repository, strUUID, new SubProgressMonitor(monitor, 100));
+                if (teamArea == null)
+                {
+                    throw new TeamRepositoryException(ProcessClientResources.INVALID_TEAM_AREA_ID);
+                }
+                return GetMembers(teamArea, repository);
+            }
+            finally
+            {
+                monitor.Worked(10);
+                monitor.Done();
+            }
+        }
+
+        public List<ContributorWorkingCopy> GetContributorsForProjectAea(ITeamRepository repository, string strUUID, IProgressMonitor monitor)
+        {
+            monitor = ProgressMonitorUtil.BeginWork(monitor, ProcessClientResources.FETCHING_CONTRIBUTORS, 120);
+            try
+            {
+                monitor.Worked(10);
+                ProjectAreaWorkingCopy projectArea = GetProjectAreaByUUID(repository, strUUID, new SubProgressMonitor(monitor, 100));
+                return GetMembers(projectArea.DTO, repository);
+            }
+            finally
+            {
+                monitor.Worked(10);
+                monitor.Done();
+            }
+        }
+
+        private List<ContributorWorkingCopy> GetMembers(ProcessAreaDTO processArea, ITeamRepository repository)
+        {
+            List<ContributorWorkingCopy> members = new List<ContributorWorkingCopy>();
+            if (processArea.Members != null)
+            {
+                foreach (ContributorDTO cDTO in processArea.Members)
+                {
+                    members.Add(new ContributorWorkingCopy(cDTO.ItemId, repository)
+                    {
+                        UserId = cDTO.UserId, Name = cDTO.Name, EmailAddress = cDTO.EmailAddress, Archived = cDTO.Archived
+                    });
+                }
+            }
+            return members;
         }
 
         public bool IsProjectAreaConnected(ProjectAreaWorkingCopy projectArea)

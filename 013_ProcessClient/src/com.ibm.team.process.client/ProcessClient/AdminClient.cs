@@ -1,15 +1,12 @@
 using System;
 using com.ibm.team.repository.common;
 using com.ibm.team.foundation.core.operationrunner;
-using com.ibm.team.repository.service.internalimpl;
 using com.ibm.team.repository.service.rest;
 using com.ibm.team.repository.service.rest.admin;
 using com.ibm.team.process.client.resources;
 using com.ibm.team.process.common;
 using com.ibm.team.repository.service.rest.internalimpl;
 using com.ibm.team.process.client.internalimpl;
-using com.ibm.team.foundation.core.utils;
-using com.ibm.team.repository.client.util;
 using com.ibm.team.process.common.events;
 
 namespace com.ibm.team.process.client

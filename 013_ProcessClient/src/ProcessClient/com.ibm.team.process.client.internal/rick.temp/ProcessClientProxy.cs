@@ -1,14 +1,13 @@
 using System;
 using com.ibm.team.foundation.core.operationrunner;
 using com.ibm.team.repository.common;
-using com.ibm.team.repository.service.rest.@internal;
-using com.ibm.team.repository.service.rest.@internal.impl;
+using com.ibm.team.repository.service.rest.internalimpl;
 using com.ibm.team.repository.service.rest;
-using com.ibm.team.repository.service.util;
 using com.ibm.team.vs.@internal.service.dto;
 using com.ibm.team.vs.service;
+using ParmsGetContributors = com.ibm.team.vs.service.ParmsGetContributors;
 
-namespace com.ibm.team.process.client.@internal.impl
+namespace com.ibm.team.process.client.internalimpl
 {
 
     internal class ProcessClientProxy

@@ -8,7 +8,7 @@ using com.ibm.team.repository.common;
 using com.ibm.team.vs.@internal.service.dto;
 using com.ibm.team.foundation.core.preferences;
 
-namespace com.ibm.team.process.client.@internal.impl
+namespace com.ibm.team.process.client.internalimpl
 {
     public class ProcessPreferencesPersistenceManager : AbstractPersistenceManager
     {

@@ -1,4 +1,4 @@
-using com.ibm.team.process.client.@internal.impl;
+using com.ibm.team.process.client.internalimpl;
 
 namespace com.ibm.team.process
 {

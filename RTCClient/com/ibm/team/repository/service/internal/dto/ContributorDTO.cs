@@ -3,8 +3,17 @@ using com.ibm.team.repository.dtos;
 
 namespace com.ibm.team.repository.service.@internal.dto
 {
+    /// <summary>A user as the admin service gives it by UUID (IAdminRestService.getContributorByUUID).</summary>
     [DataContract(Name = "ContributorDTO", Namespace = "com.ibm.team.repository.service.internal.dto")]
     public class ContributorDTO : Value
     {
+        [DataMember(Name = "name")]
+        public string Name { get; set; }
+
+        [DataMember(Name = "emailAddress")]
+        public string EmailAddress { get; set; }
+
+        [DataMember(Name = "archived")]
+        public bool Archived { get; set; }
     }
 }
