@@ -14,8 +14,10 @@ namespace com.ibm.team.repository.common
         // the names other versions of the code use for the states above
         INITIAL = STATE_INITIAL, UNINITIALIZED = STATE_INITIAL,
         LOGGING_IN = STATE_LOGGING_IN, AUTHENTICATING = STATE_LOGGING_IN,
-        ADAPTER_AUTHENTICATED = STATE_LOGIN_PHASE_1, PartiallyLoggedIn = STATE_LOGIN_PHASE_1,
+        PartiallyLoggedIn = STATE_LOGIN_PHASE_1,
         LOGGED_IN = STATE_LOGGED_IN, LoggedIn = STATE_LOGGED_IN, AUTHENTICATED = STATE_LOGGED_IN,
+        // the adapter (RepositoryRestServiceProxy) reports its authenticated session as AUTHENTICATED
+        ADAPTER_AUTHENTICATED = STATE_LOGGED_IN,
         CONNECTED = STATE_LOGGED_IN, Connected = STATE_LOGGED_IN,
         LOGGING_OUT = STATE_LOGGING_OUT,
         LOGGED_OUT = STATE_LOGGED_OUT, DISCONNECTED = STATE_LOGGED_OUT, Disconnected = STATE_LOGGED_OUT,
