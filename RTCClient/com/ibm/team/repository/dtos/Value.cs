@@ -35,9 +35,16 @@ namespace com.ibm.team.repository.dtos
                     }
                     foreach (Type type in assemblyTypes)
                     {
-                        if (type != null && !type.IsAbstract && typeof(Value).IsAssignableFrom(type))
+                        try
                         {
-                            types.Add(type);
+                            if (type != null && !type.IsAbstract && typeof(Value).IsAssignableFrom(type))
+                            {
+                                types.Add(type);
+                            }
+                        }
+                        catch (TypeLoadException)
+                        {
+                            // a type standing on an assembly this runtime lacks (WPF under Mono) is no DTO
                         }
                     }
                 }
