@@ -1,0 +1,8 @@
+namespace com.ibm.team.foundation.ui.wizards
+{
+    public enum WizardResult
+    {
+        FINISH,
+        CANCEL
+    }
+}
