@@ -47,6 +47,9 @@ namespace com.ibm.team.scm.client
 
         public ISccProviderOptions ScmOptions { get; set; }
         public ICheckinOptions CheckinOptions { get; set; }
+        public IHistoryOptions HistoryOptions { get; set; }
+        public IVersionIdentifierOptions VersionIdentifierOptions { get; set; }
+        public IAutoLockOptions AutoLockOptions { get; set; }
 
         public static ScmClient DefaultInstance
         {
@@ -338,7 +341,7 @@ namespace com.ibm.team.scm.client
         public WorkspaceDTO CreateStream(ITeamRepository repository, string ownerId, string ownerType, string streamName, string streamDescription, List<String> componentIds,
             Workspace seed, IProgressMonitor monitor)
         {
-            String seedModuleItemId = string.Empty;
+            String seedModuleItemId = null;
             if (seed != null)
             {
                 seedModuleItemId = seed.ItemId;

@@ -10,6 +10,7 @@ namespace com.ibm.team.repository
     /// A failure reported by the repository, or met while talking to it. The files name it
     /// under several namespaces; it is this one type (see GlobalUsings.cs).
     /// </summary>
+    [Serializable]
     public class TeamRepositoryException : CoreException
     {
         public TeamRepositoryException(string message)

@@ -6,6 +6,7 @@ namespace com.ibm.team.foundation.core.exception
     /// <summary>
     /// Base of the client's exceptions: carries a Status and optional details.
     /// </summary>
+    [Serializable]
     public class CoreException : Exception
     {
         public CoreException(Status status, Exception innerException)
