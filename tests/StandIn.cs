@@ -6,6 +6,10 @@ using com.ibm.team.repository.client;
 using com.ibm.team.repository.common;
 using com.ibm.team.stubs;
 
+// The stand-ins share one repository id, and the client logs out an older connection to the same
+// repository when a new one logs in: the tests that log in run one after another.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace com.ibm.team.tests
 {
     /// <summary>
