@@ -9,7 +9,9 @@ namespace com.ibm.team.repository
     /// <summary>
     /// A failure reported by the repository, or met while talking to it. The files name it
     /// under several namespaces; it is this one type (see GlobalUsings.cs).
+    /// Serializable: Mono lets only serializable exceptions out of a REST proxy (RealProxy).
     /// </summary>
+    [Serializable]
     public class TeamRepositoryException : CoreException
     {
         public TeamRepositoryException(string message)
