@@ -17,5 +17,6 @@ namespace com.ibm.team.foundation.ui
         public const string ShowDetails = "Details >>";
         public const string HideDetails = "<< Details";
         public const string Error = "Error";
+        public const string Pending = "Pending...";
     }
 }

@@ -29,6 +29,7 @@ namespace com.ibm.team.foundation.core.explorer.preferences
             Read(CheckInPoliciesPreferences.TAG, shellPreferences.CheckInPoliciesPreferences.Read);
             Read(GeneralPreferences.TAG, shellPreferences.GeneralPreferences.Read);
             Read(RTCShellModePreferences.TAG, shellPreferences.RTCShellModePreferences.Read);
+            Read(ExternalCompareToolPreferences.TAG, shellPreferences.ExternalCompareToolPreferences.Read);
         }
 
         public static RTCShellPreferencesManager DefaultInstance

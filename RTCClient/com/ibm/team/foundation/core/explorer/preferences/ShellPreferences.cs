@@ -16,6 +16,7 @@ namespace com.ibm.team.foundation.core.explorer.preferences
             CheckInPoliciesPreferences = new CheckInPoliciesPreferences();
             GeneralPreferences = new GeneralPreferences();
             RTCShellModePreferences = new RTCShellModePreferences();
+            ExternalCompareToolPreferences = new ExternalCompareToolPreferences();
         }
 
         public SourceControlPreferences SourceControlPreferences { get; private set; }
@@ -25,6 +26,8 @@ namespace com.ibm.team.foundation.core.explorer.preferences
         public GeneralPreferences GeneralPreferences { get; private set; }
 
         public RTCShellModePreferences RTCShellModePreferences { get; private set; }
+
+        public ExternalCompareToolPreferences ExternalCompareToolPreferences { get; private set; }
 
         internal static bool ReadBool(UserPreference p, string key, bool defaultValue)
         {
