@@ -10,9 +10,6 @@ using com.ibm.team.repository.common;
 using com.ibm.team.vs.@internal.service.dto;
 using Xunit;
 
-// The tests share the client's singletons (TeamRepositoryClient, ProcessClient) and its preference files
-// (repository.prefs, process.prefs): one writing a file while another reads it fails, so they run one by one.
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace com.ibm.team.tests
 {

@@ -6,8 +6,8 @@ using com.ibm.team.repository.client;
 using com.ibm.team.repository.common;
 using com.ibm.team.stubs;
 
-// The stand-ins share one repository id, and the client logs out an older connection to the same
-// repository when a new one logs in: the tests that log in run one after another.
+// The tests share the client's singletons and preference files, and the stand-ins share one repository id
+// (the client logs out an older connection to the same repository when a new one logs in): they run one by one.
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
 
 namespace com.ibm.team.tests
