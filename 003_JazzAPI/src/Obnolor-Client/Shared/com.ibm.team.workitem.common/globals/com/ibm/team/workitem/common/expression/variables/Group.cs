@@ -8,6 +8,8 @@ namespace com.ibm.team.workitem.common.expression.variables
 
         GROUP_CLOSED,
 
-        GROUP_IN_PROGRESS
+        GROUP_IN_PROGRESS,
+
+        OPEN = GROUP_OPEN
     }
 }

@@ -2,6 +2,7 @@ namespace com.ibm.team.workitem.rest
 {
     using com.ibm.team.repository.common.transport;
     using com.ibm.team.workitem.query.rest.dto;
+    using OperationReportDTO = com.ibm.team.workitem.rest.dto.OperationReportDTO;
     using com.ibm.team.foundation.dtos;
     using com.ibm.team.foundation.core.operationrunner;
 
