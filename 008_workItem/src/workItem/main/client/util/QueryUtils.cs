@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using com.ibm.team.foundation.json;
+using com.ibm.team.foundation.core.operationrunner;
 using com.ibm.team.process.client.internalimpl;
 using com.ibm.team.process.common;
 using com.ibm.team.repository.common;
