@@ -91,5 +91,19 @@ namespace com.ibm.team.tests
                 client.DisconnectProjectAreas(new List<ProjectAreaWorkingCopy> { gone });
             }
         }
+
+        [Fact]
+        public void JfsClientFindsServicesAndOperationsInTheRootServices()
+        {
+            using (StandIn standIn = new StandIn())
+            {
+                IJFSClient jfs = JFSClient.GetInstance(standIn.LoggedIn("alice"));
+                string service = standIn.Server.Url + "service/com.ibm.team.vs.service.IVSClientService/";
+                Assert.Equal(service + "AllProjectAreas", jfs.GetProjectAreaServiceURL(null));
+                Assert.Equal(standIn.Server.Url + "jfs/operations", jfs.GetOperationServiceURL(null));
+                Assert.Equal(service + "Iterations", jfs.GetOperationURI("com.ibm.team.vs.service.IVSClientService.Iterations", null));
+                Assert.Null(jfs.GetOperationURI("NoSuchOperation", null));
+            }
+        }
     }
 }

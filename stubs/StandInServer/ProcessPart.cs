@@ -11,7 +11,7 @@ namespace com.ibm.team.stubs
 {
     public class ProcessPart : IServerPart
     {
-        private const string VS_SERVICE = "com.ibm.team.vs.service.IVSClientService";
+        internal const string VS_SERVICE = "com.ibm.team.vs.service.IVSClientService";
         private const string DTO = "com.ibm.team.vs.internal.service.dto:";
         private const string NOT_FOUND = "com.ibm.team.repository.common.ItemNotFoundException";
 

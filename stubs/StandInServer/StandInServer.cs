@@ -95,6 +95,12 @@ namespace com.ibm.team.stubs
 
         public string DataDirectory { get; private set; }
 
+        /// <summary>The paths of the routes, e.g. "service/com.x.IFooService/Bar".</summary>
+        public List<string> RoutePaths
+        {
+            get { return routes.Keys.ToList(); }
+        }
+
         public JavaScriptSerializer Json { get; private set; }
 
         public T Part<T>() where T : IServerPart

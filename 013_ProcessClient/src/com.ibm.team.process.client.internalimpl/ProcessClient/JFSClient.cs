@@ -7,12 +7,8 @@ using com.ibm.team.repository.service.rest;
 using com.ibm.team.repository.service.rest.admin;
 using System.Xml.XPath;
 using System.Text;
-using com.ibm.team.repository.service.internalimpl;
 using System.Xml.Serialization;
-using com.ibm.team.process.common.connect;
 using System.Runtime.Serialization.Json;
-using com.ibm.team.fileservice.common.services.dto;
-using com.ibm.team.fileservice.client.utils;
 using com.ibm.team.repository.service.rest.internalimpl;
 
 namespace com.ibm.team.process.client.internalimpl
