@@ -9,7 +9,7 @@ namespace com.ibm.team.foundation.ui
     {
         ISharedPageControl ParentControl { get; set; }
 
-        /// <summary>Handles the user's picks of the links; its CurrentPage is the page shown.</summary>
+        /// <summary>Its CurrentPage is the page shown.</summary>
         BrowseLinksHandler LinksHandler { get; set; }
 
         string FirstLevelLink { get; set; }
