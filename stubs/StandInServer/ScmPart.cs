@@ -29,34 +29,21 @@ namespace com.ibm.team.stubs
         {
             this.server = server;
             Dictionary<string, object> data = server.LoadData("scm");
-            components = List(data["components"]);
-            changeSets = List(data["changeSets"]);
-            workspaces = List(data["workspaces"]);
-            baselineSets = List(data["baselineSets"]);
+            components = StandInServer.List(data, "components");
+            changeSets = StandInServer.List(data, "changeSets");
+            workspaces = StandInServer.List(data, "workspaces");
+            baselineSets = StandInServer.List(data, "baselineSets");
 
-            server.Service(SCM_SERVICE, "Workspaces", Locked(GetWorkspaces));
-            server.Service(SCM_SERVICE, "WorkspacesByName", Locked(GetWorkspacesByName));
-            server.Service(SCM_SERVICE, "Workspace", Locked(r => r.Method == "POST" ? PostWorkspace(r) : GetWorkspace(r)));
-            server.Service(SCM_SERVICE, "PutWorkspace", Locked(PutWorkspace));
-            server.Service(SCM_SERVICE, "Components", Locked(GetComponents));
-            server.Service(SCM_SERVICE, "BaselineSets", Locked(GetBaselineSets));
-            server.Service(SCM_SERVICE, "History", Locked(GetHistory));
-            server.Service(RICH_SERVICE, "SearchComponents2", Locked(SearchComponents));
-            server.Service(RICH_SERVICE, "Components2", Locked(GetComponentsById));
-            server.Service(RICH_SERVICE, "Contributors", Locked(GetContributors));
-        }
-
-        /// <summary>Every route needs a logged in user and sees the model alone.</summary>
-        private Func<Request, object> Locked(Func<Request, object> handler)
-        {
-            return request =>
-            {
-                server.RequireUser(request);
-                lock (this)
-                {
-                    return handler(request);
-                }
-            };
+            server.Service(SCM_SERVICE, "Workspaces", server.Locked(this, GetWorkspaces));
+            server.Service(SCM_SERVICE, "WorkspacesByName", server.Locked(this, GetWorkspacesByName));
+            server.Service(SCM_SERVICE, "Workspace", server.Locked(this, r => r.Method == "POST" ? PostWorkspace(r) : GetWorkspace(r)));
+            server.Service(SCM_SERVICE, "PutWorkspace", server.Locked(this, PutWorkspace));
+            server.Service(SCM_SERVICE, "Components", server.Locked(this, GetComponents));
+            server.Service(SCM_SERVICE, "BaselineSets", server.Locked(this, GetBaselineSets));
+            server.Service(SCM_SERVICE, "History", server.Locked(this, GetHistory));
+            server.Service(RICH_SERVICE, "SearchComponents2", server.Locked(this, SearchComponents));
+            server.Service(RICH_SERVICE, "Components2", server.Locked(this, GetComponentsById));
+            server.Service(RICH_SERVICE, "Contributors", server.Locked(this, GetContributors));
         }
 
         /// <summary>Workspaces and streams of an owner and/or a project area; no filter gives all.</summary>
@@ -366,11 +353,6 @@ namespace com.ibm.team.stubs
         }
 
         // ---- helpers ----
-
-        private static List<Dictionary<string, object>> List(object data)
-        {
-            return ((ArrayList) data).Cast<Dictionary<string, object>>().ToList();
-        }
 
         private static bool Flag(Request request, string name, bool fallback)
         {

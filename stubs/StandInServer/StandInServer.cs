@@ -258,6 +258,26 @@ namespace com.ibm.team.stubs
             return request.UserId;
         }
 
+        /// <summary>A handler that needs a logged in user and sees the part's model (the gate) alone.</summary>
+        public Func<Request, object> Locked(object gate, Func<Request, object> handler)
+        {
+            return request =>
+            {
+                RequireUser(request);
+                lock (gate)
+                {
+                    return handler(request);
+                }
+            };
+        }
+
+        /// <returns>the list of dictionaries under the key of the data, empty when there is none</returns>
+        public static List<Dictionary<string, object>> List(Dictionary<string, object> parent, string key)
+        {
+            object list;
+            return parent.TryGetValue(key, out list) && list != null ? ((System.Collections.IEnumerable) list).Cast<Dictionary<string, object>>().ToList() : new List<Dictionary<string, object>>();
+        }
+
         // ---- the response envelope the client's Deserializer reads ----
 
         /// <summary>A DTO: its fields and its "_eQualifiedClassName" ("namespace:Class").</summary>

@@ -39,39 +39,26 @@ namespace com.ibm.team.stubs
         {
             this.server = server;
             data = server.LoadData("workitems");
-            attributes = List(data, "attributes").ToDictionary(a => (string) a["id"]);
-            workItems = List(data, "workItems");
-            queries = List(data, "queries");
+            attributes = StandInServer.List(data, "attributes").ToDictionary(a => (string) a["id"]);
+            workItems = StandInServer.List(data, "workItems");
+            queries = StandInServer.List(data, "queries");
             foreach (Dictionary<string, object> workItem in workItems)
             {
                 workItem["stateId"] = NewId("_State");
             }
 
-            server.Service(WI_SERVICE, "WorkItemDTO2", Locked(GetWorkItem));
-            server.Service(WI_SERVICE, "WorkItem2", Locked(PostWorkItem));
-            server.Service(WI_SERVICE, "BulkChangeWorkItems", Locked(BulkChange));
-            server.Service(WI_SERVICE, "Values", Locked(r => StandInServer.ComplexArray(Values(r.Get("attributeName"), FindOrNull(r.Get("itemId")), r.Get("actionId")))));
-            server.Service(WI_SERVICE, "WorkItemEditableProperties", Locked(EditableProperties));
-            server.Service(WI_SERVICE, "Contributors", Locked(Contributors));
-            server.Service(QUERY_SERVICE, "Query", Locked(GetQuery));
-            server.Service(QUERY_SERVICE, "Queries", Locked(r => StandInServer.ComplexArray(r.GetAll("itemIds").Select(id => QueryDto(FindQuery(id), r)))));
-            server.Service(QUERY_SERVICE, "QueriesForOwner", Locked(QueriesForOwner));
-            server.Service(QUERY_SERVICE, "DeleteQuery", Locked(r => { queries.Remove(FindQuery(r.Get("uuid"))); return StandInServer.Null(); }));
-            server.Service(QUERY_SERVICE, "GetResultSet", Locked(GetResultSet));
-            server.Service(EDITOR_SERVICE, "EditableQuery", Locked(EditableQuery));
-        }
-
-        /// <summary>Every call needs a logged in user, and the model is changed by one call at a time.</summary>
-        private Func<Request, object> Locked(Func<Request, object> handler)
-        {
-            return request =>
-            {
-                server.RequireUser(request);
-                lock (data)
-                {
-                    return handler(request);
-                }
-            };
+            server.Service(WI_SERVICE, "WorkItemDTO2", server.Locked(data, GetWorkItem));
+            server.Service(WI_SERVICE, "WorkItem2", server.Locked(data, PostWorkItem));
+            server.Service(WI_SERVICE, "BulkChangeWorkItems", server.Locked(data, BulkChange));
+            server.Service(WI_SERVICE, "Values", server.Locked(data, r => StandInServer.ComplexArray(Values(r.Get("attributeName"), FindOrNull(r.Get("itemId")), r.Get("actionId")))));
+            server.Service(WI_SERVICE, "WorkItemEditableProperties", server.Locked(data, EditableProperties));
+            server.Service(WI_SERVICE, "Contributors", server.Locked(data, Contributors));
+            server.Service(QUERY_SERVICE, "Query", server.Locked(data, GetQuery));
+            server.Service(QUERY_SERVICE, "Queries", server.Locked(data, r => StandInServer.ComplexArray(r.GetAll("itemIds").Select(id => QueryDto(FindQuery(id), r)))));
+            server.Service(QUERY_SERVICE, "QueriesForOwner", server.Locked(data, QueriesForOwner));
+            server.Service(QUERY_SERVICE, "DeleteQuery", server.Locked(data, r => { queries.Remove(FindQuery(r.Get("uuid"))); return StandInServer.Null(); }));
+            server.Service(QUERY_SERVICE, "GetResultSet", server.Locked(data, GetResultSet));
+            server.Service(EDITOR_SERVICE, "EditableQuery", server.Locked(data, EditableQuery));
         }
 
         // ---- work items ----
@@ -95,7 +82,7 @@ namespace com.ibm.team.stubs
 
         private Dictionary<string, object> NewWorkItem(string projectAreaItemId, string typeId, Request request)
         {
-            if (projectAreaItemId == null || (typeId != null && !List(data, "types").Any(t => (string) t["id"] == typeId)))
+            if (projectAreaItemId == null || (typeId != null && !StandInServer.List(data, "types").Any(t => (string) t["id"] == typeId)))
             {
                 throw new ServerError(400, "A work item id, a work item number, or a project area and a known type are needed", BAD_REQUEST);
             }
@@ -103,7 +90,7 @@ namespace com.ibm.team.stubs
             workItem["itemId"] = NewId("_WorkItem");
             workItem["stateId"] = null;
             workItem["projectArea"] = projectAreaItemId;
-            workItem["workItemType"] = typeId ?? (string) List(data, "types")[0]["id"];
+            workItem["workItemType"] = typeId ?? (string) StandInServer.List(data, "types")[0]["id"];
             workItem["internalState"] = Dict(data, "workflow")["initialState"];
             workItem["creator"] = CurrentUserItemId(request);
             workItem["summary"] = "";
@@ -226,7 +213,7 @@ namespace com.ibm.team.stubs
 
         private void RunAction(Dictionary<string, object> workItem, string actionId)
         {
-            Dictionary<string, object> action = List(Dict(data, "workflow"), "actions").FirstOrDefault(a => (string) a["id"] == actionId);
+            Dictionary<string, object> action = StandInServer.List(Dict(data, "workflow"), "actions").FirstOrDefault(a => (string) a["id"] == actionId);
             if (action == null || (string) action["state"] == (string) workItem["internalState"])
             {
                 throw new ArgumentException("The action " + actionId + " is not available in the state of work item " + workItem["id"]);
@@ -258,13 +245,13 @@ namespace com.ibm.team.stubs
                 case "contributor":
                     return Users().Where(u => !(bool) u["archived"]).OrderBy(u => (string) u["name"]).Select(u => Item((string) u["itemId"], (string) u["name"]));
                 case "state":
-                    return List(Dict(data, "workflow"), "states").Select(s => Item((string) s["id"], (string) s["name"]));
+                    return StandInServer.List(Dict(data, "workflow"), "states").Select(s => Item((string) s["id"], (string) s["name"]));
                 case "type":
-                    return List(data, "types").Select(t => Item((string) t["id"], (string) t["name"]));
+                    return StandInServer.List(data, "types").Select(t => Item((string) t["id"], (string) t["name"]));
                 case "enumeration":
-                    return List(data, "priorities").Select(p => Item((string) p["id"], (string) p["name"]));
+                    return StandInServer.List(data, "priorities").Select(p => Item((string) p["id"], (string) p["name"]));
                 case "action":
-                    return List(Dict(data, "workflow"), "actions")
+                    return StandInServer.List(Dict(data, "workflow"), "actions")
                         .Where(a => workItem == null || (string) a["state"] != (string) workItem["internalState"])
                         .Select(a => Item((string) a["id"], (string) a["name"]));
                 default:
@@ -346,7 +333,7 @@ namespace com.ibm.team.stubs
 
         private string GroupOf(Dictionary<string, object> workItem)
         {
-            return (string) List(Dict(data, "workflow"), "states").First(s => (string) s["id"] == (string) workItem["internalState"])["group"];
+            return (string) StandInServer.List(Dict(data, "workflow"), "states").First(s => (string) s["id"] == (string) workItem["internalState"])["group"];
         }
 
         private static Dictionary<string, object> Report(int severity, string message, Dictionary<string, object> workItemDto)
@@ -431,7 +418,7 @@ namespace com.ibm.team.stubs
             {
                 { "expression", TermDto(Dict(query, "expression")) },
                 { "columns", Strings(query, "columns").Select(c => StandInServer.Dto(QUERY_DTO + "AttributeDTO", new Dictionary<string, object> { { "id", c } })).ToList() },
-                { "sorting", List(query, "sorting").Select(s => StandInServer.Dto(QUERY_DTO + "SortOrderDTO", s)).ToList() }
+                { "sorting", StandInServer.List(query, "sorting").Select(s => StandInServer.Dto(QUERY_DTO + "SortOrderDTO", s)).ToList() }
             }));
         }
 
@@ -441,13 +428,13 @@ namespace com.ibm.team.stubs
             return StandInServer.Dto(QUERY_DTO + "TermDTO", new Dictionary<string, object>
             {
                 { "operator", term["operator"] },
-                { "termExpressions", List(term, "termExpressions").Select(TermDto).ToList() },
-                { "attributeExpressions", List(term, "attributeExpressions").Select(e => StandInServer.Dto(QUERY_DTO + "AttributeExpressionDTO", new Dictionary<string, object>
+                { "termExpressions", StandInServer.List(term, "termExpressions").Select(TermDto).ToList() },
+                { "attributeExpressions", StandInServer.List(term, "attributeExpressions").Select(e => StandInServer.Dto(QUERY_DTO + "AttributeExpressionDTO", new Dictionary<string, object>
                     {
                         { "attribute", StandInServer.Dto(QUERY_DTO + "AttributeDTO", new Dictionary<string, object> { { "id", e["attributeId"] } }) },
                         { "operator", Item((string) e["operator"], (string) e["operator"]) },
                         { "values", Strings(e, "values").Select(v => Item(v, v)).ToList() },
-                        { "variables", List(e, "variables").Select(v => StandInServer.Dto(QUERY_DTO + "VariableDTO", v)).ToList() }
+                        { "variables", StandInServer.List(e, "variables").Select(v => StandInServer.Dto(QUERY_DTO + "VariableDTO", v)).ToList() }
                     })).ToList() }
             });
         }
@@ -485,8 +472,8 @@ namespace com.ibm.team.stubs
                 columns = columns.Count > 0 ? columns : Strings(query, "columns");
                 if (sortColumns.Count == 0)
                 {
-                    sortColumns = List(query, "sorting").Select(s => (string) s["id"]).ToList();
-                    sortDirections = List(query, "sorting").Select(s => (bool) s["ascending"] ? "asc" : "desc").ToList();
+                    sortColumns = StandInServer.List(query, "sorting").Select(s => (string) s["id"]).ToList();
+                    sortDirections = StandInServer.List(query, "sorting").Select(s => (bool) s["ascending"] ? "asc" : "desc").ToList();
                 }
             }
             columns = columns.Count > 0 ? columns : new List<string> { "id", "summary" };
@@ -523,12 +510,12 @@ namespace com.ibm.team.stubs
         /// <summary>A term: its attribute expressions and sub-terms joined by AND (all hold) or OR (one holds; none given holds).</summary>
         private bool Matches(Dictionary<string, object> workItem, Dictionary<string, object> term, Request request)
         {
-            if (List(term, "similarityExpressions").Count > 0)
+            if (StandInServer.List(term, "similarityExpressions").Count > 0)
             {
                 throw new ServerError(400, "Similarity expressions are not supported", BAD_REQUEST);
             }
-            List<bool> parts = List(term, "attributeExpressions").Select(e => MatchesAttribute(workItem, e, request))
-                .Concat(List(term, "termExpressions").Select(t => Matches(workItem, t, request))).ToList();
+            List<bool> parts = StandInServer.List(term, "attributeExpressions").Select(e => MatchesAttribute(workItem, e, request))
+                .Concat(StandInServer.List(term, "termExpressions").Select(t => Matches(workItem, t, request))).ToList();
             return (string) term["operator"] == "OR" ? parts.Count == 0 || parts.Contains(true) : !parts.Contains(false);
         }
 
@@ -540,7 +527,7 @@ namespace com.ibm.team.stubs
                 throw new ServerError(400, "Unknown attribute " + attributeId, BAD_REQUEST);
             }
             List<string> values = Strings(expression, "values");
-            foreach (Dictionary<string, object> variable in List(expression, "variables"))
+            foreach (Dictionary<string, object> variable in StandInServer.List(expression, "variables"))
             {
                 values.AddRange(Resolve(variable, attributeId, workItem, request));
             }
@@ -595,7 +582,7 @@ namespace com.ibm.team.stubs
                     {
                         throw new ServerError(400, "Unknown state group " + arguments, BAD_REQUEST);
                     }
-                    return List(Dict(data, "workflow"), "states").Where(s => groups.Contains((string) s["group"])).Select(s => (string) s["id"]);
+                    return StandInServer.List(Dict(data, "workflow"), "states").Where(s => groups.Contains((string) s["group"])).Select(s => (string) s["id"]);
                 case "now":
                     System.Text.RegularExpressions.Match match = System.Text.RegularExpressions.Regex.Match(arguments, "^(-?)(\\d+)(\\D*)$");
                     int amount = int.Parse(match.Groups[2].Value) * (match.Groups[1].Value == "-" ? -1 : 1);
@@ -654,11 +641,6 @@ namespace com.ibm.team.stubs
             return (Dictionary<string, object>) parent[key];
         }
 
-        private static List<Dictionary<string, object>> List(Dictionary<string, object> parent, string key)
-        {
-            object list;
-            return parent.TryGetValue(key, out list) && list != null ? ((IEnumerable) list).Cast<Dictionary<string, object>>().ToList() : new List<Dictionary<string, object>>();
-        }
 
         private static List<string> Strings(Dictionary<string, object> parent, string key)
         {
