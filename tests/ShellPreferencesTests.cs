@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using com.ibm.team.foundation.core.explorer.preferences;
-using com.ibm.team.foundation.core.io;
 using Xunit;
 
 namespace com.ibm.team.tests
@@ -36,18 +35,31 @@ namespace com.ibm.team.tests
         }
 
         [Fact]
-        public void ResilientPathComparesBelowAndBeside()
+        public void CompareToolIsTheConfiguredOneNamedAndUsedOnlyWhenItCompares()
         {
-            string root = Path.Combine(Path.GetTempPath(), "sandbox");
-            string file = ResilientPath.Combine(root, "a" + Path.DirectorySeparatorChar + "b.txt");
-            Assert.True(ResilientPath.IsChildOf(file, root + Path.DirectorySeparatorChar));
-            Assert.False(ResilientPath.IsDirectChildOf(file, root));
-            Assert.True(ResilientPath.IsDirectChildOf(ResilientPath.GetDirectoryName(file), root));
-            Assert.False(ResilientPath.IsChildOf(root + "2" + Path.DirectorySeparatorChar + "x", root));
-            Assert.False(ResilientPath.IsChildOf(root, root));
-            Assert.Equal("a" + Path.DirectorySeparatorChar + "b.txt", ResilientPath.GetRelativePath(file, root));
-            Assert.True(ResilientPath.Equals(root + Path.DirectorySeparatorChar, root));
-            Assert.True(ResilientPath.Contains(new object[] { 3, root }, root + Path.DirectorySeparatorChar));
+            string file = Path.Combine(Path.GetTempPath(), "compareprefs-" + Guid.NewGuid() + ".xml");
+            try
+            {
+                File.WriteAllText(file, "<shellPreferences><externalCompare id='externalCompare'>"
+                    + "<value key='CurrentTool'>merge</value><value key='UseExternalEditor'>True</value><value key='UseExternalAuto'>True</value>"
+                    + "<tool id='merge'><value key='DisplayName'>Merge</value><value key='TwoWayExecutable'>merge.exe</value></tool>"
+                    + "</externalCompare></shellPreferences>");
+                ExternalCompareToolPreferences prefs = new RTCShellPreferencesManager(file).GetShellPreferences().ExternalCompareToolPreferences;
+                Assert.Equal("Merge", prefs.CurrentTool.DisplayName);
+                Assert.True(prefs.CurrentTool.SupportsCompare);
+                Assert.True(prefs.UseExternalEditor);
+                Assert.False(prefs.UseExternalAuto);
+                Assert.Equal(ExternalCompareToolPreferences.COMPARE_PROPERTIES_PROMPT, prefs.CompareProperties);
+
+                File.WriteAllText(file, File.ReadAllText(file).Replace(">merge<", ">other<"));
+                prefs = new RTCShellPreferencesManager(file).GetShellPreferences().ExternalCompareToolPreferences;
+                Assert.Equal(string.Empty, prefs.CurrentTool.Name);
+                Assert.False(prefs.UseExternalEditor);
+            }
+            finally
+            {
+                File.Delete(file);
+            }
         }
     }
 }

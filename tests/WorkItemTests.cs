@@ -62,6 +62,8 @@ namespace com.ibm.team.tests
 
             // saving over a state someone else changed is refused
             Assert.Throws<TeamRepositoryException>(() => client.SaveWorkItem(template.ItemId, created.WorkItem.StateId, repository, new[] { "summary" }, new[] { "x" }, null, null, null, null));
+            // an unknown work item is the server's error, named
+            Assert.Contains("_NoSuchItem", Assert.Throws<TeamRepositoryException>(() => client.GetWorkItem("_NoSuchItem", repository, true, false, false, false, null)).Message);
         }
 
         [Fact]
@@ -100,13 +102,6 @@ namespace com.ibm.team.tests
             ResultSetDTO none = client.PostGetResultSetByJsonExpression(0, 10, QueryUtils.CreateFutureWorkExpression().GetConditions(), projectArea, null, null, null, null);
             Assert.Empty(none.Rows);
             Assert.Equal(0, none.Total);
-        }
-
-        [Fact]
-        public void UnknownWorkItemTakesTheErrorPath()
-        {
-            TeamRepositoryException e = Assert.Throws<TeamRepositoryException>(() => WorkItemClient.DefaultInstance.GetWorkItem("_NoSuchItem", repository, true, false, false, false, null));
-            Assert.Contains("_NoSuchItem", e.Message);
         }
     }
 }
