@@ -14,12 +14,6 @@ namespace com.ibm.team.repository.service.rest.internalimpl
 			OAuthURL = response.Headers.Get("X-jazz-web-oauth-url");
 		}
 
-		public OSLCTeamRepositoryException(string message, WebResponse response)
-			: base(message)
-		{
-			OAuthURL = response.Headers.Get("X-jazz-web-oauth-url");
-		}
-
 		public string OAuthURL { get; private set; }
 	}
 }

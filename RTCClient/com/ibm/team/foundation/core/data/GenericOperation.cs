@@ -21,11 +21,6 @@ namespace com.ibm.team.foundation.core.data
 
         public string Name { get; private set; }
 
-        public SubOperationData[] Advises
-        {
-            get { return advises.ToArray(); }
-        }
-
         public bool HasAdvises
         {
             get { return advises.Count > 0; }
