@@ -107,12 +107,6 @@ namespace com.ibm.team.foundation.ui.dialogs
             content.Content = element;
         }
 
-        /// <summary>The panel under the message, for subclasses that add to it.</summary>
-        protected ContentControl DialogContent
-        {
-            get { return content; }
-        }
-
         private void OnButton(MessageBoxResult result)
         {
             Result = result;
