@@ -21,7 +21,7 @@ namespace com.ibm.team.stubs
         public void Register(StandInServer server)
         {
             this.server = server;
-            projectAreas = List(server.LoadData("process"), "projectAreas");
+            projectAreas = StandInServer.List(server.LoadData("process"), "projectAreas");
 
             server.Service(VS_SERVICE, "AllProjectAreas", AllProjectAreas);
             server.Service(VS_SERVICE, "ProjectAreaByUUID", r => StandInServer.Complex(AreaDto(Project(r), true, false)));
@@ -30,8 +30,8 @@ namespace com.ibm.team.stubs
             server.Service(VS_SERVICE, "HierarchyForTeamArea", r => StandInServer.Complex(AreaDto(TeamArea(r), false, true)));
             server.Service(VS_SERVICE, "ProcessAreasForUser", ProcessAreasForUser);
             server.Service(VS_SERVICE, "Contributors", Contributors);
-            server.Service(VS_SERVICE, "ProjectDevelopmentLines", r => RepoItems("DevelopmentLineDTO", List(Project(r), "developmentLines"), r));
-            server.Service(VS_SERVICE, "Iterations", r => RepoItems("IterationDTO", List(DevelopmentLine(Get(r, "uuid")), "iterations"), r));
+            server.Service(VS_SERVICE, "ProjectDevelopmentLines", r => RepoItems("DevelopmentLineDTO", StandInServer.List(Project(r), "developmentLines"), r));
+            server.Service(VS_SERVICE, "Iterations", r => RepoItems("IterationDTO", StandInServer.List(DevelopmentLine(Get(r, "uuid")), "iterations"), r));
             server.Service(VS_SERVICE, "TeamAreaIterations", TeamAreaIterations);
         }
 
@@ -66,7 +66,7 @@ namespace com.ibm.team.stubs
             List<Dictionary<string, object>> result = new List<Dictionary<string, object>>();
             foreach (Dictionary<string, object> project in projectAreas)
             {
-                List<Dictionary<string, object>> children = UserBranches(List(project, "teamAreas"), userId);
+                List<Dictionary<string, object>> children = UserBranches(StandInServer.List(project, "teamAreas"), userId);
                 if (children.Count > 0 || IsMember(project, userId))
                 {
                     Dictionary<string, object> dto = AreaDto(project, false, false);
@@ -82,7 +82,7 @@ namespace com.ibm.team.stubs
             List<Dictionary<string, object>> branches = new List<Dictionary<string, object>>();
             foreach (Dictionary<string, object> teamArea in teamAreas)
             {
-                List<Dictionary<string, object>> children = UserBranches(List(teamArea, "teamAreas"), userId);
+                List<Dictionary<string, object>> children = UserBranches(StandInServer.List(teamArea, "teamAreas"), userId);
                 if (children.Count > 0 || IsMember(teamArea, userId))
                 {
                     Dictionary<string, object> dto = AreaDto(teamArea, false, false);
@@ -137,7 +137,7 @@ namespace com.ibm.team.stubs
         {
             Dictionary<string, object> teamArea = TeamArea(request);
             string lineId = teamArea.ContainsKey("developmentLine") ? (string) teamArea["developmentLine"] : null;
-            return RepoItems("IterationDTO", lineId == null ? new List<Dictionary<string, object>>() : List(DevelopmentLine(lineId), "iterations"), request);
+            return RepoItems("IterationDTO", lineId == null ? new List<Dictionary<string, object>>() : StandInServer.List(DevelopmentLine(lineId), "iterations"), request);
         }
 
         private object RepoItems(string dtoClass, List<Dictionary<string, object>> items, Request request)
@@ -176,7 +176,7 @@ namespace com.ibm.team.stubs
 
         private Dictionary<string, object> DevelopmentLine(string uuid)
         {
-            Dictionary<string, object> line = projectAreas.SelectMany(p => List(p, "developmentLines")).FirstOrDefault(l => Equals(l["itemId"], uuid));
+            Dictionary<string, object> line = projectAreas.SelectMany(p => StandInServer.List(p, "developmentLines")).FirstOrDefault(l => Equals(l["itemId"], uuid));
             if (line == null)
             {
                 throw new ServerError(404, "No development line with UUID " + uuid, NOT_FOUND);
@@ -192,7 +192,7 @@ namespace com.ibm.team.stubs
 
         private static IEnumerable<Dictionary<string, object>> Descendants(Dictionary<string, object> area)
         {
-            return List(area, "teamAreas").SelectMany(t => new[] { t }.Concat(Descendants(t)));
+            return StandInServer.List(area, "teamAreas").SelectMany(t => new[] { t }.Concat(Descendants(t)));
         }
 
         /// <summary>
@@ -214,7 +214,7 @@ namespace com.ibm.team.stubs
             }
             if (withChildren)
             {
-                fields["children"] = List(area, "teamAreas").Select(t => AreaDto(t, false, true)).ToList();
+                fields["children"] = StandInServer.List(area, "teamAreas").Select(t => AreaDto(t, false, true)).ToList();
             }
             return StandInServer.Dto(DTO + (isProject ? "ProjectAreaDTO" : "TeamAreaDTO"), fields);
         }
@@ -232,11 +232,6 @@ namespace com.ibm.team.stubs
         private static bool Archived(Dictionary<string, object> item)
         {
             return item.ContainsKey("archived") && (bool) item["archived"];
-        }
-
-        private static List<Dictionary<string, object>> List(Dictionary<string, object> owner, string key)
-        {
-            return owner.ContainsKey(key) ? ((IEnumerable) owner[key]).Cast<Dictionary<string, object>>().ToList() : new List<Dictionary<string, object>>();
         }
 
         private string Get(Request request, string name)
