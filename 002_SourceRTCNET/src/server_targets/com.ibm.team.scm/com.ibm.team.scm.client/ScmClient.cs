@@ -60,7 +60,7 @@ namespace com.ibm.team.scm.client
 
         public Workspace[] GetCurrentContributorWorkspaces(ITeamRepository repository, IProgressMonitor monitor)
         {
-            monitor = ProgressMonitorUtil.BeginWork(monitor, ScmClientResources.GET_CURRENT_CONTRIBUTOR_WORSKPACES, 100);
+            monitor = monitor.BeginWork(ScmClientResources.GET_CURRENT_CONTRIBUTOR_WORSKPACES, 100);
             try
             {
                 monitor.Worked(MAX_THREADS_DEFAULT);
@@ -113,7 +113,7 @@ namespace com.ibm.team.scm.client
             bool matchWorkspaces, bool matchStreams, Int32? maxResults,
             IProgressMonitor monitor)
         {
-            monitor = ProgressMonitorUtil.BeginWork(monitor, ScmClientResources.GET_WORKSPACE_BY_CRITERIA, MAX_THREADS_DEFAULT);
+            monitor = monitor.BeginWork(ScmClientResources.GET_WORKSPACE_BY_CRITERIA, MAX_THREADS_DEFAULT);
             try
             {
                 monitor.Worked(MAX_THREADS_DEFAULT);
@@ -144,7 +144,7 @@ namespace com.ibm.team.scm.client
         public List<WorkspaceListItemDTO> GetWorkspaceAndStreamsBasedOnCriteria(ITeamRepository repository, String searchCriteria,
             IProgressMonitor monitor, Int32? maxResults)
         {
-            monitor = ProgressMonitorUtil.BeginWork(monitor, ScmClientResources.GET_WORKSPACE_BY_CRITERIA, 200);
+            monitor = monitor.BeginWork(ScmClientResources.GET_WORKSPACE_BY_CRITERIA, 200);
             try
             {
                 monitor.Worked(MAX_THREADS_DEFAULT);
@@ -207,7 +207,7 @@ namespace com.ibm.team.scm.client
 
         private Workspace[] GetWorkspaces(ITeamRepository repository, ParmsGetWorkspaces parms, IProgressMonitor monitor)
         {
-            monitor = ProgressMonitorUtil.BeginWork(monitor, ScmClientResources.FETCHING_WORKSPACES, 100);
+            monitor = monitor.BeginWork(ScmClientResources.FETCHING_WORKSPACES, 100);
             try
             {
                 monitor.Worked(MAX_THREADS_DEFAULT);
@@ -240,7 +240,7 @@ namespace com.ibm.team.scm.client
         /* GET Workspace value objects */
         public WorkspaceDTO GetWorkspace(ITeamRepository repository, string workspaceItemId, IProgressMonitor monitor)
         {
-            monitor = ProgressMonitorUtil.BeginWork(monitor, ScmClientResources.FETCHING_WORKSPACE, 100);
+            monitor = monitor.BeginWork(ScmClientResources.FETCHING_WORKSPACE, 100);
             try
             {
                 monitor.Worked(MAX_THREADS_DEFAULT);
@@ -262,7 +262,7 @@ namespace com.ibm.team.scm.client
         /* GET Child Folder/File Entries VO */
         public ComponentizedFolderEntryReport[] GetBatchChildEntriesForRoot(ITeamRepository repository, string workspaceItemId, IProgressMonitor monitor)
         {
-            monitor = ProgressMonitorUtil.BeginWork(monitor, ScmClientResources.GET_CHILD_FOLDERS, 100);
+            monitor = monitor.BeginWork(ScmClientResources.GET_CHILD_FOLDERS, 100);
             try
             {
                 monitor.Worked(MAX_THREADS_DEFAULT);
@@ -285,7 +285,7 @@ namespace com.ibm.team.scm.client
             List<String> /* <String itemTypeIds> */ componentIds,
             IProgressMonitor monitor)
         {
-            monitor = ProgressMonitorUtil.BeginWork(monitor, String.Format(ScmClientResources.CREATE_WORKSPACE_MESSAGE, workspaceName), MAX_THREADS_DEFAULT);
+            monitor = monitor.BeginWork(String.Format(ScmClientResources.CREATE_WORKSPACE_MESSAGE, workspaceName), MAX_THREADS_DEFAULT);
 
             try
             {
@@ -359,7 +359,7 @@ namespace com.ibm.team.scm.client
         private WorkspaceDTO CreateStream(ITeamRepository repository, String ownerId, String ownerType, String streamName, String streamDescription,
             List<String> componentIds, String seedId, String seedType, IProgressMonitor monitor)
         {
-            monitor = ProgressMonitorUtil.BeginWork(monitor, String.Format(ScmClientResources.CREATE_NEW_STREAM_MESSAGE, streamName), MAX_THREADS_DEFAULT);
+            monitor = monitor.BeginWork(String.Format(ScmClientResources.CREATE_NEW_STREAM_MESSAGE, streamName), MAX_THREADS_DEFAULT);
 
             try
             {
@@ -480,7 +480,7 @@ namespace com.ibm.team.scm.client
         /* ADD Component to Workspace */
         public WorkspaceDTO AddNewComponentToWorkspace(ITeamRepository repository, Workspace workspace, String componentName, IProgressMonitor monitor)
         {
-            monitor = ProgressMonitorUtil.BeginWork(monitor, String.Format(ScmClientResources.CREATE_NEW_COMPONENT_MESSAGE, componentName), MAX_THREADS_DEFAULT);
+            monitor = monitor.BeginWork(String.Format(ScmClientResources.CREATE_NEW_COMPONENT_MESSAGE, componentName), MAX_THREADS_DEFAULT);
 
             try
             {
@@ -514,7 +514,7 @@ namespace com.ibm.team.scm.client
         public WorkspaceDTO DeleteComponentFromWorkspace(ITeamRepository repository, Workspace workspace,
             String componentId, IProgressMonitor monitor)
         {
-            monitor = ProgressMonitorUtil.BeginWork(monitor, ScmClientResources.DELETE_COMPONENT_MESSAGE, 5);
+            monitor = monitor.BeginWork(ScmClientResources.DELETE_COMPONENT_MESSAGE, 5);
 
             try
             {
@@ -548,7 +548,7 @@ namespace com.ibm.team.scm.client
         public WorkspaceDTO AddComponentsToWorkspace(ITeamRepository repository, Workspace workspace, Workspace seedWorkspace,
             List<ComponentWorkingCopy> components, IProgressMonitor monitor)
         {
-            monitor = ProgressMonitorUtil.BeginWork(monitor, ScmClientResources.ADD_COMPONENTS_MESSAGE, 5);
+            monitor = monitor.BeginWork(ScmClientResources.ADD_COMPONENTS_MESSAGE, 5);
 
             try
             {
@@ -588,7 +588,7 @@ namespace com.ibm.team.scm.client
         public WorkspaceDTO AddBaselinedComponentToWorkspace(ITeamRepository repository, Workspace workspace, String baselineId,
             String componentId, IProgressMonitor monitor)
         {
-            monitor = ProgressMonitorUtil.BeginWork(monitor, ScmClientResources.ADD_COMPONENTS_MESSAGE, 5);
+            monitor = monitor.BeginWork(ScmClientResources.ADD_COMPONENTS_MESSAGE, 5);
 
             try
             {
@@ -649,7 +649,7 @@ namespace com.ibm.team.scm.client
                 ownerItemType = null;
             }
 
-            monitor = ProgressMonitorUtil.BeginWork(monitor, ScmClientResources.FETCHING_COMPONENTS, 201);
+            monitor = monitor.BeginWork(ScmClientResources.FETCHING_COMPONENTS, 201);
 
             try
             {
@@ -696,7 +696,7 @@ namespace com.ibm.team.scm.client
 
         public ScmComponent2List GetComponentsByIds(ITeamRepository repository, String[] compItemIds, IProgressMonitor monitor)
         {
-            monitor = ProgressMonitorUtil.BeginWork(monitor, ScmClientResources.FETCHING_COMPONENTS, MAX_THREADS_DEFAULT);
+            monitor = monitor.BeginWork(ScmClientResources.FETCHING_COMPONENTS, MAX_THREADS_DEFAULT);
 
             try
             {
@@ -714,7 +714,7 @@ namespace com.ibm.team.scm.client
 
         public ScmComponent2 GetComponent2ById(ITeamRepository repository, String compItemId, IProgressMonitor monitor)
         {
-            monitor = ProgressMonitorUtil.BeginWork(monitor, ScmClientResources.FETCHING_COMPONENTS, MAX_THREADS_DEFAULT);
+            monitor = monitor.BeginWork(ScmClientResources.FETCHING_COMPONENTS, MAX_THREADS_DEFAULT);
 
             try
             {
@@ -733,7 +733,7 @@ namespace com.ibm.team.scm.client
 
         public ComponentDTO getComponentDTOById(ITeamRepository repository, String ownerItemId, String componentName, IProgressMonitor monitor)
         {
-            monitor = ProgressMonitorUtil.BeginWork(monitor, ScmClientResources.FETCHING_COMPONENTS, MAX_THREADS_DEFAULT);
+            monitor = monitor.BeginWork(ScmClientResources.FETCHING_COMPONENTS, MAX_THREADS_DEFAULT);
 
             try
             {
@@ -762,7 +762,7 @@ namespace com.ibm.team.scm.client
 
         public ComponentDTO getComponentDTOByComparingComponentId(ITeamRepository repository, String componentId, String ownerItemId, IProgressMonitor monitor)
         {
-            monitor = ProgressMonitorUtil.BeginWork(monitor, ScmClientResources.FETCHING_COMPONENTS, MAX_THREADS_DEFAULT);
+            monitor = monitor.BeginWork(ScmClientResources.FETCHING_COMPONENTS, MAX_THREADS_DEFAULT);
 
             try
             {
@@ -792,7 +792,7 @@ namespace com.ibm.team.scm.client
         /* GET Components */
         public Component[] GetComponentsByWorkspace(ITeamRepository repository, Workspace workspace, IProgressMonitor monitor)
         {
-            monitor = ProgressMonitorUtil.BeginWork(monitor, ScmClientResources.FETCHING_COMPONENTS, MAX_THREADS_DEFAULT);
+            monitor = monitor.BeginWork(ScmClientResources.FETCHING_COMPONENTS, MAX_THREADS_DEFAULT);
 
             try
             {
@@ -809,7 +809,7 @@ namespace com.ibm.team.scm.client
         /* GET Components */
         public Component[] GetComponentsByWorkspace(ITeamRepository repository, string workspaceItemId, IProgressMonitor monitor)
         {
-            monitor = ProgressMonitorUtil.BeginWork(monitor, ScmClientResources.FETCHING_COMPONENTS, MAX_THREADS_DEFAULT);
+            monitor = monitor.BeginWork(ScmClientResources.FETCHING_COMPONENTS, MAX_THREADS_DEFAULT);
 
             try
             {
@@ -833,7 +833,7 @@ namespace com.ibm.team.scm.client
         /* GET Component */
         public Component GetComponentByIdFromWorkspace(ITeamRepository repository, string workspaceItemId, String componentId, IProgressMonitor monitor)
         {
-            monitor = ProgressMonitorUtil.BeginWork(monitor, ScmClientResources.FETCHING_COMPONENTS, MAX_THREADS_DEFAULT);
+            monitor = monitor.BeginWork(ScmClientResources.FETCHING_COMPONENTS, MAX_THREADS_DEFAULT);
 
             try
             {
@@ -860,7 +860,7 @@ namespace com.ibm.team.scm.client
 
         public List<ComponentOwnerWorkingCopy> GetProcessAreaDetailsForComponentOwners(ITeamRepository repository, List<ProcessAreaWorkingCopy> processAreaOwners, IProgressMonitor monitor)
         {
-            monitor = ProgressMonitorUtil.BeginWork(monitor, ScmClientResources.GETTING_PROCESS_AREA_DETAILS, MAX_THREADS_DEFAULT);
+            monitor = monitor.BeginWork(ScmClientResources.GETTING_PROCESS_AREA_DETAILS, MAX_THREADS_DEFAULT);
             List<ComponentOwnerWorkingCopy> ownersDetails = new List<ComponentOwnerWorkingCopy>();
 
             try
@@ -960,7 +960,7 @@ namespace com.ibm.team.scm.client
         public List<ComponentOwnerWorkingCopy> GetUserDetailsForComponentOwners(ITeamRepository repository, List<String> userOwnerIds,
             IProgressMonitor monitor)
         {
-            monitor = ProgressMonitorUtil.BeginWork(monitor, ScmClientResources.GETTTING_USER_DETAILS, 100);
+            monitor = monitor.BeginWork(ScmClientResources.GETTTING_USER_DETAILS, 100);
             List<ComponentOwnerWorkingCopy> ownersDetails = new List<ComponentOwnerWorkingCopy>();
 
             try
@@ -995,7 +995,7 @@ namespace com.ibm.team.scm.client
         public ScmContributorList GetUserDetails(ITeamRepository repository, List<String> userOwnerIds,
             IProgressMonitor monitor)
         {
-            monitor = ProgressMonitorUtil.BeginWork(monitor, ScmClientResources.GETTTING_USER_DETAILS, 100);
+            monitor = monitor.BeginWork(ScmClientResources.GETTTING_USER_DETAILS, 100);
 
             try
             {
@@ -1021,7 +1021,7 @@ namespace com.ibm.team.scm.client
 
         public ScmProcessAreaResult GetProjectAreaDetails(ITeamRepository repository, List<String> itemIds, IProgressMonitor monitor)
         {
-            monitor = ProgressMonitorUtil.BeginWork(monitor, ScmClientResources.GETTING_PROCESS_AREA_DETAILS, 100);
+            monitor = monitor.BeginWork(ScmClientResources.GETTING_PROCESS_AREA_DETAILS, 100);
             monitor.Worked(MAX_THREADS_DEFAULT);
             try
             {
@@ -1054,7 +1054,7 @@ namespace com.ibm.team.scm.client
 
         public ScmProcessAreaResult GetTeamAreaDetails(ITeamRepository repository, List<String> itemIds, IProgressMonitor monitor)
         {
-            monitor = ProgressMonitorUtil.BeginWork(monitor, ScmClientResources.GETTING_PROCESS_AREA_DETAILS, 100);
+            monitor = monitor.BeginWork(ScmClientResources.GETTING_PROCESS_AREA_DETAILS, 100);
             monitor.Worked(MAX_THREADS_DEFAULT);
             try
             {
@@ -1088,7 +1088,7 @@ namespace com.ibm.team.scm.client
 
         public List<ComponentWorkingCopy> GetComponentsForContributor(ITeamRepository repository, Contributor user, IProgressMonitor monitor)
         {
-            monitor = ProgressMonitorUtil.BeginWork(monitor, ScmClientResources.FETCHING_COMPONENTS, 100);
+            monitor = monitor.BeginWork(ScmClientResources.FETCHING_COMPONENTS, 100);
             List<ComponentWorkingCopy> components = new List<ComponentWorkingCopy>();
 
             try
@@ -1159,7 +1159,7 @@ namespace com.ibm.team.scm.client
         public List<ComponentWorkingCopy> GetComponentsForProjectArea(ITeamRepository repository,
             ProjectAreaWorkingCopy projectArea, IProgressMonitor monitor)
         {
-            monitor = ProgressMonitorUtil.BeginWork(monitor, ScmClientResources.FETCHING_COMPONENTS, 100);
+            monitor = monitor.BeginWork(ScmClientResources.FETCHING_COMPONENTS, 100);
             List<ComponentWorkingCopy> components = new List<ComponentWorkingCopy>();
             try
             {
@@ -1239,7 +1239,7 @@ namespace com.ibm.team.scm.client
         public HistoryDTO GetFileHistory(ITeamRepository repository, String workspaceId, String componentId,
             String fileItemId, IProgressMonitor monitor)
         {
-            monitor = ProgressMonitorUtil.BeginWork(monitor, ScmClientResources.GET_FILE_HISTORY, MAX_THREADS_DEFAULT);
+            monitor = monitor.BeginWork(ScmClientResources.GET_FILE_HISTORY, MAX_THREADS_DEFAULT);
             try
             {
                 monitor.Worked(1);
@@ -1260,7 +1260,7 @@ namespace com.ibm.team.scm.client
         /* GET History value objects */
         public HistoryDTO GetComponentHistory(ITeamRepository repository, string workspaceId, String componentId, IProgressMonitor monitor)
         {
-            monitor = ProgressMonitorUtil.BeginWork(monitor, ScmClientResources.GET_COMPONENT_HISTORY, MAX_THREADS_DEFAULT);
+            monitor = monitor.BeginWork(ScmClientResources.GET_COMPONENT_HISTORY, MAX_THREADS_DEFAULT);
             try
             {
                 monitor.Worked(1);
@@ -1280,7 +1280,7 @@ namespace com.ibm.team.scm.client
 
         public ScmItemHistory GetItemHistory(ITeamRepository repository, String workspaceId, String componentId, String fileItemId, IProgressMonitor monitor)
         {
-            monitor = ProgressMonitorUtil.BeginWork(monitor, ScmClientResources.GET_FILE_HISTORY, MAX_THREADS_DEFAULT);
+            monitor = monitor.BeginWork(ScmClientResources.GET_FILE_HISTORY, MAX_THREADS_DEFAULT);
             try
             {
                 monitor.Worked(1);
@@ -1337,7 +1337,7 @@ namespace com.ibm.team.scm.client
         {
             Dictionary<string, ScmOslcLink[]> uriMap = new Dictionary<string, ScmOslcLink[]>();
 
-            monitor = ProgressMonitorUtil.BeginWork(monitor, progressMessage, 20);
+            monitor = monitor.BeginWork(progressMessage, 20);
             try
             {
                 ServiceInterfaceManager sim =
@@ -1374,7 +1374,7 @@ namespace com.ibm.team.scm.client
 
         public BaselineSet[] GetBaselines(ITeamRepository repository, String workspaceId, IProgressMonitor monitor)
         {
-            monitor = ProgressMonitorUtil.BeginWork(monitor, ScmClientResources.GETTING_BASELINES, MAX_THREADS_DEFAULT);
+            monitor = monitor.BeginWork(ScmClientResources.GETTING_BASELINES, MAX_THREADS_DEFAULT);
 
             try
             {
@@ -1403,7 +1403,7 @@ namespace com.ibm.team.scm.client
                 return null;
             }
 
-            monitor = ProgressMonitorUtil.BeginWork(monitor, ScmClientResources.GETTING_CONSOLIDATED_CHANGES, 20);
+            monitor = monitor.BeginWork(ScmClientResources.GETTING_CONSOLIDATED_CHANGES, 20);
 
             ScmConsolidatedChangesReport report = null;
 
@@ -1450,7 +1450,7 @@ namespace com.ibm.team.scm.client
             return null;
         }
 
-        monitor = ProgressMonitorUtil.BeginWork(monitor, ScmClientResources.GETTING_CONSOLIDATED_CHANGES, 20);
+        monitor = monitor.BeginWork(ScmClientResources.GETTING_CONSOLIDATED_CHANGES, 20);
 
         ScmConsolidatedChangeSetsPathReport report = null;
 

@@ -9,7 +9,8 @@ namespace com.ibm.team.foundation.core.operationrunner
 
         string Subtask { set; }
 
-        void BeginWork(string name, int totalWork);
+        /// <returns>this monitor, so that callers may write monitor = monitor.BeginWork(...)</returns>
+        IProgressMonitor BeginWork(string name, int totalWork);
 
         void Worked(int work);
 

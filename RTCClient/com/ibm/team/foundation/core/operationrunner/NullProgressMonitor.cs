@@ -9,8 +9,9 @@ namespace com.ibm.team.foundation.core.operationrunner
 
         public string Subtask { set { } }
 
-        public void BeginWork(string name, int totalWork)
+        public IProgressMonitor BeginWork(string name, int totalWork)
         {
+            return this;
         }
 
         public void Worked(int work)

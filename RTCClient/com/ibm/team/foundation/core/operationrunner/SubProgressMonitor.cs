@@ -30,13 +30,14 @@ namespace com.ibm.team.foundation.core.operationrunner
             set { parent.Subtask = value; }
         }
 
-        public void BeginWork(string name, int totalWork)
+        public IProgressMonitor BeginWork(string name, int totalWork)
         {
             this.totalWork = totalWork;
             if (!string.IsNullOrEmpty(name))
             {
                 parent.Subtask = name;
             }
+            return this;
         }
 
         public void Worked(int work)

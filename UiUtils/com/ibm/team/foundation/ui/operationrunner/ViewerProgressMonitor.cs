@@ -39,7 +39,7 @@ namespace com.ibm.team.foundation.ui.operationrunner
             }
         }
 
-        public void BeginWork(string name, int totalWork)
+        public IProgressMonitor BeginWork(string name, int totalWork)
         {
             lock (stateLock)
             {
@@ -52,6 +52,7 @@ namespace com.ibm.team.foundation.ui.operationrunner
                 }
             }
             Update();
+            return this;
         }
 
         public void Worked(int work)
