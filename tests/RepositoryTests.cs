@@ -2,7 +2,9 @@ using System;
 using System.IO;
 using com.ibm.team.repository.client;
 using com.ibm.team.repository.client.internalimpl;
+using com.ibm.team.process.client.internalimpl;
 using com.ibm.team.repository.common;
+using com.ibm.team.repository.common.exception;
 using Xunit;
 
 namespace com.ibm.team.tests
@@ -25,23 +27,34 @@ namespace com.ibm.team.tests
                 // the licence service refuses to terminate the lease; the logout goes on
                 repository.Logout();
                 Assert.Equal(TeamRepositoryState.LOGGED_OUT, repository.State);
+
+                // a service call after the logout fails as the callers expect, through the REST proxy
+                Assert.Throws<AuthenticationRequiredException>(() => ProcessClient.DefaultInstance.GetAllProjectAreas(repository, null));
             }
         }
 
         [Fact]
-        public void WrongPasswordFailsOnce()
+        public void WrongPasswordTwiceThenRightLogsIn()
         {
             using (StandIn standIn = new StandIn())
             {
                 ITeamRepository repository = standIn.Repository("bob", "wrong");
                 StandIn.LoginHandler handler = new StandIn.LoginHandler();
 
-                repository.Login(handler);
+                for (int i = 0; i < 2; i++)
+                {
+                    repository.Login(handler);
 
-                Assert.Equal(TeamRepositoryErrorState.LOGIN_FAILED, repository.ErrorState);
-                Assert.False(string.IsNullOrEmpty(repository.ErrorMessage));
-                Assert.NotEqual(TeamRepositoryState.AUTHENTICATED, repository.State);
-                Assert.Null(TeamPlatform.GetTeamRepositoryClient().GetCurrentLoggedInContributor(repository));
+                    Assert.Equal(TeamRepositoryErrorState.LOGIN_FAILED, repository.ErrorState);
+                    Assert.False(string.IsNullOrEmpty(repository.ErrorMessage));
+                    Assert.NotEqual(TeamRepositoryState.AUTHENTICATED, repository.State);
+                    Assert.Null(TeamPlatform.GetTeamRepositoryClient().GetCurrentLoggedInContributor(repository));
+                }
+
+                // each failed login closed its response: the third does not wait for a free connection
+                repository.ConnectionInfo.Password = "bob-pw";
+                repository.Login(handler);
+                Assert.Equal(TeamRepositoryState.AUTHENTICATED, repository.State);
             }
         }
 

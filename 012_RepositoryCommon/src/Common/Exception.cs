@@ -13,8 +13,10 @@ namespace com.ibm.team.repository.common.exception
     /// 
     [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Maintainability", "CA1032:ImplementStandardExceptionConstructors", Justification="This exception is never expected to be created directly by user code. Only these constructors are implemented." )]
     [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Maintainability", "CA1missingsummary:MissingSummaryDocumentation", Justification="This exception is never expected to be created directly by user code. Only these constructors are implemented." )]
+    [Serializable]
     public class RepositoryConnectionException : TeamRepositoryException
     {
+        [NonSerialized]
         private readonly ITeamRepository repository;
         
         public RepositoryConnectionException(String message, ITeamRepository repository) : this(message, repository, null) { }
@@ -40,6 +42,7 @@ namespace com.ibm.team.repository.common.exception
     /// 
     [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Maintainability", "CA1032:ImplementStandardExceptionConstructors", Justification="This exception is never expected to be created directly by user code. Only these constructors are implemented." )]
     [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Maintainability", "CA1missingsummary:MissingSummaryDocumentation", Justification="This exception is never expected to be created directly by user code. Only these constructors are implemented." )]
+    [Serializable]
     public class AuthenticationFailedException : RepositoryConnectionException
     {
         public AuthenticationFailedException(ITeamRepository repository) : this(string.Format(RepositoryCommonResources.AuthenticationFailed, repository.ConnectionInfo.RepositoryURI), repository) { }
@@ -51,6 +54,7 @@ namespace com.ibm.team.repository.common.exception
     /// AuthenticationRequiredException is thrown when a protected resource is requested from the server.
     /// Username and password need to be passed to gain access on the protected resource.
     /// </summary>
+    [Serializable]
     public class AuthenticationRequiredException : RepositoryConnectionException
     {
         public AuthenticationRequiredException(ITeamRepository repository) : this(string.Format(RepositoryCommonResources.AuthenticationRequired, repository.ConnectionInfo.RepositoryURI), repository) { }
@@ -66,6 +70,7 @@ namespace com.ibm.team.repository.common.exception
     /// 
     [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Maintainability", "CA1032:ImplementStandardExceptionConstructors", Justification="This exception is never expected to be created directly by user code. Only these constructors are implemented." )]
     [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Maintainability", "CA1missingsummary:MissingSummaryDocumentation", Justification="This exception is never expected to be created directly by user code. Only these constructors are implemented." )]
+    [Serializable]
     public class ProxyAuthenticationFailedException : RepositoryConnectionException
     {
         public ProxyAuthenticationFailedException(ITeamRepository repository) : this(string.Format(RepositoryCommonResources.AuthenticationRequired, repository.ConnectionInfo.IsProxyEnabled ? repository.ConnectionInfo.ProxyHost : repository.ConnectionInfo.RepositoryURI), repository) { }
@@ -81,6 +86,7 @@ namespace com.ibm.team.repository.common.exception
     /// 
     [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Maintainability", "CA1032:ImplementStandardExceptionConstructors", Justification="This exception is never expected to be created directly by user code. Only these constructors are implemented." )]
     [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Maintainability", "CA1missingsummary:MissingSummaryDocumentation", Justification="This exception is never expected to be created directly by user code. Only these constructors are implemented." )]
+    [Serializable]
     public class ProxyAuthenticationRequiredException : RepositoryConnectionException
     {
         public ProxyAuthenticationRequiredException(ITeamRepository repository) : this(string.Format(RepositoryCommonResources.AuthenticationRequired, repository.ConnectionInfo.IsProxyEnabled ? repository.ConnectionInfo.ProxyHost : repository.ConnectionInfo.RepositoryURI), repository) { }
@@ -93,8 +99,10 @@ namespace com.ibm.team.repository.common.exception
     /// </summary>
     [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Maintainability", "CA1032:ImplementStandardExceptionConstructors", Justification="Default does not apply because constructor throws exception if no repository is passed")]
     [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Maintainability", "CA1missingsummary:MissingSummaryDocumentation", Justification="This exception is never expected to be created directly by user code. Only these constructors are implemented." )]
+    [Serializable]
     public class UnknownRepositoryException : TeamRepositoryException
     {
+        [NonSerialized]
         private readonly ITeamRepository[] knownRepositories;
         private readonly System.String repositoryURL;
 
@@ -151,6 +159,7 @@ namespace com.ibm.team.repository.common.exception
     /// 
     [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Maintainability", "CA1032:ImplementStandardExceptionConstructors", Justification="This exception is never expected to be created directly by user code. Only these constructors are implemented." )]
     [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Maintainability", "CA1missingsummary:MissingSummaryDocumentation", Justification="This exception is never expected to be created directly by user code. Only these constructors are implemented." )]
+    [Serializable]
     public class RepositoryConnectionTimedoutException : RepositoryConnectionException
     {
         public RepositoryConnectionTimedoutException(String message, ITeamRepository repository) : base(message, repository) { }

@@ -8,8 +8,10 @@ namespace com.ibm.team.repository.common.exception
     /// 
     [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Maintainability", "CA1032:ImplementStandardExceptionConstructors", Justification="This exception is never expected to be created directly by user code. Only these constructors are implemented." )]
     [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Maintainability", "CA1missingsummary:MissingSummaryDocumentation", Justification="This exception is never expected to be created directly by user code. Only these constructors are implemented." )]
+    [Serializable]
     public class ServerRenamedException : TeamRepositoryException
     {
+        [NonSerialized]
         private readonly ITeamRepository repository;
 
         public ServerRenamedException(String message,ITeamRepository repository) : this(message, repository, null) { }

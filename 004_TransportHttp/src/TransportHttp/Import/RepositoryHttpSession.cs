@@ -786,6 +786,7 @@ namespace com.ibm.team.repository.service.transport.http
 			{
 				if (authMsg.Equals(AUTH_FAILED_MSG))
 				{
+					webResponse.Close();
 					throw new com.ibm.team.repository.common.exception.AuthenticationFailedException(RepositoryHttpTransportResources.AuthenticationFailed, (com.ibm.team.repository.common.ITeamRepository)null);
 				}
 				else if (authMsg.Equals(AUTH_REQUIRED_MSG))

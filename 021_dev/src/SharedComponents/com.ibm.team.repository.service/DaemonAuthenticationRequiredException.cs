@@ -4,6 +4,7 @@ namespace com.ibm.team.foundation.service {
     /// <summary>
     /// This exception indicates the deamon is not yet authenticated - like when the repository isn't started.
     /// </summary>
+    [Serializable]
     public class DaemonAuthenticationRequiredException : com.ibm.team.repository.TeamRepositoryException {
         /// <summary>
         /// Constructor that accepts a message to represent the error.

@@ -6,6 +6,7 @@ namespace com.ibm.team.repository.service.rest.internalimpl
 	/// A failed OSLC request: the server asks for an OAuth authorization, whose URL it names
 	/// in the header X-jazz-web-oauth-url.
 	/// </summary>
+	[System.Serializable]
 	public class OSLCTeamRepositoryException : TeamRepositoryException
 	{
 		public OSLCTeamRepositoryException(TeamRepositoryException cause, WebResponse response)

@@ -5,6 +5,7 @@ namespace com.ibm.team.foundation.service.jsonserializer
     /// <summary>
     /// A Serialization Exception class for the Client SDK. 
     /// </summary>
+    [Serializable]
     public class SerializerException : System.Exception
     {
 

@@ -25,6 +25,7 @@ namespace com.ibm.team.foundation.service
     /// An exception that indicates that a transport-level exception has occurred.
     /// This will typically be a 404 or 500 error or similar.
     /// </summary>
+    [Serializable]
     public class RestTransportException : Exception
     {
         public RestTransportException(String message)
@@ -40,6 +41,7 @@ namespace com.ibm.team.foundation.service
     /// <summary>
     /// An exception that indicates an authentication failure  
     /// </summary>
+    [Serializable]
     public class RestAuthenticationException : RestTransportException
     {
         public RestAuthenticationException(String message)
@@ -52,6 +54,7 @@ namespace com.ibm.team.foundation.service
         }
     }
 
+    [Serializable]
     public class RestHttpException : RestTransportException
     {
         public RestHttpException(String message)

@@ -596,6 +596,7 @@ namespace com.ibm.team.foundation.service.jsondeserializer
     /// <summary>
     /// A Deserialization Exception class for the Client SDK. 
     /// </summary>
+    [Serializable]
     public class DeserializerException : com.ibm.team.foundation.core.exception.CoreException
     {
         private readonly string jsonString;
