@@ -1,0 +1,47 @@
+using System.Resources;
+
+namespace com.ibm.team.scm.ui
+{
+    /// <summary>
+    /// The texts of the SCM UI library that the Explorer parts show (menu labels, notifications,
+    /// accept and check-in messages), read from ScmUILibraryCommonMessages.resx.
+    /// </summary>
+    public static class ScmUILibraryCommonMessages
+    {
+        private static readonly ResourceManager resources = new ResourceManager(
+            "com.ibm.team.scm.ui.ScmUILibraryCommonMessages", typeof(ScmUILibraryCommonMessages).Assembly);
+
+        public static readonly string ACCEPT_TITLE = resources.GetString("ACCEPT_TITLE");
+        public static readonly string ACCEPT_FILES = resources.GetString("ACCEPT_FILES");
+        public static readonly string ACCEPT_FAILED_USE_PC = resources.GetString("ACCEPT_FAILED_USE_PC");
+        public static readonly string Accept_More_Than_Selected_Warning = resources.GetString("Accept_More_Than_Selected_Warning");
+        public static readonly string ERROR_GETTING_CHANGESETINFO = resources.GetString("ERROR_GETTING_CHANGESETINFO");
+        public static readonly string CheckInFailureTitle = resources.GetString("CheckInFailureTitle");
+        public static readonly string CheckInFailureMessage = resources.GetString("CheckInFailureMessage");
+        public static readonly string CheckLogFiles = resources.GetString("CheckLogFiles");
+        public static readonly string OpenLogsShell = resources.GetString("OpenLogsShell");
+        public static readonly string RepositoryNotConnected = resources.GetString("RepositoryNotConnected");
+        public static readonly string RepositoryNotConnectedAction = resources.GetString("RepositoryNotConnectedAction");
+        public static readonly string ConflictTitle = resources.GetString("ConflictTitle");
+        public static readonly string ConflictDetailedMessage = resources.GetString("ConflictDetailedMessage");
+        public static readonly string LocalConflictTitle = resources.GetString("LocalConflictTitle");
+        public static readonly string LocalConflictDetailedMessage = resources.GetString("LocalConflictDetailedMessage");
+        public static readonly string NewIncomingChangesTitle = resources.GetString("NewIncomingChangesTitle");
+        public static readonly string NewIncomingChangesMessage = resources.GetString("NewIncomingChangesMessage");
+        public static readonly string NewIncomingChangesDetailedMessage = resources.GetString("NewIncomingChangesDetailedMessage");
+        public static readonly string NewResourcesAddedTitle = resources.GetString("NewResourcesAddedTitle");
+        public static readonly string NewFilesAddedMessage = resources.GetString("NewFilesAddedMessage");
+        public static readonly string NewFilesAddedDetailedMessage = resources.GetString("NewFilesAddedDetailedMessage");
+        public static readonly string NewFoldersAddedMessage = resources.GetString("NewFoldersAddedMessage");
+        public static readonly string NewFoldersAddedDetailedMessage = resources.GetString("NewFoldersAddedDetailedMessage");
+        public static readonly string NewFilesAndFoldersAddedMessage = resources.GetString("NewFilesAndFoldersAddedMessage");
+        public static readonly string NewFilesAndFoldersAddedDetailedMessage = resources.GetString("NewFilesAndFoldersAddedDetailedMessage");
+        public static readonly string ResourcesDeleted = resources.GetString("ResourcesDeleted");
+        public static readonly string FileDeletedMessageWithAction = resources.GetString("FileDeletedMessageWithAction");
+        public static readonly string FolderDeletedMessageWithAction = resources.GetString("FolderDeletedMessageWithAction");
+        public static readonly string WorkspaceOutOfSyncTitle = resources.GetString("WorkspaceOutOfSyncTitle");
+        public static readonly string WorkspaceOutOfSyncMessage = resources.GetString("WorkspaceOutOfSyncMessage");
+        public static readonly string OpenLocalFile = resources.GetString("OpenLocalFile");
+        public static readonly string OpenRemoteFile = resources.GetString("OpenRemoteFile");
+    }
+}

@@ -1,0 +1,18 @@
+using com.ibm.team.foundation.core.preferences;
+
+namespace com.ibm.team.scm.common
+{
+    /// <summary>
+    /// The compare options the host sets for the compare editor: the external tool in use and when
+    /// to use it. The tool and the configuration are the preference types of the same name.
+    /// </summary>
+    public interface IExternalCompareOptions : IExternalCompareTool, IExternalCompareConfiguration
+    {
+    }
+
+    /// <summary>How the host opens a local file (its associated program in Explorer).</summary>
+    public interface IFileOpenUtility
+    {
+        void OpenFile(string path, bool special);
+    }
+}
