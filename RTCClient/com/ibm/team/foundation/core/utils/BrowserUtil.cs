@@ -1,0 +1,19 @@
+using System.Diagnostics;
+using com.ibm.team.RTC.NET.diagnostic;
+
+namespace com.ibm.team.foundation.core.utils
+{
+    /// <summary>
+    /// Opens web addresses in the browser the user chose as the default one.
+    /// </summary>
+    public static class BrowserUtil
+    {
+        public static void OpenInDefaultBrowser(string url)
+        {
+            RTCTrace.Msg(TraceLevel.Info, "BrowserUtil: opening " + url);
+            ProcessStartInfo info = new ProcessStartInfo(url);
+            info.UseShellExecute = true;
+            Process.Start(info);
+        }
+    }
+}
