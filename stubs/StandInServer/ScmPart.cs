@@ -20,9 +20,9 @@ namespace com.ibm.team.stubs
         private const int DEFAULT_PAGE = 100;
 
         private StandInServer server;
-        private List<Dictionary<string, object>> components;
-        private List<Dictionary<string, object>> changeSets;
-        private List<Dictionary<string, object>> workspaces;
+        internal List<Dictionary<string, object>> components;
+        internal List<Dictionary<string, object>> changeSets;
+        internal List<Dictionary<string, object>> workspaces;
         private List<Dictionary<string, object>> baselineSets;
 
         public void Register(StandInServer server)
@@ -234,7 +234,7 @@ namespace com.ibm.team.stubs
 
         // ---- the model ----
 
-        private Dictionary<string, object> FindWorkspace(string itemId)
+        internal Dictionary<string, object> FindWorkspace(string itemId)
         {
             Dictionary<string, object> workspace = workspaces.FirstOrDefault(w => Equals(w["itemId"], itemId));
             if (workspace == null)
@@ -244,7 +244,7 @@ namespace com.ibm.team.stubs
             return workspace;
         }
 
-        private Dictionary<string, object> FindComponent(string itemId)
+        internal Dictionary<string, object> FindComponent(string itemId)
         {
             Dictionary<string, object> component = components.FirstOrDefault(c => Equals(c["itemId"], itemId));
             if (component == null)
@@ -254,7 +254,7 @@ namespace com.ibm.team.stubs
             return component;
         }
 
-        private static ArrayList WorkspaceComponents(Dictionary<string, object> workspace)
+        internal static ArrayList WorkspaceComponents(Dictionary<string, object> workspace)
         {
             return (ArrayList) workspace["components"];
         }
@@ -366,7 +366,7 @@ namespace com.ibm.team.stubs
             return int.TryParse(request.Get(name), out value) ? value : fallback;
         }
 
-        private static string NewId()
+        internal static string NewId()
         {
             return "_" + Guid.NewGuid().ToString("N").Substring(0, 23);
         }

@@ -1,4 +1,4 @@
-// STAND-IN: plays the team server (and, later, the local SCM daemon) for the client's own code,
+// STAND-IN: plays the team server and the local SCM daemon (DaemonPart) for the client's own code,
 // because neither can be had here. It is not the product's server: it answers exactly the requests
 // the project's code sends, in the envelope its Deserializer reads, computing each answer from an
 // in-memory model loaded from stubs/data/*.json and changed by the POSTs.

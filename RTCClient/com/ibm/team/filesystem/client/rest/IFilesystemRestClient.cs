@@ -1,0 +1,45 @@
+using com.ibm.team.filesystem.client.rest.parameters;
+using com.ibm.team.filesystem.rest.client.changeset;
+using com.ibm.team.filesystem.rest.client.core;
+using com.ibm.team.filesystem.rest.client.resource;
+using com.ibm.team.filesystem.rest.client.sync;
+using com.ibm.team.foundation.core.operationrunner;
+using com.ibm.team.foundation.dtos;
+using com.ibm.team.scm.rich.rest.dto;
+
+namespace com.ibm.team.filesystem.client.rest
+{
+    /// <summary>
+    /// The services of the local SCM daemon, which keeps the sandboxes: their shares, the base version of
+    /// each loaded file, and the work done on the files against the repository workspaces.
+    /// </summary>
+    [RestServiceName("com.ibm.team.filesystem.client.rest.IFilesystemRestClient")]
+    public interface IFilesystemRestClient
+    {
+        ResourcePropertiesDTO getResourceProperties(ParmsResourceProperties parms, IProgressMonitor monitor);
+
+        string getRepositoryUrl(ParmsRepository parms, IProgressMonitor monitor);
+
+        /// <summary>Loads components of a repository workspace into the sandbox, making it one.</summary>
+        void postLoad(ParmsLoad parms, IProgressMonitor monitor);
+
+        /// <summary>Compares the files with their base and the workspaces with their flow targets.</summary>
+        SyncDTO getSync(ParmsSandbox parms, IProgressMonitor monitor);
+
+        CheckInResultDTO postCheckin(ParmsCheckin parms, IProgressMonitor monitor);
+
+        /// <summary>Puts the base version of changed files back.</summary>
+        void postUndo(ParmsVersionables parms, IProgressMonitor monitor);
+
+        /// <summary>Locks the files in the flow target of their workspace (unlock when lock is false).</summary>
+        void postLock(ParmsLock parms, IProgressMonitor monitor);
+
+        /// <summary>Adds the files to the .jazzignore of their folder (removes them when ignore is false).</summary>
+        void postIgnore(ParmsIgnore parms, IProgressMonitor monitor);
+
+        /// <summary>Moves or renames a file or folder of the sandbox; checked in, the move is made in the repository.</summary>
+        void postMove(ParmsMove parms, IProgressMonitor monitor);
+
+        WorkspaceDetailsDTO getWorkspaceDetails(ParmsWorkspaceDetails parms, IProgressMonitor monitor);
+    }
+}

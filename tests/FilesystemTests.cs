@@ -1,0 +1,134 @@
+using System;
+using System.IO;
+using System.Linq;
+using com.ibm.team.filesystem.client;
+using com.ibm.team.filesystem.client.registry;
+using com.ibm.team.filesystem.rest.client.changeset;
+using com.ibm.team.filesystem.rest.client.resource;
+using com.ibm.team.foundation.core.operationrunner;
+using com.ibm.team.repository.common;
+using com.ibm.team.scm.client;
+using Xunit;
+
+namespace com.ibm.team.tests
+{
+    /// <summary>FilesystemClient, SyncCache and SandboxUtil against the stand-in's daemon part, on a temporary sandbox.</summary>
+    public class FilesystemTests
+    {
+        private const string ALICE_WORKSPACE = "_WorkspaceAlice0000000001";
+        private const string CORE = "_CompCore0000000000000001";
+
+        private readonly FilesystemClient client = FilesystemClient.DefaultInstance;
+
+        /// <summary>Alice's workspace loaded into a new folder, the daemon setting pointed at the stand-in, the sandbox made current.</summary>
+        private static string Sandbox(StandIn standIn, out ITeamRepository repository)
+        {
+            Environment.SetEnvironmentVariable(FilesystemClient.DAEMON_URL_SETTING, standIn.Server.Url.Replace("/jazz/", "/"));
+            repository = standIn.LoggedIn("alice");
+            string sandbox = Path.Combine(Path.GetTempPath(), "sandbox-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(sandbox);
+            FilesystemClient.DefaultInstance.Load(repository, sandbox, ALICE_WORKSPACE, new[] { CORE }, new NullProgressMonitor());
+            SyncCache.Instance.SetCurrentCopyFileArea(sandbox, new NullProgressMonitor());
+            return sandbox;
+        }
+
+        [Fact]
+        public void LoadsAWorkspaceIntoASandbox()
+        {
+            using (StandIn standIn = new StandIn())
+            {
+                ITeamRepository repository;
+                string sandbox = Sandbox(standIn, out repository);
+                string main = Path.Combine(sandbox, "src", "main.c");
+
+                Assert.True(SandboxUtil.IsAnExistingSandbox(sandbox));
+                Assert.Equal(sandbox, client.GetCopyFileArea(main));
+                Assert.Equal(Path.Combine(sandbox, "src"), SandboxUtil.GetShareRoot(main));
+                Assert.Equal("int main() { return parse(); }\n", File.ReadAllText(main));
+                ResourcePropertiesDTO properties = client.GetResourceProperties(sandbox, main, new NullProgressMonitor());
+                Assert.True(properties.Shared && !properties.Dirty);
+                Assert.Equal(new[] { "_FileMain0000000000000001", "Core", ALICE_WORKSPACE, "/src/main.c" },
+                    new[] { properties.ItemId, properties.Share.ComponentName, properties.Share.ContextItemId, properties.RemotePath });
+                Assert.Equal(repository.ConnectionInfo.RepositoryURI, client.GetRepositoryUrl(properties.Share.RepositoryId));
+
+                // outside every sandbox: no copy file area, and it cannot be made current
+                string outside = Path.GetTempPath();
+                Assert.Null(client.GetCopyFileArea(outside));
+                Assert.Null(SandboxUtil.GetShareRoot(outside));
+                Assert.Throws<ResourceNotFoundException>(() => SyncCache.Instance.SetCurrentCopyFileArea(outside, new NullProgressMonitor()));
+            }
+        }
+
+        [Fact]
+        public void FindsLocalChanges()
+        {
+            using (StandIn standIn = new StandIn())
+            {
+                ITeamRepository repository;
+                string sandbox = Sandbox(standIn, out repository);
+                string main = Path.Combine(sandbox, "src", "main.c");
+                string added = Path.Combine(sandbox, "src", "new.c");
+                string ignored = Path.Combine(sandbox, "src", "build.log");
+                File.WriteAllText(main, "changed\n");
+                File.WriteAllText(added, "new\n");
+                File.WriteAllText(ignored, "log\n");
+                client.IgnoreResources(sandbox, new[] { ignored }, true, new NullProgressMonitor());
+
+                Assert.True(client.GetResourceProperties(sandbox, main, new NullProgressMonitor()).Dirty);
+                Assert.Equal(new[] { "_FileMain0000000000000001" }, SyncCache.Instance.GetTargetVersionableIdsForLocalChange(main, new NullProgressMonitor()));
+                SyncInfo newFile = SyncCache.Instance.GetSyncInfo(added, new NullProgressMonitor());
+                Assert.True(newFile.Unresolved && newFile.Addition && !newFile.Shared);
+                Assert.True(SyncCache.Instance.GetSyncInfo(ignored, new NullProgressMonitor()).Ignored);
+                Assert.Equal(new[] { "src/.jazzignore", "src/main.c", "src/new.c" },
+                    SyncCache.Instance.GetUnresolvedFiles(new NullProgressMonitor()).Select(u => u.path.Substring(sandbox.Length + 1).Replace('\\', '/')).OrderBy(p => p).ToArray());
+            }
+        }
+
+        [Fact]
+        public void ChecksInAndUndoes()
+        {
+            using (StandIn standIn = new StandIn())
+            {
+                ITeamRepository repository;
+                string sandbox = Sandbox(standIn, out repository);
+                string main = Path.Combine(sandbox, "src", "main.c");
+                string util = Path.Combine(sandbox, "src", "util.c");
+                File.WriteAllText(main, "int main() { return 1; }\n");
+                File.WriteAllText(util, "int util = 2;\n");
+
+                CheckInResultDTO result = client.CheckInVersionables(sandbox, repository.ConnectionInfo.RepositoryURI, ALICE_WORKSPACE, CORE, null, "Two files",
+                    new[] { "_FileMain0000000000000001", "_FileUtil0000000000000002" }, null, null, new NullProgressMonitor());
+                Assert.Single(result.ChangeSetsCommitted);
+                Assert.False(client.GetResourceProperties(sandbox, main, new NullProgressMonitor()).Dirty);
+                Assert.False(client.GetResourceProperties(sandbox, util, new NullProgressMonitor()).Dirty);
+                OutgoingFileSyncInformation[] outgoing;
+                SyncCache.Instance.GetActiveChangesetDataForOutgoingFiles(new[] { "_FileMain0000000000000001", "_FileUtil0000000000000002" }, out outgoing, new NullProgressMonitor());
+                Assert.All(outgoing, o => Assert.Equal(result.ChangeSetsCommitted[0], o.changesetId));
+                Assert.Equal("Two files", ScmClient.DefaultInstance.GetFileHistory(repository, ALICE_WORKSPACE, CORE, "_FileUtil0000000000000002", new NullProgressMonitor()).ChangeSets[0].Comment);
+
+                File.WriteAllText(main, "undone\n");
+                client.Undo(sandbox, new[] { main }, null, new NullProgressMonitor());
+                Assert.Equal("int main() { return 1; }\n", File.ReadAllText(main));
+            }
+        }
+
+        [Fact]
+        public void LocksAndUnlocksInTheStream()
+        {
+            using (StandIn standIn = new StandIn())
+            {
+                ITeamRepository repository;
+                string sandbox = Sandbox(standIn, out repository);
+                string main = Path.Combine(sandbox, "src", "main.c");
+
+                client.LockResources(sandbox, new[] { main }, true, new NullProgressMonitor());
+                Assert.Equal("Alice Adams", client.GetResourceProperties(sandbox, main, new NullProgressMonitor()).LockedBy);
+                Assert.True(SandboxUtil.IsLocked(main));
+                Assert.True(LockedResourcesCache.Instance.GetLockInfo(main).IsUserLock);
+
+                client.LockResources(sandbox, new[] { main }, false, new NullProgressMonitor());
+                Assert.False(SandboxUtil.IsLocked(main));
+            }
+        }
+    }
+}
