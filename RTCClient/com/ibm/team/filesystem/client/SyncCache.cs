@@ -14,7 +14,7 @@ namespace com.ibm.team.filesystem.client
     /// The current sandbox and its synchronization state, which the SCM daemon computes: local changes,
     /// outgoing and incoming change sets of its workspaces, conflicts.
     /// </summary>
-    public class SyncCache
+    public partial class SyncCache
     {
         private const string CORRUPTED = "com.ibm.team.filesystem.client.internal.CorruptedSandboxException";
         private const string MIGRATION = "com.ibm.team.filesystem.client.internal.SandboxMigrationException";
