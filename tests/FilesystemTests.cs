@@ -21,7 +21,7 @@ namespace com.ibm.team.tests
         private readonly FilesystemClient client = FilesystemClient.DefaultInstance;
 
         /// <summary>Alice's workspace loaded into a new folder, the daemon setting pointed at the stand-in, the sandbox made current.</summary>
-        private static string Sandbox(StandIn standIn, out ITeamRepository repository)
+        internal static string Sandbox(StandIn standIn, out ITeamRepository repository)
         {
             Environment.SetEnvironmentVariable(FilesystemClient.DAEMON_URL_SETTING, standIn.Server.Url.Replace("/jazz/", "/"));
             repository = standIn.LoggedIn("alice");

@@ -43,5 +43,34 @@ namespace com.ibm.team.scm.ui
         public static readonly string WorkspaceOutOfSyncMessage = resources.GetString("WorkspaceOutOfSyncMessage");
         public static readonly string OpenLocalFile = resources.GetString("OpenLocalFile");
         public static readonly string OpenRemoteFile = resources.GetString("OpenRemoteFile");
+        public static readonly string CheckInTitle = resources.GetString("CheckInTitle");
+        public static readonly string CheckInError = resources.GetString("CheckInError");
+        public static readonly string NothingToCheckIn = resources.GetString("NothingToCheckIn");
+        public static readonly string CheckInDilemma = resources.GetString("CheckInDilemma");
+        public static readonly string ChangeSetCommentLabel = resources.GetString("ChangeSetCommentLabel");
+        public static readonly string UndoTitle = resources.GetString("UndoTitle");
+        public static readonly string UndoError = resources.GetString("UndoError");
+        public static readonly string SetSandboxTitle = resources.GetString("SetSandboxTitle");
+        public static readonly string SetSandboxError = resources.GetString("SetSandboxError");
+        public static readonly string RefreshSandboxTitle = resources.GetString("RefreshSandboxTitle");
+        public static readonly string RefreshSandboxError = resources.GetString("RefreshSandboxError");
+        public static readonly string UnsetSandboxTitle = resources.GetString("UnsetSandboxTitle");
+        public static readonly string UnsetSandboxError = resources.GetString("UnsetSandboxError");
+        public static readonly string NotInASandbox = resources.GetString("NotInASandbox");
+        public static readonly string LockTitle = resources.GetString("LockTitle");
+        public static readonly string LockError = resources.GetString("LockError");
+        public static readonly string UnlockTitle = resources.GetString("UnlockTitle");
+        public static readonly string UnlockError = resources.GetString("UnlockError");
+        public static readonly string IgnoreTitle = resources.GetString("IgnoreTitle");
+        public static readonly string IgnoreError = resources.GetString("IgnoreError");
+        public static readonly string UnignoreTitle = resources.GetString("UnignoreTitle");
+        public static readonly string UnignoreError = resources.GetString("UnignoreError");
+        public static readonly string MoveTitle = resources.GetString("MoveTitle");
+        public static readonly string MoveError = resources.GetString("MoveError");
+        public static readonly string MoveTargetLabel = resources.GetString("MoveTargetLabel");
+        public static readonly string RenameTitle = resources.GetString("RenameTitle");
+        public static readonly string RenameError = resources.GetString("RenameError");
+        public static readonly string NewNameLabel = resources.GetString("NewNameLabel");
+        public static readonly string InvalidName = resources.GetString("InvalidName");
     }
 }

@@ -1,0 +1,64 @@
+using System.Collections.Generic;
+using System.Linq;
+using com.ibm.team.filesystem.client;
+using com.ibm.team.filesystem.rest.client.changeset;
+using com.ibm.team.filesystem.ui.sandboxexplorer;
+using com.ibm.team.foundation.core.operationrunner;
+
+namespace com.ibm.team.scm.ui.util
+{
+    /// <summary>Check in and undo of the local changes of selected files and folders.</summary>
+    public static class CheckinUndoUtility
+    {
+        /// <summary>
+        /// Checks in the local changes at or below the paths: with a comment into a new change set per component,
+        /// else (or when addToQueue) into the component's current change set, or a new one when it has none.
+        /// </summary>
+        public static void CheckIn(string sandbox, string shareDir, IList<string> paths, bool addToQueue, string comment)
+        {
+            bool toNew = !addToQueue && !string.IsNullOrEmpty(comment);
+            OperationUtil.Run(ScmUILibraryCommonMessages.CheckInTitle, ScmUILibraryCommonMessages.CheckInError,
+                monitor => CheckIn(sandbox, paths, null, toNew, comment, monitor));
+        }
+
+        /// <summary>Checks in the local changes at or below the paths into the change set, or into a new one (with the comment).</summary>
+        public static void CheckinToAChangeset(string sandbox, string shareDir, IList<string> paths, string changeSetId, bool newChangeSet, string comment)
+        {
+            OperationUtil.Run(ScmUILibraryCommonMessages.CheckInTitle, ScmUILibraryCommonMessages.CheckInError,
+                monitor => CheckIn(sandbox, paths, newChangeSet ? null : changeSetId, newChangeSet, comment, monitor));
+        }
+
+        /// <summary>Undoes the local changes of the versionables at or below the paths: their base versions come back.</summary>
+        public static void Undo(string sandbox, string shareDir, IList<string> paths, IList<string> versionableIds)
+        {
+            OperationUtil.Run(ScmUILibraryCommonMessages.UndoTitle, ScmUILibraryCommonMessages.UndoError, monitor =>
+            {
+                FilesystemClient.DefaultInstance.Undo(sandbox, paths.ToArray(), versionableIds == null ? null : versionableIds.ToArray(), monitor);
+                SandboxInformatonCache.DefaultInstance.Refresh(sandbox, paths, monitor);
+            });
+        }
+
+        private static void CheckIn(string sandbox, IList<string> paths, string changeSetId, bool toNew, string comment, IProgressMonitor monitor)
+        {
+            UnresolvedFileSyncInfo[] changes = FilesystemUtil.GetLocalChanges(sandbox, paths, monitor);
+            if (changes.Length == 0)
+            {
+                OperationUtil.Notify(ScmUILibraryCommonMessages.CheckInTitle, ScmUILibraryCommonMessages.NothingToCheckIn);
+                return;
+            }
+            OutgoingFileSyncInformation[] current = toNew || changeSetId != null ? new OutgoingFileSyncInformation[0] : FilesystemUtil.GetCurrentChangeSets(changes, monitor);
+            foreach (IGrouping<string, UnresolvedFileSyncInfo> component in changes.GroupBy(c => c.componentItemId))
+            {
+                UnresolvedFileSyncInfo first = component.First();
+                OutgoingFileSyncInformation active = current.FirstOrDefault(o => o.compSyncDTO.ComponentItemId == component.Key && o.wkspSyncDTO.WorkspaceItemId == first.workspaceItemId);
+                CheckInResultDTO result = FilesystemClient.DefaultInstance.CheckInVersionables(sandbox, first.repositoryUrl, first.workspaceItemId, component.Key,
+                    changeSetId ?? (active == null ? null : active.changesetId), comment, null, component.Select(c => c.path).ToArray(), null, monitor);
+                if (result.CommitDilemma != null && (result.ChangeSetsCommitted == null || result.ChangeSetsCommitted.Length == 0))
+                {
+                    OperationUtil.Notify(ScmUILibraryCommonMessages.CheckInTitle, ScmUILibraryCommonMessages.CheckInDilemma);
+                }
+            }
+            SandboxInformatonCache.DefaultInstance.Refresh(sandbox, paths, monitor);
+        }
+    }
+}

@@ -1,0 +1,143 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using com.ibm.team.filesystem.client;
+using com.ibm.team.filesystem.ui.sandboxexplorer;
+using com.ibm.team.filesystem.ui.util;
+using com.ibm.team.foundation.core.client;
+using com.ibm.team.foundation.core.data;
+using com.ibm.team.foundation.core.operationrunner;
+using com.ibm.team.repository.common;
+using com.ibm.team.scm.ui;
+using com.ibm.team.scm.ui.util;
+using Xunit;
+
+namespace com.ibm.team.tests
+{
+    /// <summary>The SCM UI utilities as the Explorer file commands call them, against the stand-in on a temporary sandbox.</summary>
+    public class FilesystemUITests
+    {
+        private const string ALICE_WORKSPACE = "_WorkspaceAlice0000000001";
+        private const string CORE = "_CompCore0000000000000001";
+
+        private class Notifications : INotificationProvider
+        {
+            public readonly List<string> Messages = new List<string>();
+
+            public void SetNotification(NotificationData notification)
+            {
+                Messages.Add(notification.Message);
+            }
+        }
+
+        private static List<string> Paths(params string[] paths)
+        {
+            return paths.ToList();
+        }
+
+        private static bool Dirty(string sandbox, string path)
+        {
+            return FilesystemClient.DefaultInstance.GetResourceProperties(sandbox, path, new NullProgressMonitor()).Dirty;
+        }
+
+        [Fact]
+        public void ChecksInToNewAndExistingChangeSetsAndUndoes()
+        {
+            using (StandIn standIn = new StandIn())
+            {
+                ITeamRepository repository;
+                string sandbox = FilesystemTests.Sandbox(standIn, out repository);
+                string share = Path.Combine(sandbox, "src"), main = Path.Combine(share, "main.c"), util = Path.Combine(share, "util.c"), added = Path.Combine(share, "new.c");
+                File.WriteAllText(main, "int main() { return 1; }\n");
+                File.WriteAllText(util, "int util = 2;\n");
+
+                CheckinUndoUtility.CheckIn(sandbox, share, Paths(main, util), false, "Two files");
+                Assert.False(Dirty(sandbox, main) || Dirty(sandbox, util));
+                Assert.True(SandboxInformatonCache.DefaultInstance.GetSandboxItemSyncInfo(main).Outgoing);
+
+                // the check-in menu lists the component's outgoing change set; checking in to it adds the new file
+                File.WriteAllText(added, "new\n");
+                FilesystemSandboxUtil.RefreshSandboxChanges(sandbox, Paths(added), new NullProgressMonitor());
+                ChangesetInfo changeSet = SandboxInformatonCache.DefaultInstance.ChangesetInformationCache[new ChangeSetKey(CORE, ALICE_WORKSPACE)].Single();
+                Assert.True(changeSet.IsCurrent);
+                Assert.Equal("Two files", changeSet.ChangesetComment);
+                CheckinUndoUtility.CheckinToAChangeset(sandbox, share, Paths(added), changeSet.ChangeSetId, false, "");
+                Assert.False(Dirty(sandbox, added));
+                OutgoingFileSyncInformation[] outgoing;
+                SyncCache.Instance.GetActiveChangesetDataForOutgoingFiles(new[] { "_FileMain0000000000000001" }, out outgoing, new NullProgressMonitor());
+                Assert.Equal(3, outgoing.Single().changeSetSyncDTO.VersionableItemIds.Length);
+
+                File.WriteAllText(util, "undone\n");
+                CheckinUndoUtility.Undo(sandbox, share, Paths(util), SyncCache.Instance.GetTargetVersionableIdsForLocalChange(util, new NullProgressMonitor()));
+                Assert.Equal("int util = 2;\n", File.ReadAllText(util));
+
+                // nothing to check in: the message, and no new change set
+                Notifications notifications = new Notifications();
+                ClientEnvironment.CurrentINotificationProvider = notifications;
+                try
+                {
+                    CheckinUndoUtility.CheckIn(sandbox, share, Paths(main), false, "Nothing");
+                }
+                finally
+                {
+                    ClientEnvironment.CurrentINotificationProvider = null;
+                }
+                Assert.Equal(new[] { ScmUILibraryCommonMessages.NothingToCheckIn }, notifications.Messages);
+                SyncCache.Instance.GetActiveChangesetDataForOutgoingFiles(new[] { "_FileMain0000000000000001" }, out outgoing, new NullProgressMonitor());
+                Assert.Equal(changeSet.ChangeSetId, outgoing.Single().changesetId);
+            }
+        }
+
+        [Fact]
+        public void LocksIgnoresMovesAndRenames()
+        {
+            using (StandIn standIn = new StandIn())
+            {
+                ITeamRepository repository;
+                string sandbox = FilesystemTests.Sandbox(standIn, out repository);
+                string share = Path.Combine(sandbox, "src"), main = Path.Combine(share, "main.c"), util = Path.Combine(share, "util.c"), log = Path.Combine(share, "build.log");
+
+                LockUnlockUtility.LockResourcesInDefaultFlowTarget(Paths(main), false);
+                Assert.True(SandboxUtil.IsLocked(main) && SandboxInformatonCache.DefaultInstance.GetSandboxItemSyncInfo(main).Locked);
+                LockUnlockUtility.UnlockResourcesInDefaultFlowTarget(Paths(main));
+                Assert.False(SandboxUtil.IsLocked(main));
+
+                File.WriteAllText(log, "log\n");
+                IgnoreUnignoreUtility.Ignore(sandbox, share, Paths(log));
+                Assert.Contains("build.log", File.ReadAllText(Path.Combine(share, ".jazzignore")));
+                Assert.True(SandboxInformatonCache.DefaultInstance.GetSandboxItemSyncInfo(log).Ignored);
+                IgnoreUnignoreUtility.Unignore(sandbox, share, Paths(log));
+                Assert.DoesNotContain("build.log", File.ReadAllText(Path.Combine(share, ".jazzignore")));
+
+                string lib = Path.Combine(share, "lib");
+                MoveFilesUtility.Move(sandbox, Paths(util), lib, new NullProgressMonitor());
+                RenameFilesUtility.Rename(sandbox, main, "start.c", new NullProgressMonitor());
+                Assert.True(File.Exists(Path.Combine(lib, "util.c")) && File.Exists(Path.Combine(share, "start.c")) && !File.Exists(main));
+                Assert.True(SandboxInformatonCache.DefaultInstance.GetSandboxItemSyncInfo(Path.Combine(share, "start.c")).Unresolved);
+                Assert.Subset(new HashSet<string>(SyncCache.Instance.GetUnresolvedFiles(new NullProgressMonitor()).Select(u => u.versionId)),
+                    new HashSet<string> { "_FileMain0000000000000001", "_FileUtil0000000000000002" });
+            }
+        }
+
+        [Fact]
+        public void SetsRefreshesAndUnsetsTheSandbox()
+        {
+            using (StandIn standIn = new StandIn())
+            {
+                ITeamRepository repository;
+                string sandbox = FilesystemTests.Sandbox(standIn, out repository);
+                string main = Path.Combine(sandbox, "src", "main.c");
+
+                FilesystemSandboxUtil.DisconnectSandbox(main);
+                Assert.Null(SyncCache.Instance.GetCopyFileArea());
+                FilesystemSandboxUtil.SetSandboxWithRefresh(main);
+                Assert.Equal(sandbox, SyncCache.Instance.GetCopyFileArea());
+
+                Assert.False(SandboxInformatonCache.DefaultInstance.GetSandboxItemSyncInfo(main).Unresolved);
+                File.WriteAllText(main, "changed\n");
+                FilesystemSandboxUtil.RefreshSandboxAndRemoteChangesWithProgress(main);
+                Assert.True(SandboxInformatonCache.DefaultInstance.GetSandboxItemSyncInfo(main).Unresolved);
+            }
+        }
+    }
+}
