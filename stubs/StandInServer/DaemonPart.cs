@@ -39,6 +39,11 @@ namespace com.ibm.team.stubs
             Service("Ignore", Ignore);
             Service("Move", Move);
             Service("WorkspaceDetails", WorkspaceDetails);
+            Service("Accept", Accept);
+            Service("Deliver", Deliver);
+            Service("Resolve", Resolve);
+            Service("Versionable", GetVersionable);
+            Service("Content", GetContent);
         }
 
         private ScmPart Scm
@@ -69,9 +74,11 @@ namespace com.ibm.team.stubs
             public Dictionary<string, string> added = new Dictionary<string, string>();
         }
 
+        /// <summary>A root folder loaded from a component of a workspace, and the workspace's change sets of it the sandbox has seen.</summary>
         public class Share
         {
             public string root, repositoryUrl, repositoryId, workspaceItemId, componentItemId;
+            public List<string> changeSets = new List<string>();
         }
 
         /// <summary>A loaded file: where it is now (path), its base version (basePath, content, stateId) and an incoming version it conflicts with.</summary>
@@ -237,7 +244,8 @@ namespace com.ibm.team.stubs
                         sandbox.Meta.shares.Add(new Share
                         {
                             root = shareRoot, repositoryUrl = request.Get("repositoryUrl"), repositoryId = request.Get("repositoryId"),
-                            workspaceItemId = (string) workspace["itemId"], componentItemId = componentItemId
+                            workspaceItemId = (string) workspace["itemId"], componentItemId = componentItemId,
+                            changeSets = ChangeSetIds(workspace, componentItemId)
                         });
                     }
                 }
@@ -386,6 +394,7 @@ namespace com.ibm.team.stubs
             {
                 { "repositoryUrl", share.repositoryUrl }, { "workspaceItemId", workspace["itemId"] }, { "workspaceName", workspace["name"] },
                 { "flowTargetItemId", target == null ? null : target["itemId"] },
+                { "outOfSync", sandbox.Meta.shares.Where(s => s.workspaceItemId == share.workspaceItemId).Any(s => !InSync(sandbox, s)) },
                 { "components", componentItemIds.Select(componentItemId =>
                     {
                         List<string> mine = ChangeSetIds(workspace, componentItemId);
@@ -408,6 +417,20 @@ namespace com.ibm.team.stubs
                 { "changeSetItemId", cs["itemId"] }, { "comment", cs["comment"] },
                 { "versionableItemIds", ((IEnumerable) cs["versionables"]).Cast<string>().Select(v => v.Substring(v.IndexOf('/') + 1)).ToList() }
             })).ToList();
+        }
+
+        /// <summary>Whether the workspace's change sets of the share's component are those the sandbox has seen.</summary>
+        private bool InSync(Sandbox sandbox, Share share)
+        {
+            return share.changeSets.SequenceEqual(ChangeSetIds(Scm.FindWorkspace(share.workspaceItemId), share.componentItemId));
+        }
+
+        private void Seen(Sandbox sandbox, Dictionary<string, object> workspace, string componentItemId)
+        {
+            foreach (Share share in sandbox.Meta.shares.Where(s => s.workspaceItemId == (string) workspace["itemId"] && s.componentItemId == componentItemId))
+            {
+                share.changeSets = ChangeSetIds(workspace, componentItemId);
+            }
         }
 
         // ---- check in, undo ----
@@ -435,7 +458,13 @@ namespace com.ibm.team.stubs
                 }));
             }
             List<string> committed = new List<string>();
-            foreach (IGrouping<Share, Change> group in changes.GroupBy(c => sandbox.Meta.shares.First(s => s.componentItemId == c.Share.componentItemId)))
+            List<IGrouping<Share, Change>> groups = changes.GroupBy(c => sandbox.Meta.shares.First(s => s.componentItemId == c.Share.componentItemId)).ToList();
+            List<string> outOfSync = groups.Where(g => !InSync(sandbox, g.Key)).Select(g => g.Key.root).ToList();
+            if (outOfSync.Count > 0)
+            {
+                return StandInServer.Complex(StandInServer.Dto(DTO + "changeset:CheckInResultDTO", new Dictionary<string, object> { { "outOfSyncShares", outOfSync } }));
+            }
+            foreach (IGrouping<Share, Change> group in groups)
             {
                 Dictionary<string, object> workspace = Scm.FindWorkspace(group.Key.workspaceItemId);
                 Dictionary<string, object> changeSet = OutgoingChangeSet(workspace, group.Key.componentItemId, request.Get("changeSetItemId"), request.Get("comment"));
@@ -462,6 +491,7 @@ namespace com.ibm.team.stubs
                     }
                 }
                 committed.Add((string) changeSet["itemId"]);
+                Seen(sandbox, workspace, group.Key.componentItemId);
             }
             Save(sandbox);
             return StandInServer.Complex(StandInServer.Dto(DTO + "changeset:CheckInResultDTO", new Dictionary<string, object> { { "changeSetsCommitted", committed.Distinct().ToList() } }));
@@ -630,6 +660,157 @@ namespace com.ibm.team.stubs
             }
             Save(sandbox);
             return StandInServer.Null();
+        }
+
+        // ---- accept, deliver, conflicts, remote content ----
+
+        /// <summary>The share of the workspace's component, and the change sets named (all when none is).</summary>
+        private Share ShareOf(Sandbox sandbox, Request request)
+        {
+            Share share = sandbox.Meta.shares.FirstOrDefault(s => s.workspaceItemId == request.Get("workspaceItemId") && s.componentItemId == request.Get("componentItemId"));
+            if (share == null)
+            {
+                throw new ServerError(404, "The sandbox holds no share of " + request.Get("componentItemId") + " in " + request.Get("workspaceItemId"), NOT_FOUND);
+            }
+            return share;
+        }
+
+        private static IEnumerable<string> Named(IEnumerable<string> changeSetIds, Request request)
+        {
+            List<string> named = request.GetAll("changeSetItemIds");
+            return changeSetIds.Where(id => named.Count == 0 || named.Contains(id)).ToList();
+        }
+
+        /// <summary>
+        /// Accepts change sets of the flow target into the workspace, writing their files into the sandbox; a file changed
+        /// locally (or in an outgoing change set) keeps its content and is left in conflict with the incoming version.
+        /// </summary>
+        private object Accept(Request request)
+        {
+            Sandbox sandbox = Open(request);
+            Share share = ShareOf(sandbox, request);
+            Dictionary<string, object> workspace = Scm.FindWorkspace(share.workspaceItemId);
+            List<string> mine = ChangeSetIds(workspace, share.componentItemId);
+            List<string> theirs = ChangeSetIds(FlowTarget(workspace), share.componentItemId);
+            List<Change> local = LocalChanges(sandbox);
+            foreach (string changeSetId in Named(theirs.Except(mine), request))
+            {
+                foreach (Dictionary<string, object> change in Changes(ChangeSet(changeSetId)))
+                {
+                    string itemId = (string) change["itemId"];
+                    string content = (string) change["content"];
+                    Item item = sandbox.Meta.items.FirstOrDefault(i => i.itemId == itemId);
+                    if (item != null && (local.Any(c => c.Item == item) || !theirs.Contains(item.stateId)))
+                    {
+                        item.conflictContent = content;
+                        item.conflictStateId = changeSetId;
+                        continue;
+                    }
+                    if (item != null)
+                    {
+                        File.Delete(Full(sandbox, item.path));
+                        sandbox.Meta.items.Remove(item);
+                    }
+                    if (content != null)
+                    {
+                        Write(sandbox, (string) change["path"], content);
+                        sandbox.Meta.items.Add(new Item
+                        {
+                            itemId = itemId, componentItemId = share.componentItemId, path = (string) change["path"], basePath = (string) change["path"],
+                            content = content, stateId = changeSetId
+                        });
+                    }
+                }
+                ((ArrayList) Entry(workspace, share.componentItemId)["changeSets"]).Add(changeSetId);
+            }
+            Seen(sandbox, workspace, share.componentItemId);
+            Save(sandbox);
+            return StandInServer.Null();
+        }
+
+        /// <summary>
+        /// Delivers outgoing change sets to the flow target, noted in its "deliveries" (workspace, change sets, date); a workspace
+        /// that has not accepted all incoming ones may not.
+        /// </summary>
+        private object Deliver(Request request)
+        {
+            Sandbox sandbox = Open(request);
+            Share share = ShareOf(sandbox, request);
+            Dictionary<string, object> workspace = Scm.FindWorkspace(share.workspaceItemId);
+            Dictionary<string, object> target = FlowTarget(workspace);
+            if (target == null)
+            {
+                throw new ServerError(409, workspace["name"] + " has no flow target", NOT_FOUND);
+            }
+            List<string> mine = ChangeSetIds(workspace, share.componentItemId);
+            List<string> theirs = ChangeSetIds(target, share.componentItemId);
+            if (theirs.Except(mine).Any())
+            {
+                throw new ServerError(409, "Accept the incoming change sets of " + target["name"] + " before delivering", "com.ibm.team.scm.common.GapException");
+            }
+            if (Entry(target, share.componentItemId) == null)
+            {
+                ScmPart.WorkspaceComponents(target).Add(new Dictionary<string, object> { { "itemId", share.componentItemId }, { "changeSets", new ArrayList() } });
+            }
+            List<string> delivered = Named(mine.Except(theirs), request).ToList();
+            ((ArrayList) Entry(target, share.componentItemId)["changeSets"]).AddRange(delivered);
+            if (!target.ContainsKey("deliveries"))
+            {
+                target["deliveries"] = new ArrayList();
+            }
+            ((ArrayList) target["deliveries"]).Add(new Dictionary<string, object>
+            {
+                { "workspaceItemId", workspace["itemId"] }, { "changeSets", delivered }, { "date", (long) (DateTime.UtcNow - new DateTime(1970, 1, 1)).TotalMilliseconds }
+            });
+            return StandInServer.Null();
+        }
+
+        /// <summary>Resolves conflicts: with "proposed" the incoming content is written, with "mine" or "merged" the file stays as it is; the incoming version becomes the base.</summary>
+        private object Resolve(Request request)
+        {
+            Sandbox sandbox = Open(request);
+            foreach (string path in request.GetAll("paths"))
+            {
+                string relative = Relative(sandbox, path);
+                Item item = sandbox.Meta.items.FirstOrDefault(i => i.path == relative && i.conflictStateId != null);
+                if (item == null)
+                {
+                    throw new ServerError(404, path + " is not in conflict", NOT_FOUND);
+                }
+                if (request.Get("resolution") == "proposed")
+                {
+                    Write(sandbox, item.path, item.conflictContent);
+                }
+                item.content = item.conflictContent;
+                item.stateId = item.conflictStateId;
+                item.conflictContent = item.conflictStateId = null;
+            }
+            Save(sandbox);
+            return StandInServer.Null();
+        }
+
+        /// <summary>The file at a path of a component in a workspace (or stream): its path, item id and state.</summary>
+        private object GetVersionable(Request request)
+        {
+            string path = (request.Get("path") ?? "").Trim('/');
+            Version version = Files(Scm.FindWorkspace(request.Get("workspaceItemId")), request.Get("componentItemId")).Values.FirstOrDefault(v => v.Path == path);
+            return version == null ? StandInServer.Null() : StandInServer.Complex(StandInServer.Dto("com.ibm.team.scm.rich.rest.dto:ScmVersionable", new Dictionary<string, object>
+            {
+                { "path", "/" + version.Path },
+                { "versionable", StandInServer.Dto("com.ibm.team.scm.rich.rest.dto:ScmHandle", new Dictionary<string, object> { { "itemId", version.ItemId }, { "stateId", version.StateId } }) }
+            }));
+        }
+
+        /// <summary>The content of a state of a file: what the change set of the state wrote.</summary>
+        private object GetContent(Request request)
+        {
+            Dictionary<string, object> change = Scm.changeSets.Where(cs => Equals(cs["itemId"], request.Get("stateId"))).SelectMany(Changes)
+                .LastOrDefault(c => Equals(c["itemId"], request.Get("itemId")));
+            if (change == null || change["content"] == null)
+            {
+                throw new ServerError(404, "No content for the state " + request.Get("stateId") + " of " + request.Get("itemId"), NOT_FOUND);
+            }
+            return StandInServer.Primitive(change["content"]);
         }
 
         // ---- workspaces ----

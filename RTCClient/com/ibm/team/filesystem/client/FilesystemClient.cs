@@ -1,10 +1,12 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using com.ibm.team.filesystem.client.@internal;
 using com.ibm.team.filesystem.client.rest;
 using com.ibm.team.filesystem.client.rest.parameters;
 using com.ibm.team.filesystem.common.exceptions;
 using com.ibm.team.filesystem.rest.client.changeset;
+using com.ibm.team.filesystem.rest.client.core;
 using com.ibm.team.filesystem.rest.client.dilemma;
 using com.ibm.team.filesystem.client.registry;
 using com.ibm.team.filesystem.rest.client.resource;
@@ -12,6 +14,9 @@ using com.ibm.team.filesystem.rest.client.sync;
 using com.ibm.team.foundation.core.operationrunner;
 using com.ibm.team.repository;
 using com.ibm.team.repository.common;
+using com.ibm.team.scm.client;
+using com.ibm.team.scm.rest.dto;
+using com.ibm.team.scm.rich.rest.dto;
 
 namespace com.ibm.team.filesystem.client
 {
@@ -160,6 +165,137 @@ namespace com.ibm.team.filesystem.client
             parms.sourcePath = sourcePath;
             parms.targetPath = targetPath;
             Service().postMove(parms, monitor);
+        }
+
+        public const string RESOLVE_MINE = "mine";
+        public const string RESOLVE_PROPOSED = "proposed";
+        public const string RESOLVE_MERGED = "merged";
+
+        /// <summary>Accepts change sets incoming from the flow target (all when none are named) into the workspace and the sandbox.</summary>
+        public void Accept(string sandbox, string workspaceItemId, string componentItemId, string[] changeSetItemIds, IProgressMonitor monitor)
+        {
+            Service().postAccept(ChangeSets(sandbox, workspaceItemId, componentItemId, changeSetItemIds), monitor);
+        }
+
+        /// <summary>Delivers outgoing change sets (all when none are named) of the workspace to its flow target.</summary>
+        public void Deliver(string sandbox, string workspaceItemId, string componentItemId, string[] changeSetItemIds, IProgressMonitor monitor)
+        {
+            Service().postDeliver(ChangeSets(sandbox, workspaceItemId, componentItemId, changeSetItemIds), monitor);
+        }
+
+        /// <summary>Resolves the conflicts of the files with RESOLVE_MINE, RESOLVE_PROPOSED or RESOLVE_MERGED.</summary>
+        public void Resolve(string sandbox, string[] paths, string resolution, IProgressMonitor monitor)
+        {
+            ParmsResolve parms = new ParmsResolve();
+            parms.sandboxPath = sandbox;
+            parms.paths = paths;
+            parms.resolution = resolution;
+            Service().postResolve(parms, monitor);
+        }
+
+        public WorkspaceDetailsDTO GetWorkspaceDetails(ITeamRepository repository, string workspaceItemId, bool includeFlowTarget, bool includeComponents, IProgressMonitor monitor)
+        {
+            ParmsWorkspaceDetails parms = new ParmsWorkspaceDetails();
+            parms.repositoryUrl = repository.ConnectionInfo.RepositoryURI;
+            parms.workspaceItemId = workspaceItemId;
+            parms.includeFlowTarget = includeFlowTarget;
+            parms.includeComponents = includeComponents;
+            return Service().getWorkspaceDetails(parms, monitor);
+        }
+
+        /// <summary>The flow target of the workspace (context) of a shared file, and what the sandbox knows of the file.</summary>
+        public void GetFlowTargetInfo(ITeamRepository repository, string path, string sandboxPath, string contextItemId, string componentItemId,
+            out string repositoryUrl, out bool isStream, out string workspaceItemId, out string workspaceName, out string pathItemId,
+            out bool pendingChanges, out string shareId, out string iconUrl, IProgressMonitor monitor)
+        {
+            monitor = ProgressMonitorUtil.BeginWork(monitor, "Getting the flow target", 3);
+            try
+            {
+                WorkspaceDetailsDTO context = GetWorkspaceDetails(repository, contextItemId, true, false, new SubProgressMonitor(monitor, 1));
+                if (context.FlowTargetItemId == null)
+                {
+                    throw new ResourceNotFoundException("The workspace " + context.Name + " has no flow target");
+                }
+                WorkspaceDetailsDTO target = GetWorkspaceDetails(repository, context.FlowTargetItemId, false, false, new SubProgressMonitor(monitor, 1));
+                ResourcePropertiesDTO properties = GetResourceProperties(sandboxPath, path, new SubProgressMonitor(monitor, 1));
+                repositoryUrl = target.RepositoryUrl;
+                isStream = target.Stream;
+                workspaceItemId = target.ItemId;
+                workspaceName = target.Name;
+                pathItemId = properties.ItemId;
+                pendingChanges = properties.Dirty;
+                shareId = properties.Share == null ? null : properties.Share.RootVersionableItemId;
+                iconUrl = null;
+            }
+            finally
+            {
+                monitor.Done();
+            }
+        }
+
+        /// <summary>The file at the remote path (relative, as PathUtil gives it) of the component in a workspace or stream.</summary>
+        /// <exception cref="ResourceNotFoundException">there is no such file there</exception>
+        public ScmVersionable GetRemoteItemInfo(ITeamRepository repository, string path, string sandboxPath, string contextItemId, string remoteWorkspaceItemId,
+            string repositoryUrl, string componentItemId, string remotePath, IProgressMonitor monitor)
+        {
+            ParmsVersionable parms = new ParmsVersionable();
+            parms.repositoryUrl = repositoryUrl;
+            parms.workspaceItemId = remoteWorkspaceItemId;
+            parms.componentItemId = componentItemId;
+            parms.path = (remotePath ?? "").Replace(Path.DirectorySeparatorChar, '/');
+            ScmVersionable versionable = Service().getVersionable(parms, monitor);
+            if (versionable == null)
+            {
+                throw new ResourceNotFoundException("No file at " + remotePath + " in the remote workspace of " + path);
+            }
+            return versionable;
+        }
+
+        /// <returns>a temporary file of the name holding the content of the file's state</returns>
+        public string GetRemoteFile(ITeamRepository repository, string workspaceItemId, string componentItemId, string itemId, string stateId, string fileName, IProgressMonitor monitor)
+        {
+            ParmsContent parms = new ParmsContent();
+            parms.repositoryUrl = repository.ConnectionInfo.RepositoryURI;
+            parms.workspaceItemId = workspaceItemId;
+            parms.componentItemId = componentItemId;
+            parms.itemId = itemId;
+            parms.stateId = stateId;
+            string content = Service().getContent(parms, monitor);
+            string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            string file = Path.Combine(folder, fileName);
+            File.WriteAllText(file, content);
+            return file;
+        }
+
+        /// <returns>the change sets that changed the shared file in its workspace, newest first</returns>
+        public ChangeSetDTO[] GetFileHistory(ITeamRepository repository, string sandbox, string path, IProgressMonitor monitor)
+        {
+            monitor = ProgressMonitorUtil.BeginWork(monitor, "Getting the history of " + path, 2);
+            try
+            {
+                ResourcePropertiesDTO properties = GetResourceProperties(sandbox, path, new SubProgressMonitor(monitor, 1));
+                if (!properties.Shared)
+                {
+                    throw new ResourceNotFoundException(path + " is not shared");
+                }
+                return ScmClient.DefaultInstance.GetFileHistory(repository, properties.Share.ContextItemId, properties.Share.ComponentItemId,
+                    properties.ItemId, new SubProgressMonitor(monitor, 1)).ChangeSets;
+            }
+            finally
+            {
+                monitor.Done();
+            }
+        }
+
+        private static ParmsChangeSets ChangeSets(string sandbox, string workspaceItemId, string componentItemId, string[] changeSetItemIds)
+        {
+            ParmsChangeSets parms = new ParmsChangeSets();
+            parms.sandboxPath = sandbox;
+            parms.workspaceItemId = workspaceItemId;
+            parms.componentItemId = componentItemId;
+            parms.changeSetItemIds = changeSetItemIds;
+            return parms;
         }
 
         private IFilesystemRestClient Service()

@@ -122,6 +122,30 @@ namespace com.ibm.team.filesystem.client
             syncInfos = found.ToArray();
         }
 
+        /// <summary>The incoming change sets that change the versionables (of files at the paths of a sandbox).</summary>
+        public void GetChangesetDataForIncomingFiles(string[] paths, string[] versionableItemIds, out IncomingFileSyncInformation[] syncInfos, IProgressMonitor monitor)
+        {
+            SyncDTO sync = Sync(paths.Length > 0 ? SandboxOf(paths[0]) : GetCopyFileArea(), monitor);
+            syncInfos = (from workspace in Workspaces(sync)
+                         from component in workspace.Components ?? new ComponentSyncDTO[0]
+                         from changeSet in component.Incoming ?? new ChangeSetSyncDTO[0]
+                         where changeSet.VersionableItemIds != null && changeSet.VersionableItemIds.Intersect(versionableItemIds).Any()
+                         select new IncomingFileSyncInformation { wkspSyncDTO = workspace, compSyncDTO = component, changeSetSyncDTO = changeSet, changesetId = changeSet.ChangeSetItemId })
+                .ToArray();
+        }
+
+        /// <returns>whether a workspace of the sandbox flows to a target (something to accept from and deliver to)</returns>
+        public bool AnyWorkspaceHasCurrentFlowTarget(string sandbox)
+        {
+            return Workspaces(Sync(sandbox, new NullProgressMonitor())).Any(w => w.FlowTargetItemId != null);
+        }
+
+        /// <returns>the workspaces of the current sandbox changed in the repository since the sandbox last saw them</returns>
+        public List<string> GetOutOfSyncWorkspaceIds(IProgressMonitor monitor)
+        {
+            return Workspaces(Sync(GetCopyFileArea(), monitor)).Where(w => w.OutOfSync).Select(w => w.WorkspaceItemId).ToList();
+        }
+
         /// <returns>the local changes of the current sandbox that are not checked in</returns>
         public UnresolvedFileSyncInfo[] GetUnresolvedFiles(IProgressMonitor monitor)
         {

@@ -26,6 +26,23 @@ namespace com.ibm.team.filesystem.client
         public string changesetId;
     }
 
+    /// <summary>An incoming change set of a component of a workspace that changes a file.</summary>
+    public class IncomingFileSyncInformation
+    {
+        public WorkspaceSyncDTO wkspSyncDTO;
+        public ComponentSyncDTO compSyncDTO;
+        public ChangeSetSyncDTO changeSetSyncDTO;
+        public string changesetId;
+    }
+
+    /// <summary>An incoming baseline of a component of a workspace.</summary>
+    public class IncomingBaselineInformation
+    {
+        public WorkspaceSyncDTO wkspSyncDTO;
+        public ComponentSyncDTO compSyncDTO;
+        public BaselineSyncDTO baselineSyncDTO;
+    }
+
     /// <summary>A repository workspace that a sandbox's workspace flows to.</summary>
     public class TargetWorkspace
     {

@@ -41,5 +41,19 @@ namespace com.ibm.team.filesystem.client.rest
         void postMove(ParmsMove parms, IProgressMonitor monitor);
 
         WorkspaceDetailsDTO getWorkspaceDetails(ParmsWorkspaceDetails parms, IProgressMonitor monitor);
+
+        /// <summary>Accepts incoming change sets of the flow target into the workspace and the sandbox; files changed on both sides are left in conflict.</summary>
+        void postAccept(ParmsChangeSets parms, IProgressMonitor monitor);
+
+        /// <summary>Delivers outgoing change sets of the workspace to its flow target.</summary>
+        void postDeliver(ParmsChangeSets parms, IProgressMonitor monitor);
+
+        /// <summary>Resolves conflicts with "mine", "proposed" or "merged".</summary>
+        void postResolve(ParmsResolve parms, IProgressMonitor monitor);
+
+        /// <summary>The file at a path of a component in a workspace or stream; null when there is none.</summary>
+        ScmVersionable getVersionable(ParmsVersionable parms, IProgressMonitor monitor);
+
+        string getContent(ParmsContent parms, IProgressMonitor monitor);
     }
 }

@@ -83,4 +83,42 @@ namespace com.ibm.team.filesystem.client.rest.parameters
         public bool? includeFlowTarget;
         public bool? includeComponents;
     }
+
+    /// <summary>Change sets of a workspace's component in a sandbox; none named means all.</summary>
+    [Serializable]
+    public class ParmsChangeSets : IParameterWrapper
+    {
+        public string sandboxPath;
+        public string workspaceItemId;
+        public string componentItemId;
+        public string[] changeSetItemIds;
+    }
+
+    [Serializable]
+    public class ParmsResolve : IParameterWrapper
+    {
+        public string sandboxPath;
+        public string[] paths;
+        public string resolution;
+    }
+
+    /// <summary>A path in a component, '/' separated.</summary>
+    [Serializable]
+    public class ParmsVersionable : IParameterWrapper
+    {
+        public string repositoryUrl;
+        public string workspaceItemId;
+        public string componentItemId;
+        public string path;
+    }
+
+    [Serializable]
+    public class ParmsContent : IParameterWrapper
+    {
+        public string repositoryUrl;
+        public string workspaceItemId;
+        public string componentItemId;
+        public string itemId;
+        public string stateId;
+    }
 }

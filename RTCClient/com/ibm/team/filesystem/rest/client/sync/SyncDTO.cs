@@ -56,6 +56,10 @@ namespace com.ibm.team.filesystem.rest.client.sync
         [DataMember(Name = "flowTargetItemId")]
         public string FlowTargetItemId { get; set; }
 
+        /// <summary>Whether the workspace was changed in the repository since the sandbox last saw it.</summary>
+        [DataMember(Name = "outOfSync")]
+        public bool OutOfSync { get; set; }
+
         [DataMember(Name = "components")]
         public ComponentSyncDTO[] Components { get; set; }
     }
@@ -94,5 +98,15 @@ namespace com.ibm.team.filesystem.rest.client.sync
         /// <summary>The versionables the change set changes.</summary>
         [DataMember(Name = "versionableItemIds")]
         public string[] VersionableItemIds { get; set; }
+    }
+
+    [DataContract(Name = "BaselineSyncDTO", Namespace = "com.ibm.team.filesystem.rest.client.sync")]
+    public class BaselineSyncDTO : Value
+    {
+        [DataMember(Name = "baselineItemId")]
+        public string BaselineItemId { get; set; }
+
+        [DataMember(Name = "name")]
+        public string Name { get; set; }
     }
 }
