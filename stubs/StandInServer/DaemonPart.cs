@@ -25,6 +25,7 @@ namespace com.ibm.team.stubs
 
         private StandInServer server;
         private readonly Dictionary<string, string> repositories = new Dictionary<string, string>();
+        private bool autoCheckin;
 
         public void Register(StandInServer server)
         {
@@ -44,6 +45,15 @@ namespace com.ibm.team.stubs
             Service("Resolve", Resolve);
             Service("Versionable", GetVersionable);
             Service("Content", GetContent);
+            Service("CheckinPolicy", r =>
+            {
+                if (r.Method != "POST")
+                {
+                    return StandInServer.Primitive(autoCheckin);
+                }
+                autoCheckin = Flag(r, "autoCheckin");
+                return StandInServer.Null();
+            });
         }
 
         private ScmPart Scm

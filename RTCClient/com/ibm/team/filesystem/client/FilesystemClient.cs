@@ -34,6 +34,7 @@ namespace com.ibm.team.filesystem.client
         private static FilesystemClient instance;
 
         private readonly Dictionary<string, IFilesystemRestClient> services = new Dictionary<string, IFilesystemRestClient>();
+        private FileSystemWatcher watcher;
 
         private FilesystemClient()
         {
@@ -58,6 +59,51 @@ namespace com.ibm.team.filesystem.client
         public string CurrentSandbox
         {
             get { return SyncCache.Instance.GetCopyFileArea(); }
+        }
+
+        /// <summary>Sets the check-in policy of all sandboxes (copy file areas) of the daemon: auto check-in or not.</summary>
+        public void SetCheckinPolicyOnAllCfas(bool autoCheckin, IProgressMonitor monitor)
+        {
+            ParmsCheckinPolicy parms = new ParmsCheckinPolicy();
+            parms.autoCheckin = autoCheckin;
+            Service().postCheckinPolicy(parms, monitor);
+        }
+
+        /// <returns>whether the daemon's policy is to check in the sandboxes' local changes automatically</returns>
+        public bool IsAutoCheckinEnabled(IProgressMonitor monitor)
+        {
+            return Service().getCheckinPolicy(new ParmsCheckinPolicy(), monitor);
+        }
+
+        /// <summary>Watches the files of the current sandbox: a change (but in the metadata folder) raises FilesystemEventMediator.SandboxChanged.</summary>
+        public void EnableSandboxListening(IProgressMonitor monitor)
+        {
+            string sandbox = CurrentSandbox;
+            lock (services)
+            {
+                if (watcher != null)
+                {
+                    watcher.Dispose();
+                    watcher = null;
+                }
+                if (sandbox == null)
+                {
+                    return;
+                }
+                watcher = new FileSystemWatcher(sandbox) { IncludeSubdirectories = true };
+                FileSystemEventHandler changed = (sender, e) =>
+                {
+                    if (!e.FullPath.Contains(SandboxUtil.METADATA_FOLDER))
+                    {
+                        FilesystemEventMediator.DefaultInstance.OnSandboxChanged(sandbox);
+                    }
+                };
+                watcher.Changed += changed;
+                watcher.Created += changed;
+                watcher.Deleted += changed;
+                watcher.Renamed += (sender, e) => changed(sender, e);
+                watcher.EnableRaisingEvents = true;
+            }
         }
 
         /// <returns>the sandbox holding the path, or null when it is in none</returns>

@@ -1,8 +1,9 @@
 using System;
+using com.ibm.team.filesystem.common.events;
 
 namespace com.ibm.team.filesystem.client
 {
-    /// <summary>Events of the sandboxes: one became the current sandbox.</summary>
+    /// <summary>Events of the sandboxes: one became the current sandbox; files of the current sandbox changed (once listening is enabled).</summary>
     public class FilesystemEventMediator
     {
         private static readonly FilesystemEventMediator instance = new FilesystemEventMediator();
@@ -14,6 +15,8 @@ namespace com.ibm.team.filesystem.client
 
         public event EventHandler<SandboxEventArgs> SandboxConnected;
 
+        public event EventHandler<SandboxEventArgs> SandboxChanged;
+
         internal void OnSandboxConnected(string sandbox)
         {
             EventHandler<SandboxEventArgs> handler = SandboxConnected;
@@ -22,15 +25,14 @@ namespace com.ibm.team.filesystem.client
                 handler(this, new SandboxEventArgs(sandbox));
             }
         }
-    }
 
-    public class SandboxEventArgs : EventArgs
-    {
-        public SandboxEventArgs(string sandbox)
+        internal void OnSandboxChanged(string sandbox)
         {
-            Sandbox = sandbox;
+            EventHandler<SandboxEventArgs> handler = SandboxChanged;
+            if (handler != null)
+            {
+                handler(this, new SandboxEventArgs(sandbox));
+            }
         }
-
-        public string Sandbox { get; private set; }
     }
 }

@@ -55,5 +55,10 @@ namespace com.ibm.team.filesystem.client.rest
         ScmVersionable getVersionable(ParmsVersionable parms, IProgressMonitor monitor);
 
         string getContent(ParmsContent parms, IProgressMonitor monitor);
+
+        /// <summary>Sets the check-in policy of all the daemon's sandboxes: whether their local changes are to be checked in automatically.</summary>
+        void postCheckinPolicy(ParmsCheckinPolicy parms, IProgressMonitor monitor);
+
+        bool getCheckinPolicy(ParmsCheckinPolicy parms, IProgressMonitor monitor);
     }
 }

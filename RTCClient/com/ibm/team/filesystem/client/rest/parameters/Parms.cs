@@ -121,4 +121,10 @@ namespace com.ibm.team.filesystem.client.rest.parameters
         public string itemId;
         public string stateId;
     }
+
+    [Serializable]
+    public class ParmsCheckinPolicy : IParameterWrapper
+    {
+        public bool? autoCheckin;
+    }
 }
