@@ -43,6 +43,7 @@ namespace com.ibm.team.stubs
             Service("Accept", Accept);
             Service("Deliver", Deliver);
             Service("Resolve", Resolve);
+            Service("Discard", Discard);
             Service("Versionable", GetVersionable);
             Service("Content", GetContent);
             Service("CheckinPolicy", r =>
@@ -775,7 +776,10 @@ namespace com.ibm.team.stubs
             return StandInServer.Null();
         }
 
-        /// <summary>Resolves conflicts: with "proposed" the incoming content is written, with "mine" or "merged" the file stays as it is; the incoming version becomes the base.</summary>
+        /// <summary>
+        /// Resolves conflicts: with "proposed" the incoming content is written, with "mine" or "merged" the file stays as it is,
+        /// "auto" resolves only a file made the same as the incoming one; the incoming version becomes the base.
+        /// </summary>
         private object Resolve(Request request)
         {
             Sandbox sandbox = Open(request);
@@ -791,10 +795,55 @@ namespace com.ibm.team.stubs
                 {
                     Write(sandbox, item.path, item.conflictContent);
                 }
+                else if (request.Get("resolution") == "auto" && File.ReadAllText(Full(sandbox, item.path)) != item.conflictContent)
+                {
+                    throw new ServerError(409, path + " differs from the incoming version: resolve it with mine, proposed or as merged", NOT_FOUND);
+                }
                 item.content = item.conflictContent;
                 item.stateId = item.conflictStateId;
                 item.conflictContent = item.conflictStateId = null;
             }
+            Save(sandbox);
+            return StandInServer.Null();
+        }
+
+        /// <summary>
+        /// Discards outgoing change sets from the workspace (all when none is named): the sandbox's files go back to the
+        /// workspace's versions without them. Files changed locally must be checked in or undone first.
+        /// </summary>
+        private object Discard(Request request)
+        {
+            Sandbox sandbox = Open(request);
+            Share share = ShareOf(sandbox, request);
+            Dictionary<string, object> workspace = Scm.FindWorkspace(share.workspaceItemId);
+            List<string> discarded = Named(ChangeSetIds(workspace, share.componentItemId).Except(ChangeSetIds(FlowTarget(workspace), share.componentItemId)), request).ToList();
+            List<string> touched = discarded.SelectMany(id => Changes(ChangeSet(id))).Select(c => (string) c["itemId"]).ToList();
+            if (LocalChanges(sandbox).Any(c => touched.Contains(c.ItemId)))
+            {
+                throw new ServerError(409, "Files of the change sets are changed locally: check them in or undo them first", "com.ibm.team.scm.common.StaleDataException");
+            }
+            ArrayList held = (ArrayList) Entry(workspace, share.componentItemId)["changeSets"];
+            discarded.ForEach(held.Remove);
+            Dictionary<string, Version> files = Files(workspace, share.componentItemId);
+            foreach (string itemId in touched.Distinct())
+            {
+                Item item = sandbox.Meta.items.FirstOrDefault(i => i.itemId == itemId);
+                if (item != null)
+                {
+                    File.Delete(Full(sandbox, item.path));
+                    sandbox.Meta.items.Remove(item);
+                }
+                Version version;
+                if (files.TryGetValue(itemId, out version))
+                {
+                    Write(sandbox, version.Path, version.Content);
+                    sandbox.Meta.items.Add(new Item
+                    {
+                        itemId = itemId, componentItemId = share.componentItemId, path = version.Path, basePath = version.Path, content = version.Content, stateId = version.StateId
+                    });
+                }
+            }
+            Seen(sandbox, workspace, share.componentItemId);
             Save(sandbox);
             return StandInServer.Null();
         }

@@ -216,6 +216,8 @@ namespace com.ibm.team.filesystem.client
         public const string RESOLVE_MINE = "mine";
         public const string RESOLVE_PROPOSED = "proposed";
         public const string RESOLVE_MERGED = "merged";
+        /// <summary>Resolves only a file made the same as the incoming version.</summary>
+        public const string RESOLVE_AUTO = "auto";
 
         /// <summary>Accepts change sets incoming from the flow target (all when none are named) into the workspace and the sandbox.</summary>
         public void Accept(string sandbox, string workspaceItemId, string componentItemId, string[] changeSetItemIds, IProgressMonitor monitor)
@@ -229,7 +231,13 @@ namespace com.ibm.team.filesystem.client
             Service().postDeliver(ChangeSets(sandbox, workspaceItemId, componentItemId, changeSetItemIds), monitor);
         }
 
-        /// <summary>Resolves the conflicts of the files with RESOLVE_MINE, RESOLVE_PROPOSED or RESOLVE_MERGED.</summary>
+        /// <summary>Discards outgoing change sets (all when none are named) from the workspace; the sandbox's files follow.</summary>
+        public void Discard(string sandbox, string workspaceItemId, string componentItemId, string[] changeSetItemIds, IProgressMonitor monitor)
+        {
+            Service().postDiscard(ChangeSets(sandbox, workspaceItemId, componentItemId, changeSetItemIds), monitor);
+        }
+
+        /// <summary>Resolves the conflicts of the files with RESOLVE_MINE, RESOLVE_PROPOSED, RESOLVE_MERGED or RESOLVE_AUTO.</summary>
         public void Resolve(string sandbox, string[] paths, string resolution, IProgressMonitor monitor)
         {
             ParmsResolve parms = new ParmsResolve();

@@ -48,8 +48,11 @@ namespace com.ibm.team.filesystem.client.rest
         /// <summary>Delivers outgoing change sets of the workspace to its flow target.</summary>
         void postDeliver(ParmsChangeSets parms, IProgressMonitor monitor);
 
-        /// <summary>Resolves conflicts with "mine", "proposed" or "merged".</summary>
+        /// <summary>Resolves conflicts with "mine", "proposed", "merged" or "auto".</summary>
         void postResolve(ParmsResolve parms, IProgressMonitor monitor);
+
+        /// <summary>Discards outgoing change sets from the workspace; the sandbox's files go back to the workspace's versions.</summary>
+        void postDiscard(ParmsChangeSets parms, IProgressMonitor monitor);
 
         /// <summary>The file at a path of a component in a workspace or stream; null when there is none.</summary>
         ScmVersionable getVersionable(ParmsVersionable parms, IProgressMonitor monitor);
