@@ -245,6 +245,10 @@ namespace com.ibm.team.stubs
                 {
                     throw new ServerError(404, "The component " + componentItemId + " is not in " + workspace["name"], NOT_FOUND);
                 }
+                if (sandbox.Meta.shares.Any(s => s.componentItemId == componentItemId))
+                {
+                    throw new ServerError(409, "The component " + componentItemId + " is already loaded in " + root, "com.ibm.team.scm.common.StaleDataException");
+                }
                 foreach (Version version in Files(workspace, componentItemId).Values)
                 {
                     Write(sandbox, version.Path, version.Content);

@@ -88,7 +88,7 @@ namespace com.ibm.team.filesystem.client
         {
             string sandbox = SandboxOf(path);
             string full = Path.GetFullPath(path);
-            return (Sync(sandbox, monitor).LocalChanges ?? new LocalChangeSyncDTO[0])
+            return Sync(sandbox, monitor).LocalChanges
                 .Where(c => IsAtOrBelow(Path.Combine(sandbox, PathUtil.GetResourcePath(c.Path)), full))
                 .Select(c => c.VersionableItemId).ToArray();
         }
@@ -100,14 +100,14 @@ namespace com.ibm.team.filesystem.client
             List<OutgoingFileSyncInformation> found = new List<OutgoingFileSyncInformation>();
             foreach (string versionableItemId in versionableItemIds)
             {
-                LocalChangeSyncDTO local = (sync.LocalChanges ?? new LocalChangeSyncDTO[0]).FirstOrDefault(c => c.VersionableItemId == versionableItemId);
+                LocalChangeSyncDTO local = sync.LocalChanges.FirstOrDefault(c => c.VersionableItemId == versionableItemId);
                 foreach (WorkspaceSyncDTO workspace in Workspaces(sync))
                 {
-                    foreach (ComponentSyncDTO component in workspace.Components ?? new ComponentSyncDTO[0])
+                    foreach (ComponentSyncDTO component in workspace.Components)
                     {
-                        ChangeSetSyncDTO[] outgoing = component.Outgoing ?? new ChangeSetSyncDTO[0];
+                        ChangeSetSyncDTO[] outgoing = component.Outgoing;
                         bool holds = local != null ? local.WorkspaceItemId == workspace.WorkspaceItemId && local.ComponentItemId == component.ComponentItemId
-                            : outgoing.Any(cs => cs.VersionableItemIds != null && cs.VersionableItemIds.Contains(versionableItemId));
+                            : outgoing.Any(cs => cs.VersionableItemIds.Contains(versionableItemId));
                         if (holds && outgoing.Length > 0)
                         {
                             found.Add(new OutgoingFileSyncInformation
@@ -127,9 +127,9 @@ namespace com.ibm.team.filesystem.client
         {
             SyncDTO sync = Sync(paths.Length > 0 ? SandboxOf(paths[0]) : GetCopyFileArea(), monitor);
             syncInfos = (from workspace in Workspaces(sync)
-                         from component in workspace.Components ?? new ComponentSyncDTO[0]
-                         from changeSet in component.Incoming ?? new ChangeSetSyncDTO[0]
-                         where changeSet.VersionableItemIds != null && changeSet.VersionableItemIds.Intersect(versionableItemIds).Any()
+                         from component in workspace.Components
+                         from changeSet in component.Incoming
+                         where changeSet.VersionableItemIds.Intersect(versionableItemIds).Any()
                          select new IncomingFileSyncInformation { wkspSyncDTO = workspace, compSyncDTO = component, changeSetSyncDTO = changeSet, changesetId = changeSet.ChangeSetItemId })
                 .ToArray();
         }
@@ -151,7 +151,7 @@ namespace com.ibm.team.filesystem.client
         {
             string sandbox = GetCopyFileArea();
             SyncDTO sync = Sync(sandbox, monitor);
-            return (sync.LocalChanges ?? new LocalChangeSyncDTO[0]).Select(c => new UnresolvedFileSyncInfo
+            return sync.LocalChanges.Select(c => new UnresolvedFileSyncInfo
             {
                 sandboxPath = sandbox, path = Path.Combine(sandbox, PathUtil.GetResourcePath(c.Path)), versionId = c.VersionableItemId,
                 repositoryUrl = Workspaces(sync).Where(w => w.WorkspaceItemId == c.WorkspaceItemId).Select(w => w.RepositoryUrl).FirstOrDefault(),
@@ -167,16 +167,15 @@ namespace com.ibm.team.filesystem.client
             ResourcePropertiesDTO properties = FilesystemClient.DefaultInstance.GetResourceProperties(sandbox, path, monitor);
             SyncDTO sync = Sync(sandbox, monitor);
             string full = Path.GetFullPath(path);
-            LocalChangeSyncDTO[] local = (sync.LocalChanges ?? new LocalChangeSyncDTO[0])
+            LocalChangeSyncDTO[] local = sync.LocalChanges
                 .Where(c => IsAtOrBelow(Path.Combine(sandbox, PathUtil.GetResourcePath(c.Path)), full)).ToArray();
-            List<ComponentSyncDTO> components = Workspaces(sync).SelectMany(w => w.Components ?? new ComponentSyncDTO[0]).ToList();
-            Func<ChangeSetSyncDTO[], bool> changes = sets => properties.ItemId != null && (sets ?? new ChangeSetSyncDTO[0])
-                .Any(cs => cs.VersionableItemIds != null && cs.VersionableItemIds.Contains(properties.ItemId));
+            List<ComponentSyncDTO> components = Workspaces(sync).SelectMany(w => w.Components).ToList();
+            Func<ChangeSetSyncDTO[], bool> changes = sets => properties.ItemId != null && sets.Any(cs => cs.VersionableItemIds.Contains(properties.ItemId));
             SyncInfo info = new SyncInfo
             {
                 Shared = properties.Shared, Ignored = properties.Ignored, Unresolved = local.Length > 0, Addition = local.Any(c => c.Kind == "added"),
                 Outgoing = components.Any(c => changes(c.Outgoing)), Incoming = components.Any(c => changes(c.Incoming)),
-                Conflict = components.Any(c => (c.Conflicts ?? new string[0]).Any(p => IsAtOrBelow(Path.Combine(sandbox, PathUtil.GetResourcePath(p)), full)))
+                Conflict = components.Any(c => c.Conflicts.Any(p => IsAtOrBelow(Path.Combine(sandbox, PathUtil.GetResourcePath(p)), full)))
             };
             info.LocalConflict = info.Unresolved && info.Incoming;
             return info;
@@ -203,7 +202,7 @@ namespace com.ibm.team.filesystem.client
 
         private static IEnumerable<WorkspaceSyncDTO> Workspaces(SyncDTO sync)
         {
-            return sync.Workspaces ?? new WorkspaceSyncDTO[0];
+            return sync.Workspaces;
         }
 
         private static bool IsAtOrBelow(string path, string folder)
