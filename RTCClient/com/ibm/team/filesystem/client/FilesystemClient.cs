@@ -3,12 +3,12 @@ using System.Collections.Generic;
 using System.IO;
 using com.ibm.team.filesystem.client.@internal;
 using com.ibm.team.filesystem.client.rest;
+using com.ibm.team.filesystem.client.registry;
 using com.ibm.team.filesystem.client.rest.parameters;
 using com.ibm.team.filesystem.common.exceptions;
 using com.ibm.team.filesystem.rest.client.changeset;
 using com.ibm.team.filesystem.rest.client.core;
 using com.ibm.team.filesystem.rest.client.dilemma;
-using com.ibm.team.filesystem.client.registry;
 using com.ibm.team.filesystem.rest.client.resource;
 using com.ibm.team.filesystem.rest.client.sync;
 using com.ibm.team.foundation.core.operationrunner;
@@ -22,8 +22,9 @@ namespace com.ibm.team.filesystem.client
 {
     /// <summary>
     /// The client of the local SCM daemon, which keeps the sandboxes (copy file areas): resource properties,
-    /// load, pending changes, check in, undo, lock, ignore and move, done by the daemon on the sandbox files
-    /// against the repository workspaces. The daemon's URL is the setting RTC_SCM_DAEMON_URL (environment).
+    /// load, pending changes, check in, undo, lock, ignore, move, accept, deliver, discard, conflict resolution
+    /// and remote content, done by the daemon on the sandbox files against the repository workspaces.
+    /// The daemon's URL is the setting RTC_SCM_DAEMON_URL (environment).
     /// </summary>
     public class FilesystemClient
     {
