@@ -37,7 +37,7 @@ namespace com.ibm.team.tests
         }
 
         /// <summary>Bob, in a sandbox of his own, brings his workspace up to date, changes main.c and delivers it to the stream.</summary>
-        private void BobDelivers(ITeamRepository repository, string content)
+        internal void BobDelivers(ITeamRepository repository, string content)
         {
             string sandbox = Path.Combine(Path.GetTempPath(), "sandbox-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(sandbox);

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using com.ibm.team.filesystem.client;
+using com.ibm.team.filesystem.ui.handlers;
 using com.ibm.team.filesystem.ui.sandboxexplorer;
 using com.ibm.team.filesystem.ui.util;
 using com.ibm.team.foundation.core.client;
@@ -9,6 +10,7 @@ using com.ibm.team.foundation.core.data;
 using com.ibm.team.foundation.core.operationrunner;
 using com.ibm.team.repository.common;
 using com.ibm.team.scm.ui;
+using com.ibm.team.scm.ui.operationparms;
 using com.ibm.team.scm.ui.util;
 using Xunit;
 
@@ -137,6 +139,37 @@ namespace com.ibm.team.tests
                 File.WriteAllText(main, "changed\n");
                 FilesystemSandboxUtil.RefreshSandboxAndRemoteChangesWithProgress(main);
                 Assert.True(SandboxInformatonCache.DefaultInstance.GetSandboxItemSyncInfo(main).Unresolved);
+            }
+        }
+
+        [Fact]
+        public void AcceptsIncomingChangesAndResolvesAConflict()
+        {
+            using (StandIn standIn = new StandIn())
+            {
+                ITeamRepository repository;
+                string sandbox = FilesystemTests.Sandbox(standIn, out repository);
+                string share = Path.Combine(sandbox, "src"), main = Path.Combine(share, "main.c"), util = Path.Combine(share, "util.c");
+                File.WriteAllText(util, "alice util\n");
+                new FilesystemTests().BobDelivers(repository, "bob\n");
+                FilesystemSandboxUtil.RefreshSandboxChanges(sandbox, Paths(main, util), new NullProgressMonitor());
+                SandboxInformatonCache cache = SandboxInformatonCache.DefaultInstance;
+                Assert.True(cache.GetSandboxItemSyncInfo(main).Incoming && !cache.GetSandboxItemSyncInfo(main).Conflict);
+                Assert.True(cache.GetSandboxItemSyncInfo(util).LocalConflict);
+
+                AcceptScmPreferences prefs = new AcceptScmPreferences(false, AcceptScmPreferences.PendingChangesOption.IGNORE);
+                Assert.True(new AcceptVersionablesOperation(new AcceptParameters { sandbox = sandbox, shareDir = share, versionables = Paths(main), acceptScmPrefs = prefs })
+                    .Run(new NullProgressMonitor()));
+                Assert.Equal("bob\n", File.ReadAllText(main));
+                Assert.False(cache.GetSandboxItemSyncInfo(main).Incoming);
+
+                // util.c changed on both sides: the accept leaves a conflict, resolved by keeping the local content
+                new AcceptVersionablesOperation(new AcceptParameters { sandbox = sandbox, shareDir = share, versionables = Paths(util), acceptScmPrefs = prefs })
+                    .Run(new NullProgressMonitor());
+                Assert.True(cache.GetSandboxItemSyncInfo(util).Conflict);
+                new ResolveVersionableOperation(sandbox, util, FilesystemClient.RESOLVE_MINE).Run(new NullProgressMonitor());
+                Assert.Equal("alice util\n", File.ReadAllText(util));
+                Assert.False(cache.GetSandboxItemSyncInfo(util).Conflict);
             }
         }
     }

@@ -72,5 +72,10 @@ namespace com.ibm.team.scm.ui
         public static readonly string RenameError = resources.GetString("RenameError");
         public static readonly string NewNameLabel = resources.GetString("NewNameLabel");
         public static readonly string InvalidName = resources.GetString("InvalidName");
+        public static readonly string AcceptError = resources.GetString("AcceptError");
+        public static readonly string NothingToAccept = resources.GetString("NothingToAccept");
+        public static readonly string CheckInBeforeAccept = resources.GetString("CheckInBeforeAccept");
+        public static readonly string ResolveTitle = resources.GetString("ResolveTitle");
+        public static readonly string ResolveError = resources.GetString("ResolveError");
     }
 }

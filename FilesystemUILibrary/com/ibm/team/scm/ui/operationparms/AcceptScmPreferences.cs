@@ -1,3 +1,5 @@
+using com.ibm.team.scm.ui.dilemmas;
+
 namespace com.ibm.team.scm.ui.operationparms
 {
     /// <summary>
@@ -15,11 +17,27 @@ namespace com.ibm.team.scm.ui.operationparms
 
         public readonly bool WarnForExtraFiles;
         public readonly PendingChangesOption PendingChanges;
+        /// <summary>Whether AskOnExisting is asked about the local changes found before the accept.</summary>
+        public readonly bool CheckExistingUnresolved;
+        /// <summary>Whether AskOnOverwritten is asked about the local changes the accept would overwrite.</summary>
+        public readonly bool CheckOverwrittenUnresolved;
+        public readonly AskOnUnresolvedChanges AskOnExisting;
+        public readonly AskOnUnresolvedChanges AskOnOverwritten;
 
         public AcceptScmPreferences(bool warnForExtraFiles, PendingChangesOption pendingChanges)
+            : this(warnForExtraFiles, pendingChanges, false, false, null, null)
+        {
+        }
+
+        public AcceptScmPreferences(bool warnForExtraFiles, PendingChangesOption pendingChanges, bool checkExistingUnresolved,
+            bool checkOverwrittenUnresolved, AskOnUnresolvedChanges askOnExisting, AskOnUnresolvedChanges askOnOverwritten)
         {
             WarnForExtraFiles = warnForExtraFiles;
             PendingChanges = pendingChanges;
+            CheckExistingUnresolved = checkExistingUnresolved;
+            CheckOverwrittenUnresolved = checkOverwrittenUnresolved;
+            AskOnExisting = askOnExisting;
+            AskOnOverwritten = askOnOverwritten;
         }
     }
 

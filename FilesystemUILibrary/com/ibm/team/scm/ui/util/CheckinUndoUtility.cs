@@ -38,7 +38,7 @@ namespace com.ibm.team.scm.ui.util
             });
         }
 
-        private static void CheckIn(string sandbox, IList<string> paths, string changeSetId, bool toNew, string comment, IProgressMonitor monitor)
+        internal static void CheckIn(string sandbox, IList<string> paths, string changeSetId, bool toNew, string comment, IProgressMonitor monitor)
         {
             UnresolvedFileSyncInfo[] changes = FilesystemUtil.GetLocalChanges(sandbox, paths, monitor);
             if (changes.Length == 0)

@@ -38,6 +38,27 @@ namespace com.ibm.team.scm.ui.util
             return okButton;
         }
 
+        /// <returns>the versionable ids of the shared files and folders at or below the paths</returns>
+        public static string[] GetVersionableIds(IProgressMonitor monitor, string[] paths, string sandbox)
+        {
+            List<string> ids = new List<string>();
+            foreach (string path in paths)
+            {
+                IEnumerable<string> below = Directory.Exists(path)
+                    ? Directory.EnumerateFileSystemEntries(path, "*", SearchOption.AllDirectories).Where(p => !p.Contains(SandboxUtil.METADATA_FOLDER))
+                    : new string[0];
+                foreach (string item in new[] { path }.Concat(below))
+                {
+                    string id = FilesystemClient.DefaultInstance.GetResourceProperties(sandbox, item, monitor).ItemId;
+                    if (id != null)
+                    {
+                        ids.Add(id);
+                    }
+                }
+            }
+            return ids.Distinct().ToArray();
+        }
+
         /// <summary>The local changes of the sandbox at or below the paths; the sandbox is made the current one.</summary>
         internal static UnresolvedFileSyncInfo[] GetLocalChanges(string sandbox, IList<string> paths, IProgressMonitor monitor)
         {

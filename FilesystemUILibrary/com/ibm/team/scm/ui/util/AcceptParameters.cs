@@ -1,0 +1,15 @@
+using System.Collections.Generic;
+using com.ibm.team.scm.ui.operationparms;
+
+namespace com.ibm.team.scm.ui.util
+{
+    /// <summary>What an accept of the incoming changes of selected files takes.</summary>
+    public class AcceptParameters
+    {
+        public string sandbox;
+        public string shareDir;
+        /// <summary>The selected files and folders.</summary>
+        public IList<string> versionables;
+        public AcceptScmPreferences acceptScmPrefs;
+    }
+}
