@@ -77,5 +77,12 @@ namespace com.ibm.team.scm.ui
         public static readonly string CheckInBeforeAccept = resources.GetString("CheckInBeforeAccept");
         public static readonly string ResolveTitle = resources.GetString("ResolveTitle");
         public static readonly string ResolveError = resources.GetString("ResolveError");
+        public static readonly string CompareTitle = resources.GetString("CompareTitle");
+        public static readonly string CompareError = resources.GetString("CompareError");
+        public static readonly string LocalLabel = resources.GetString("LocalLabel");
+        public static readonly string WorkspaceVersionLabel = resources.GetString("WorkspaceVersionLabel");
+        public static readonly string FlowTargetVersionLabel = resources.GetString("FlowTargetVersionLabel");
+        public static readonly string NotShared = resources.GetString("NotShared");
+        public static readonly string RepositoriesError = resources.GetString("RepositoriesError");
     }
 }

@@ -91,10 +91,7 @@ namespace com.ibm.team.filesystem.ui.handlers
                         component.Select(i => i.changesetId).Distinct().ToArray(), new SubProgressMonitor(monitor, 30));
                 }
                 SandboxInformatonCache.DefaultInstance.Refresh(sandbox, parms.versionables, new SubProgressMonitor(monitor, 10));
-                if (paths.Any(p => SandboxInformatonCache.DefaultInstance.GetSandboxItemSyncInfo(p).Conflict))
-                {
-                    OperationUtil.Notify(ScmUILibraryCommonMessages.ConflictTitle, ScmUILibraryCommonMessages.ConflictDetailedMessage);
-                }
+                FilesystemUtil.WarnOnConflict(paths, sandbox);
                 return true;
             }
             finally

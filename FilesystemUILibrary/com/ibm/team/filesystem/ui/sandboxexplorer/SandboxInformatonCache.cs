@@ -262,4 +262,17 @@ namespace com.ibm.team.filesystem.ui.sandboxexplorer
             }
         }
     }
+
+    /// <summary>The local changes of a sandbox found by a refresh, by full path, for automatic check-in.</summary>
+    public class AutoCheckinEventArgs : EventArgs
+    {
+        public readonly string _sandbox;
+        public readonly Dictionary<string, UnresolvedFileSyncInfo> _changes;
+
+        public AutoCheckinEventArgs(string sandbox, Dictionary<string, UnresolvedFileSyncInfo> changes)
+        {
+            _sandbox = sandbox;
+            _changes = changes;
+        }
+    }
 }

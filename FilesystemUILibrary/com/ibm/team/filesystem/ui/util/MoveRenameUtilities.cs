@@ -42,11 +42,30 @@ namespace com.ibm.team.filesystem.ui.util
             SandboxInformatonCache.DefaultInstance.Refresh(sandbox, moved, monitor);
         }
 
-        private static string AskTargetFolder(string sandbox)
+        internal static string AskTargetFolder(string sandbox)
         {
             using (FolderBrowserDialog dialog = new FolderBrowserDialog { SelectedPath = sandbox, Description = ScmUILibraryCommonMessages.MoveTargetLabel })
             {
                 return dialog.ShowDialog() == DialogResult.OK ? dialog.SelectedPath : null;
+            }
+        }
+    }
+
+    /// <summary>Moves a file or folder to another folder of the sandbox and checks the move in at once, so the repository has it.</summary>
+    public static class MoveInRepositoryUtility
+    {
+        /// <summary>Asks for the target folder, then moves the file or folder there and checks the move in.</summary>
+        public static void MoveResourcesInRepository(string sandbox, string shareDir, string path)
+        {
+            string target = MoveFilesUtility.AskTargetFolder(sandbox);
+            if (target != null)
+            {
+                OperationUtil.Run(ScmUILibraryCommonMessages.MoveTitle, ScmUILibraryCommonMessages.MoveError, monitor =>
+                {
+                    MoveFilesUtility.Move(sandbox, new List<string> { path }, target, monitor);
+                    CheckinUndoUtility.CheckIn(sandbox, new List<string> { path, Path.Combine(target, Path.GetFileName(path.TrimEnd(Path.DirectorySeparatorChar))) },
+                        null, false, null, monitor);
+                });
             }
         }
     }

@@ -2,7 +2,14 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Windows;
+using System;
 using com.ibm.team.filesystem.client;
+using com.ibm.team.filesystem.common.exceptions;
+using com.ibm.team.filesystem.rest.client.changeset;
+using com.ibm.team.filesystem.rest.client.resource;
+using com.ibm.team.filesystem.ui.sandboxexplorer;
+using com.ibm.team.foundation.ui;
+using com.ibm.team.process.ui.authentication;
 using com.ibm.team.foundation.core.operationrunner;
 using com.ibm.team.foundation.ui.dialogs;
 using com.ibm.team.foundation.ui.wpf;
@@ -36,6 +43,107 @@ namespace com.ibm.team.scm.ui.util
                 comment = dialog.Value;
             }
             return okButton;
+        }
+
+        /// <summary>The file or folder whose resource properties are asked; with refresh, the sandbox cache is brought up to date with them.</summary>
+        public class GetResourcePropertiesArgs
+        {
+            public readonly string Sandbox;
+            public readonly string Path;
+            public readonly bool Refresh;
+
+            public GetResourcePropertiesArgs(string sandbox, string path)
+                : this(sandbox, path, false)
+            {
+            }
+
+            public GetResourcePropertiesArgs(string sandbox, string path, bool refresh)
+            {
+                Sandbox = sandbox;
+                Path = path;
+                Refresh = refresh;
+            }
+        }
+
+        public static ResourcePropertiesDTO DoGetResourceProperties(GetResourcePropertiesArgs args, IProgressMonitor monitor)
+        {
+            ResourcePropertiesDTO properties = FilesystemClient.DefaultInstance.GetResourceProperties(args.Sandbox, args.Path, monitor);
+            if (args.Refresh)
+            {
+                SandboxInformatonCache.DefaultInstance.Refresh(args.Sandbox, new[] { args.Path }, monitor);
+            }
+            return properties;
+        }
+
+        /// <returns>the URLs of the repositories the shared paths come from</returns>
+        public static string[] GetRepositoryURLs(string sandbox, string[] paths, IProgressMonitor monitor)
+        {
+            return paths.Select(p => FilesystemClient.DefaultInstance.GetResourceProperties(sandbox, p, monitor))
+                .Where(p => p.Shared && p.Share != null).Select(p => p.Share.RepositoryId).Distinct()
+                .Select(FilesystemClient.DefaultInstance.GetRepositoryUrl).Where(url => url != null).ToArray();
+        }
+
+        /// <summary>
+        /// Runs the delegate (on this thread) after making sure, when validateConnections is set, that the repositories
+        /// of the paths are logged in (the user is asked to log in where one is not).
+        /// </summary>
+        public static void DoLoginOperation(string sandbox, string[] paths, string title, Delegate operation, bool validateConnections)
+        {
+            if (validateConnections)
+            {
+                string[] urls = null;
+                if (!OperationUtil.Run(title, ScmUILibraryCommonMessages.RepositoriesError, monitor => urls = GetRepositoryURLs(sandbox, paths, monitor)))
+                {
+                    return;
+                }
+                foreach (string url in urls)
+                {
+                    RepositoryConnectionUtils.ValidateRepositoryConnection((DependencyObject)null, url);
+                }
+            }
+            operation.DynamicInvoke();
+        }
+
+        /// <summary>Checks the versionables in to a new change set without comment.</summary>
+        public static CheckInResultDTO CheckinVersionableIdsToNewChangeset(string sandbox, string repositoryUrl, string[] versionableIds,
+            string workspaceItemId, string componentItemId, IProgressMonitor monitor)
+        {
+            return FilesystemClient.DefaultInstance.CheckInVersionables(sandbox, repositoryUrl, workspaceItemId, componentItemId, null, null,
+                versionableIds, null, null, monitor);
+        }
+
+        /// <returns>whether workspaces of the current sandbox are out of sync with their sandbox (their ids given)</returns>
+        public static bool AreThereOutOfSyncWorkspaces(out List<string> workspaceItemIds, IProgressMonitor monitor)
+        {
+            workspaceItemIds = SyncCache.Instance.GetOutOfSyncWorkspaceIds(monitor);
+            return workspaceItemIds.Count > 0;
+        }
+
+        /// <summary>Tells the user that workspaces are out of sync and the sandbox needs a refresh.</summary>
+        public static void WarnOutOfSyncWorkspaces(WorkspaceOutofSyncException e)
+        {
+            MessageDialog.SimpleErrorMessage(null, ScmUILibraryCommonMessages.WorkspaceOutOfSyncTitle, ScmUILibraryCommonMessages.WorkspaceOutOfSyncMessage);
+        }
+
+        /// <summary>Announces a conflict when some of the paths are in conflict after an accept.</summary>
+        public static void WarnOnConflict(string[] paths, string sandbox)
+        {
+            if (paths.Select(p => SandboxInformatonCache.DefaultInstance.GetSandboxItemSyncInfo(p)).Any(i => i != null && i.Conflict))
+            {
+                OperationUtil.Notify(ScmUILibraryCommonMessages.ConflictTitle, ScmUILibraryCommonMessages.ConflictDetailedMessage);
+            }
+        }
+
+        /// <summary>Compares the incoming version of the file (the flow target's) with the one in the workspace.</summary>
+        public static void CompareIncomingWithPreviousProgress(string sandbox, string path)
+        {
+            CompareWithUtility.CompareWithVersions(sandbox, path, true, true, ScmUILibraryCommonMessages.WorkspaceVersionLabel, ScmUILibraryCommonMessages.FlowTargetVersionLabel);
+        }
+
+        /// <summary>Compares the local file in conflict (mine) with the incoming version (proposed).</summary>
+        public static void ConflictCompareWithProgress(string sandbox, string path)
+        {
+            CompareWithUtility.CompareWithVersions(sandbox, path, false, true, ScmUILibraryCommonMessages.LocalLabel, ScmUILibraryCommonMessages.FlowTargetVersionLabel);
         }
 
         /// <returns>the versionable ids of the shared files and folders at or below the paths</returns>
