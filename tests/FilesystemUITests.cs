@@ -12,6 +12,7 @@ using com.ibm.team.repository.common;
 using com.ibm.team.scm.ui;
 using com.ibm.team.scm.ui.operationparms;
 using com.ibm.team.scm.ui.util;
+using com.ibm.team.scm.ui.wizards.loadrepositoryworkspace;
 using Xunit;
 
 namespace com.ibm.team.tests
@@ -170,6 +171,22 @@ namespace com.ibm.team.tests
                 new ResolveVersionableOperation(sandbox, util, FilesystemClient.RESOLVE_MINE).Run(new NullProgressMonitor());
                 Assert.Equal("alice util\n", File.ReadAllText(util));
                 Assert.False(cache.GetSandboxItemSyncInfo(util).Conflict);
+            }
+        }
+
+        [Fact]
+        public void LoadsEveryComponentOfAStreamIntoANewSandbox()
+        {
+            using (StandIn standIn = new StandIn())
+            {
+                ITeamRepository repository;
+                FilesystemTests.Sandbox(standIn, out repository);
+                string folder = Path.Combine(Path.GetTempPath(), "sandbox-" + System.Guid.NewGuid().ToString("N"));
+                Directory.CreateDirectory(folder);
+
+                new LoadWizardData(null, repository, "_StreamMain00000000000001", null, folder, LoadWizardData.LoadRepoOption.LOAD_NEW).Load(new NullProgressMonitor());
+                Assert.Equal(folder, SyncCache.Instance.GetCopyFileArea());
+                Assert.True(File.Exists(Path.Combine(folder, "src", "main.c")) && File.Exists(Path.Combine(folder, "ui", "window.c")));
             }
         }
     }

@@ -84,5 +84,12 @@ namespace com.ibm.team.scm.ui
         public static readonly string FlowTargetVersionLabel = resources.GetString("FlowTargetVersionLabel");
         public static readonly string NotShared = resources.GetString("NotShared");
         public static readonly string RepositoriesError = resources.GetString("RepositoriesError");
+        public static readonly string HistoryTitle = resources.GetString("HistoryTitle");
+        public static readonly string HistoryError = resources.GetString("HistoryError");
+        public static readonly string HistoryOf = resources.GetString("HistoryOf");
+        public static readonly string NoComment = resources.GetString("NoComment");
+        public static readonly string OpenRemoteError = resources.GetString("OpenRemoteError");
+        public static readonly string LoadTitle = resources.GetString("LoadTitle");
+        public static readonly string LoadError = resources.GetString("LoadError");
     }
 }

@@ -62,7 +62,7 @@ namespace com.ibm.team.scm.ui.filemenu.handlers
         public void CmdExecuted(object sender, ExecutedRoutedEventArgs e)
         {
             string fetched = null;
-            if (OperationUtil.Run(ScmUILibraryCommonMessages.OpenRemoteFile, ScmUILibraryCommonMessages.CompareError, monitor => fetched = Fetch(monitor)))
+            if (OperationUtil.Run(ScmUILibraryCommonMessages.OpenRemoteFile, ScmUILibraryCommonMessages.OpenRemoteError, monitor => fetched = Fetch(monitor)))
             {
                 FileItemOpenLocalHandler.OpenFile(fetched);
             }
