@@ -12,7 +12,9 @@ using com.ibm.team.repository.common;
 using com.ibm.team.scm.ui;
 using com.ibm.team.scm.ui.operationparms;
 using com.ibm.team.scm.ui.util;
+using com.ibm.team.scm.ui.usercontrols.workspacestreampicker;
 using com.ibm.team.scm.ui.wizards.loadrepositoryworkspace;
+using com.ibm.team.scm.ui.wizards.newrepositoryworkspace;
 using Xunit;
 
 namespace com.ibm.team.tests
@@ -175,7 +177,7 @@ namespace com.ibm.team.tests
         }
 
         [Fact]
-        public void LoadsEveryComponentOfAStreamIntoANewSandbox()
+        public void CreatesAWorkspaceFromAPickedStreamAndLoadsIt()
         {
             using (StandIn standIn = new StandIn())
             {
@@ -184,7 +186,10 @@ namespace com.ibm.team.tests
                 string folder = Path.Combine(Path.GetTempPath(), "sandbox-" + System.Guid.NewGuid().ToString("N"));
                 Directory.CreateDirectory(folder);
 
-                new LoadWizardData(null, repository, "_StreamMain00000000000001", null, folder, LoadWizardData.LoadRepoOption.LOAD_NEW).Load(new NullProgressMonitor());
+                BasicWorkspaceDetails stream = new WorkspaceStreamPickerDataContext(repository, false, true, false).GetItems(new NullProgressMonitor()).Single();
+                Assert.Equal("Main Stream", stream.Name);
+                string created = new NewRepositoryWorkspaceWizardController(null).Create(repository, stream.ItemId, "Alice Feature", new NullProgressMonitor()).Workspace.ItemId;
+                new LoadWizardData(null, repository, created, null, folder, LoadWizardData.LoadRepoOption.LOAD_NEW).Load(new NullProgressMonitor());
                 Assert.Equal(folder, SyncCache.Instance.GetCopyFileArea());
                 Assert.True(File.Exists(Path.Combine(folder, "src", "main.c")) && File.Exists(Path.Combine(folder, "ui", "window.c")));
             }

@@ -91,5 +91,11 @@ namespace com.ibm.team.scm.ui
         public static readonly string OpenRemoteError = resources.GetString("OpenRemoteError");
         public static readonly string LoadTitle = resources.GetString("LoadTitle");
         public static readonly string LoadError = resources.GetString("LoadError");
+        public static readonly string PickWorkspaceTitle = resources.GetString("PickWorkspaceTitle");
+        public static readonly string PickWorkspaceError = resources.GetString("PickWorkspaceError");
+        public static readonly string NewWorkspaceTitle = resources.GetString("NewWorkspaceTitle");
+        public static readonly string NewWorkspaceName = resources.GetString("NewWorkspaceName");
+        public static readonly string NewWorkspaceError = resources.GetString("NewWorkspaceError");
+        public static readonly string NewWorkspaceFolder = resources.GetString("NewWorkspaceFolder");
     }
 }
