@@ -13,7 +13,7 @@ using System.Text.RegularExpressions;
 
 namespace com.ibm.team.stubs
 {
-    public class DaemonPart : IServerPart
+    public partial class DaemonPart : IServerPart
     {
         private const string SERVICE = "com.ibm.team.filesystem.client.rest.IFilesystemRestClient";
         private const string DTO = "com.ibm.team.filesystem.rest.client.";
@@ -44,6 +44,7 @@ namespace com.ibm.team.stubs
             Service("Deliver", Deliver);
             Service("Resolve", Resolve);
             Service("Discard", Discard);
+            Service("ChangeSetComment", SetChangeSetComment);
             Service("Versionable", GetVersionable);
             Service("Content", GetContent);
             Service("CheckinPolicy", r =>

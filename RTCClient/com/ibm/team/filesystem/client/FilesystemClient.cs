@@ -26,7 +26,7 @@ namespace com.ibm.team.filesystem.client
     /// and remote content, done by the daemon on the sandbox files against the repository workspaces.
     /// The daemon's URL is the setting RTC_SCM_DAEMON_URL (environment).
     /// </summary>
-    public class FilesystemClient
+    public partial class FilesystemClient
     {
         /// <summary>The setting (environment variable) holding the URL of the SCM daemon.</summary>
         public const string DAEMON_URL_SETTING = "RTC_SCM_DAEMON_URL";

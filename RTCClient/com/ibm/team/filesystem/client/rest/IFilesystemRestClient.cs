@@ -63,5 +63,8 @@ namespace com.ibm.team.filesystem.client.rest
         void postCheckinPolicy(ParmsCheckinPolicy parms, IProgressMonitor monitor);
 
         bool getCheckinPolicy(ParmsCheckinPolicy parms, IProgressMonitor monitor);
+
+        /// <summary>Sets the comment of an outgoing change set of the workspace.</summary>
+        void postChangeSetComment(ParmsChangeSetComment parms, IProgressMonitor monitor);
     }
 }
