@@ -46,7 +46,7 @@ namespace com.ibm.team.tests
         }
 
         [Fact]
-        public void ChecksInToNewAndExistingChangeSetsAndUndoes()
+        public void ChecksInToNewAndExistingChangeSetsEditsTheCommentAndUndoes()
         {
             using (StandIn standIn = new StandIn())
             {
@@ -71,6 +71,9 @@ namespace com.ibm.team.tests
                 OutgoingFileSyncInformation[] outgoing;
                 SyncCache.Instance.GetActiveChangesetDataForOutgoingFiles(new[] { "_FileMain0000000000000001" }, out outgoing, new NullProgressMonitor());
                 Assert.Equal(3, outgoing.Single().changeSetSyncDTO.VersionableItemIds.Length);
+                CheckinUndoUtility.SetOutgoingChangeSetComment(sandbox, Paths(added), "Three files", new NullProgressMonitor());
+                SyncCache.Instance.GetActiveChangesetDataForOutgoingFiles(new[] { "_FileMain0000000000000001" }, out outgoing, new NullProgressMonitor());
+                Assert.Equal("Three files", outgoing.Single().changeSetSyncDTO.Comment);
 
                 File.WriteAllText(util, "undone\n");
                 CheckinUndoUtility.Undo(sandbox, share, Paths(util), SyncCache.Instance.GetTargetVersionableIdsForLocalChange(util, new NullProgressMonitor()));

@@ -97,5 +97,8 @@ namespace com.ibm.team.scm.ui
         public static readonly string NewWorkspaceName = resources.GetString("NewWorkspaceName");
         public static readonly string NewWorkspaceError = resources.GetString("NewWorkspaceError");
         public static readonly string NewWorkspaceFolder = resources.GetString("NewWorkspaceFolder");
+        public static readonly string EditCommentTitle = resources.GetString("EditCommentTitle");
+        public static readonly string EditCommentError = resources.GetString("EditCommentError");
+        public static readonly string NoOutgoingChangeSet = resources.GetString("NoOutgoingChangeSet");
     }
 }

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using com.ibm.team.filesystem.client;
 using com.ibm.team.filesystem.rest.client.changeset;
+using com.ibm.team.filesystem.rest.client.sync;
 using com.ibm.team.filesystem.ui.sandboxexplorer;
 using com.ibm.team.foundation.core.operationrunner;
 
@@ -26,6 +27,59 @@ namespace com.ibm.team.scm.ui.util
         {
             OperationUtil.Run(ScmUILibraryCommonMessages.CheckInTitle, ScmUILibraryCommonMessages.CheckInError,
                 monitor => CheckIn(sandbox, paths, newChangeSet ? null : changeSetId, newChangeSet, comment, monitor));
+        }
+
+        /// <summary>Asks for a new comment of the outgoing change set that holds the files' changes, starting from its comment, and sets it.</summary>
+        public static void EditOutgoingChangeSetComment(string sandbox, IList<string> paths)
+        {
+            OutgoingFileSyncInformation changeSet = null;
+            if (!OperationUtil.Run(ScmUILibraryCommonMessages.EditCommentTitle, ScmUILibraryCommonMessages.EditCommentError,
+                monitor => changeSet = FindOutgoingChangeSet(sandbox, paths, monitor)))
+            {
+                return;
+            }
+            if (changeSet == null)
+            {
+                OperationUtil.Notify(ScmUILibraryCommonMessages.EditCommentTitle, ScmUILibraryCommonMessages.NoOutgoingChangeSet);
+                return;
+            }
+            string comment = null;
+            bool ok = false;
+            if (FilesystemUtil.GetChangeSetComment(null, changeSet.changeSetSyncDTO.Comment, ref comment, ref ok))
+            {
+                OperationUtil.Run(ScmUILibraryCommonMessages.EditCommentTitle, ScmUILibraryCommonMessages.EditCommentError,
+                    monitor => SetOutgoingChangeSetComment(sandbox, paths, comment, monitor));
+            }
+        }
+
+        /// <summary>Gives the outgoing change set that holds the changes of the files the comment.</summary>
+        public static void SetOutgoingChangeSetComment(string sandbox, IList<string> paths, string comment, IProgressMonitor monitor)
+        {
+            OutgoingFileSyncInformation changeSet = FindOutgoingChangeSet(sandbox, paths, monitor);
+            if (changeSet == null)
+            {
+                throw new ResourceNotFoundException(ScmUILibraryCommonMessages.NoOutgoingChangeSet);
+            }
+            FilesystemClient.DefaultInstance.SetChangeSetComment(sandbox, changeSet.wkspSyncDTO.WorkspaceItemId, changeSet.compSyncDTO.ComponentItemId,
+                changeSet.changesetId, comment, monitor);
+            SandboxInformatonCache.DefaultInstance.Refresh(sandbox, paths, monitor);
+        }
+
+        /// <returns>the latest outgoing change set holding changes of the files, or null</returns>
+        private static OutgoingFileSyncInformation FindOutgoingChangeSet(string sandbox, IList<string> paths, IProgressMonitor monitor)
+        {
+            string[] ids = FilesystemUtil.GetVersionableIds(monitor, paths.ToArray(), sandbox);
+            OutgoingFileSyncInformation[] outgoing;
+            SyncCache.Instance.GetActiveChangesetDataForOutgoingFiles(ids, out outgoing, monitor);
+            foreach (OutgoingFileSyncInformation o in outgoing)
+            {
+                ChangeSetSyncDTO holding = o.compSyncDTO.Outgoing.LastOrDefault(cs => cs.VersionableItemIds != null && cs.VersionableItemIds.Intersect(ids).Any());
+                if (holding != null)
+                {
+                    return new OutgoingFileSyncInformation { wkspSyncDTO = o.wkspSyncDTO, compSyncDTO = o.compSyncDTO, changeSetSyncDTO = holding, changesetId = holding.ChangeSetItemId };
+                }
+            }
+            return null;
         }
 
         /// <summary>Undoes the local changes of the versionables at or below the paths: their base versions come back.</summary>
