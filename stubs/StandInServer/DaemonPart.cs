@@ -45,6 +45,7 @@ namespace com.ibm.team.stubs
             Service("Resolve", Resolve);
             Service("Discard", Discard);
             Service("ChangeSetComment", SetChangeSetComment);
+            Service("Repair", Repair);
             Service("Versionable", GetVersionable);
             Service("Content", GetContent);
             Service("CheckinPolicy", r =>
@@ -150,6 +151,7 @@ namespace com.ibm.team.stubs
         {
             Directory.CreateDirectory(Path.Combine(sandbox.Root, METADATA));
             File.WriteAllText(Path.Combine(sandbox.Root, METADATA, "sandbox.json"), server.Json.Serialize(sandbox.Meta));
+            File.WriteAllText(Path.Combine(sandbox.Root, METADATA, BACKUP), server.Json.Serialize(sandbox.Meta));
         }
 
         private static string Relative(Sandbox sandbox, string path)

@@ -66,5 +66,8 @@ namespace com.ibm.team.filesystem.client.rest
 
         /// <summary>Sets the comment of an outgoing change set of the workspace.</summary>
         void postChangeSetComment(ParmsChangeSetComment parms, IProgressMonitor monitor);
+
+        /// <summary>Repairs the metadata of the sandbox, or migrates it to the current version.</summary>
+        void postRepair(ParmsSandbox parms, IProgressMonitor monitor);
     }
 }

@@ -18,6 +18,14 @@ namespace com.ibm.team.filesystem.client
             parms.comment = comment;
             Service().postChangeSetComment(parms, monitor);
         }
+
+        /// <summary>Repairs the metadata of the sandbox (rebuilt when damaged, migrated when older).</summary>
+        public void RepairSandbox(string sandbox, IProgressMonitor monitor)
+        {
+            ParmsSandbox parms = new ParmsSandbox();
+            parms.sandboxPath = sandbox;
+            Service().postRepair(parms, monitor);
+        }
     }
 }
 
