@@ -128,7 +128,7 @@ namespace com.ibm.team.tests
         }
 
         [Fact]
-        public void SetsRefreshesAndUnsetsTheSandbox()
+        public void SetsRefreshesUnsetsAndRepairsTheSandbox()
         {
             using (StandIn standIn = new StandIn())
             {
@@ -145,6 +145,14 @@ namespace com.ibm.team.tests
                 File.WriteAllText(main, "changed\n");
                 FilesystemSandboxUtil.RefreshSandboxAndRemoteChangesWithProgress(main);
                 Assert.True(SandboxInformatonCache.DefaultInstance.GetSandboxItemSyncInfo(main).Unresolved);
+
+                // damaged metadata: the sandbox can't be set until it is repaired
+                File.WriteAllText(Path.Combine(sandbox, SandboxUtil.METADATA_FOLDER, "sandbox.json"), "{ damaged");
+                FilesystemSandboxUtil.DisconnectSandbox(main);
+                Assert.ThrowsAny<System.Exception>(() => SyncCache.Instance.SetCurrentCopyFileArea(sandbox, new NullProgressMonitor()));
+                RepairUtil.Repair(main, new NullProgressMonitor());
+                Assert.Equal(sandbox, SyncCache.Instance.GetCopyFileArea());
+                Assert.True(Dirty(sandbox, main));
             }
         }
 

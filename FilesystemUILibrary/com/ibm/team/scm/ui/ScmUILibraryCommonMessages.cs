@@ -100,5 +100,13 @@ namespace com.ibm.team.scm.ui
         public static readonly string EditCommentTitle = resources.GetString("EditCommentTitle");
         public static readonly string EditCommentError = resources.GetString("EditCommentError");
         public static readonly string NoOutgoingChangeSet = resources.GetString("NoOutgoingChangeSet");
+        public static readonly string RebuildMessage = resources.GetString("RebuildMessage");
+        public static readonly string CrashDetectedTitle = resources.GetString("CrashDetectedTitle");
+        public static readonly string MigrateMessage = resources.GetString("MigrateMessage");
+        public static readonly string MigrationRequiredTitle = resources.GetString("MigrationRequiredTitle");
+        public static readonly string RepairQuestion = resources.GetString("RepairQuestion");
+        public static readonly string MigrateQuestion = resources.GetString("MigrateQuestion");
+        public static readonly string RepairTitle = resources.GetString("RepairTitle");
+        public static readonly string RepairError = resources.GetString("RepairError");
     }
 }
