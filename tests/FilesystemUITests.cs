@@ -157,7 +157,7 @@ namespace com.ibm.team.tests
         }
 
         [Fact]
-        public void AcceptsIncomingChangesAndResolvesAConflict()
+        public void ComparesAcceptsIncomingChangesAndResolvesAConflict()
         {
             using (StandIn standIn = new StandIn())
             {
@@ -170,6 +170,9 @@ namespace com.ibm.team.tests
                 SandboxInformatonCache cache = SandboxInformatonCache.DefaultInstance;
                 Assert.True(cache.GetSandboxItemSyncInfo(main).Incoming && !cache.GetSandboxItemSyncInfo(main).Conflict);
                 Assert.True(cache.GetSandboxItemSyncInfo(util).LocalConflict);
+                // what the compare commands compare main.c with: its workspace version and the flow target's
+                Assert.Equal("int main() { return parse(); }\n", File.ReadAllText(CompareWithUtility.GetRemoteVersion(sandbox, main, false, new NullProgressMonitor())));
+                Assert.Equal("bob\n", File.ReadAllText(CompareWithUtility.GetRemoteVersion(sandbox, main, true, new NullProgressMonitor())));
 
                 AcceptScmPreferences prefs = new AcceptScmPreferences(false, AcceptScmPreferences.PendingChangesOption.IGNORE);
                 Assert.True(new AcceptVersionablesOperation(new AcceptParameters { sandbox = sandbox, shareDir = share, versionables = Paths(main), acceptScmPrefs = prefs })

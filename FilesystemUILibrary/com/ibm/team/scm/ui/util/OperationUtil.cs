@@ -1,4 +1,5 @@
 using System;
+using System.Windows.Threading;
 using com.ibm.team.foundation.core.client;
 using com.ibm.team.foundation.core.data;
 using com.ibm.team.foundation.core.operationrunner;
@@ -18,7 +19,7 @@ namespace com.ibm.team.scm.ui.util
         {
             bool done = false;
             OperationRunner<object, object> runner = new OperationRunner<object, object>(
-                ClientUIEnvironment.CurrentClientUIProvider.GetStatusViewer(null, title)) { IsBlocking = true, CanCancel = true };
+                ClientUIEnvironment.CurrentClientUIProvider.GetStatusViewer(Dispatcher.CurrentDispatcher, title)) { IsBlocking = true, CanCancel = true };
             runner.Run((input, monitor) =>
             {
                 monitor = ProgressMonitorUtil.BeginWork(monitor, title, 100);

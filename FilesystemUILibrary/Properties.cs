@@ -1,0 +1,4 @@
+using System.Runtime.CompilerServices;
+
+// the tests reach the work of the utilities that their dialogs wrap
+[assembly: InternalsVisibleTo("Tests")]
