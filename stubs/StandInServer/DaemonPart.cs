@@ -46,6 +46,8 @@ namespace com.ibm.team.stubs
             Service("Discard", Discard);
             Service("ChangeSetComment", SetChangeSetComment);
             Service("Repair", Repair);
+            Service("Share", ShareFolders);
+            Service("Disconnect", Disconnect);
             Service("Versionable", GetVersionable);
             Service("Content", GetContent);
             Service("CheckinPolicy", r =>

@@ -1,6 +1,7 @@
 using System;
 using com.ibm.team.filesystem.client.rest.parameters;
 using com.ibm.team.foundation.core.operationrunner;
+using com.ibm.team.filesystem.rest.client.share;
 using com.ibm.team.foundation.dtos;
 
 namespace com.ibm.team.filesystem.client
@@ -26,6 +27,36 @@ namespace com.ibm.team.filesystem.client
             parms.sandboxPath = sandbox;
             Service().postRepair(parms, monitor);
         }
+
+        /// <summary>
+        /// Shares folders at the top of the sandbox (made one if it is not yet) into a component of the workspace, a new
+        /// one of the name and read scope when componentItemId is null; their files become local additions to check in, but for the
+        /// ignore patterns, written in each folder's .jazzignore.
+        /// </summary>
+        public ShareResultDTO Share(string sandbox, string repositoryUrl, string repositoryId, string workspaceItemId, string componentItemId,
+            string componentName, string readScope, string[] roots, string[] ignorePatterns, IProgressMonitor monitor)
+        {
+            ParmsShare parms = new ParmsShare();
+            parms.sandboxPath = sandbox;
+            parms.repositoryUrl = repositoryUrl;
+            parms.repositoryId = repositoryId;
+            parms.workspaceItemId = workspaceItemId;
+            parms.componentItemId = componentItemId;
+            parms.componentName = componentName;
+            parms.readScope = readScope;
+            parms.roots = roots;
+            parms.ignorePatterns = ignorePatterns;
+            return Service().postShare(parms, monitor);
+        }
+
+        /// <summary>Disconnects shared folders: they stay on disk, no longer shared.</summary>
+        public void Disconnect(string sandbox, string[] roots, IProgressMonitor monitor)
+        {
+            ParmsVersionables parms = new ParmsVersionables();
+            parms.sandboxPath = sandbox;
+            parms.paths = roots;
+            Service().postDisconnect(parms, monitor);
+        }
     }
 }
 
@@ -39,5 +70,19 @@ namespace com.ibm.team.filesystem.client.rest.parameters
         public string componentItemId;
         public string changeSetItemId;
         public string comment;
+    }
+
+    [Serializable]
+    public class ParmsShare : IParameterWrapper
+    {
+        public string sandboxPath;
+        public string repositoryUrl;
+        public string repositoryId;
+        public string workspaceItemId;
+        public string componentItemId;
+        public string componentName;
+        public string readScope;
+        public string[] roots;
+        public string[] ignorePatterns;
     }
 }

@@ -2,6 +2,7 @@ using com.ibm.team.filesystem.client.rest.parameters;
 using com.ibm.team.filesystem.rest.client.changeset;
 using com.ibm.team.filesystem.rest.client.core;
 using com.ibm.team.filesystem.rest.client.resource;
+using com.ibm.team.filesystem.rest.client.share;
 using com.ibm.team.filesystem.rest.client.sync;
 using com.ibm.team.foundation.core.operationrunner;
 using com.ibm.team.foundation.dtos;
@@ -69,5 +70,9 @@ namespace com.ibm.team.filesystem.client.rest
 
         /// <summary>Repairs the metadata of the sandbox, or migrates it to the current version.</summary>
         void postRepair(ParmsSandbox parms, IProgressMonitor monitor);
+
+        ShareResultDTO postShare(ParmsShare parms, IProgressMonitor monitor);
+
+        void postDisconnect(ParmsVersionables parms, IProgressMonitor monitor);
     }
 }

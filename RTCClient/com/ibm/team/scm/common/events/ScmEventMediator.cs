@@ -4,7 +4,7 @@ using System.Collections.Generic;
 namespace com.ibm.team.scm.common.events
 {
     /// <summary>Events of the SCM model: workspaces of a sandbox found out of sync with the repository.</summary>
-    public class ScmEventMediator
+    public partial class ScmEventMediator
     {
         private static readonly ScmEventMediator instance = new ScmEventMediator();
 
