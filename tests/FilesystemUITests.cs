@@ -208,5 +208,33 @@ namespace com.ibm.team.tests
                 Assert.True(File.Exists(Path.Combine(folder, "src", "main.c")) && File.Exists(Path.Combine(folder, "ui", "window.c")));
             }
         }
+
+        [Fact]
+        public void SharesAFolderIntoANewComponentAndDisconnectsIt()
+        {
+            using (StandIn standIn = new StandIn())
+            {
+                ITeamRepository repository;
+                string sandbox = FilesystemTests.Sandbox(standIn, out repository);
+                string docs = Path.Combine(sandbox, "docs"), readme = Path.Combine(docs, "readme.txt");
+                Directory.CreateDirectory(docs);
+                File.WriteAllText(readme, "read me\n");
+                ShareArguments share = new ShareArguments
+                {
+                    Sandbox = sandbox, ShareRoots = Paths(docs),
+                    Output = new ShareWizardOutput { Repository = repository, WorkspaceItemId = ALICE_WORKSPACE, NewComponentName = "Docs2", IgnorePatterns = new List<Pattern>() }
+                };
+
+                bool componentCreated, workspaceCreated;
+                com.ibm.team.scm.common.WorkspaceWorkingCopy workspace;
+                Assert.True(ShareDisconnectUtility.Share(share, out componentCreated, out workspaceCreated, out workspace, new NullProgressMonitor()).ComponentCreated);
+                Assert.True(FilesystemClient.DefaultInstance.GetResourceProperties(sandbox, readme, new NullProgressMonitor()).Shared && !Dirty(sandbox, readme));
+                Assert.True(SandboxInformatonCache.DefaultInstance.GetSandboxItemSyncInfo(readme).Outgoing);
+
+                ShareDisconnectUtility.Disconnect(new DisconnectArguments { Sandbox = sandbox, ShareRoots = Paths(docs) }, new NullProgressMonitor());
+                Assert.False(FilesystemClient.DefaultInstance.GetResourceProperties(sandbox, readme, new NullProgressMonitor()).Shared);
+                Assert.True(File.Exists(readme));
+            }
+        }
     }
 }

@@ -108,5 +108,12 @@ namespace com.ibm.team.scm.ui
         public static readonly string MigrateQuestion = resources.GetString("MigrateQuestion");
         public static readonly string RepairTitle = resources.GetString("RepairTitle");
         public static readonly string RepairError = resources.GetString("RepairError");
+        public static readonly string ShareComment = resources.GetString("ShareComment");
+        public static readonly string ShareTitle = resources.GetString("ShareTitle");
+        public static readonly string ShareFolders = resources.GetString("ShareFolders");
+        public static readonly string ShareWorkspace = resources.GetString("ShareWorkspace");
+        public static readonly string ShareComponent = resources.GetString("ShareComponent");
+        public static readonly string SwitchSandboxTitle = resources.GetString("SwitchSandboxTitle");
+        public static readonly string SwitchSandboxQuestion = resources.GetString("SwitchSandboxQuestion");
     }
 }
