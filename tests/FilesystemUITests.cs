@@ -97,13 +97,19 @@ namespace com.ibm.team.tests
         }
 
         [Fact]
-        public void LocksIgnoresMovesAndRenames()
+        public void LinksArtifactsLocksIgnoresMovesAndRenames()
         {
             using (StandIn standIn = new StandIn())
             {
                 ITeamRepository repository;
                 string sandbox = FilesystemTests.Sandbox(standIn, out repository);
                 string share = Path.Combine(sandbox, "src"), main = Path.Combine(share, "main.c"), util = Path.Combine(share, "util.c"), log = Path.Combine(share, "build.log");
+
+                FilesystemClient client = FilesystemClient.DefaultInstance;
+                client.AddRelatedArtifact(sandbox, main, "https://example.org/wi/1", new NullProgressMonitor());
+                client.AddRelatedArtifact(sandbox, main, "https://example.org/wi/2", new NullProgressMonitor());
+                client.RemoveRelatedArtifact(sandbox, main, "https://example.org/wi/1", new NullProgressMonitor());
+                Assert.Equal(new[] { "https://example.org/wi/2" }, client.GetRelatedArtifacts(sandbox, main, new NullProgressMonitor()));
 
                 LockUnlockUtility.LockResourcesInDefaultFlowTarget(Paths(main), false);
                 Assert.True(SandboxUtil.IsLocked(main) && SandboxInformatonCache.DefaultInstance.GetSandboxItemSyncInfo(main).Locked);

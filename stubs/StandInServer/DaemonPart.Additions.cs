@@ -6,11 +6,15 @@ using System.Linq;
 namespace com.ibm.team.stubs
 {
     // Stand-in for the local SCM daemon (part of DaemonPart): sets the comment of an outgoing change set, and repairs
-    // or migrates the metadata of a sandbox; shares folders into a component of a workspace and disconnects them.
+    // or migrates the metadata of a sandbox; shares folders into a component of a workspace and disconnects them; keeps the
+// artifacts (URLs) linked to files.
     public partial class DaemonPart
     {
         /// <summary>The copy of the metadata each save keeps, from which a damaged sandbox is repaired.</summary>
         private const string BACKUP = "sandbox.backup.json";
+
+        /// <summary>The URLs of the artifacts linked to each file (by item id).</summary>
+        private readonly Dictionary<string, List<string>> relatedArtifacts = new Dictionary<string, List<string>>();
 
         /// <summary>Sets the comment of a change set that is outgoing in the workspace's component (not yet in its flow target).</summary>
         private object SetChangeSetComment(Request request)
@@ -117,6 +121,33 @@ namespace com.ibm.team.stubs
             }
             Save(sandbox);
             return StandInServer.Null();
+        }
+
+        /// <summary>Lists the artifacts linked to the shared file (add null), or links (add true) or unlinks (add false) the URL.</summary>
+        private object RelatedArtifacts(Request request, bool? add)
+        {
+            Sandbox sandbox = Open(request);
+            string relative = Relative(sandbox, request.Get("path"));
+            Item item = sandbox.Meta.items.FirstOrDefault(i => i.path == relative);
+            if (item == null)
+            {
+                throw new ServerError(404, request.Get("path") + " is not a shared file", NOT_FOUND);
+            }
+            List<string> urls;
+            if (!relatedArtifacts.TryGetValue(item.itemId, out urls))
+            {
+                relatedArtifacts[item.itemId] = urls = new List<string>();
+            }
+            if (add == true && !urls.Contains(request.Get("url")))
+            {
+                urls.Add(request.Get("url"));
+            }
+            else if (add == false)
+            {
+                urls.Remove(request.Get("url"));
+            }
+            return add.HasValue ? StandInServer.Null()
+                : StandInServer.Complex(StandInServer.Dto(DTO + "core:RelatedArtifactsDTO", new Dictionary<string, object> { { "urls", urls.ToList() } }));
         }
     }
 }

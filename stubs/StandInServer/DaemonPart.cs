@@ -48,6 +48,9 @@ namespace com.ibm.team.stubs
             Service("Repair", Repair);
             Service("Share", ShareFolders);
             Service("Disconnect", Disconnect);
+            Service("RelatedArtifacts", r => RelatedArtifacts(r, null));
+            Service("AddRelatedArtifact", r => RelatedArtifacts(r, true));
+            Service("RemoveRelatedArtifact", r => RelatedArtifacts(r, false));
             Service("Versionable", GetVersionable);
             Service("Content", GetContent);
             Service("CheckinPolicy", r =>

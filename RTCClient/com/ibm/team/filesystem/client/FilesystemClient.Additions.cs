@@ -1,6 +1,7 @@
 using System;
 using com.ibm.team.filesystem.client.rest.parameters;
 using com.ibm.team.foundation.core.operationrunner;
+using com.ibm.team.filesystem.rest.client.core;
 using com.ibm.team.filesystem.rest.client.share;
 using com.ibm.team.foundation.dtos;
 
@@ -57,6 +58,33 @@ namespace com.ibm.team.filesystem.client
             parms.paths = roots;
             Service().postDisconnect(parms, monitor);
         }
+
+        /// <returns>the URLs of the artifacts linked to the shared file</returns>
+        public string[] GetRelatedArtifacts(string sandbox, string path, IProgressMonitor monitor)
+        {
+            return Service().getRelatedArtifacts(RelatedArtifact(sandbox, path, null), monitor).Urls ?? new string[0];
+        }
+
+        /// <summary>Links the artifact at the URL to the shared file.</summary>
+        public void AddRelatedArtifact(string sandbox, string path, string url, IProgressMonitor monitor)
+        {
+            Service().postAddRelatedArtifact(RelatedArtifact(sandbox, path, url), monitor);
+        }
+
+        /// <summary>Takes the link to the artifact at the URL off the shared file.</summary>
+        public void RemoveRelatedArtifact(string sandbox, string path, string url, IProgressMonitor monitor)
+        {
+            Service().postRemoveRelatedArtifact(RelatedArtifact(sandbox, path, url), monitor);
+        }
+
+        private static ParmsRelatedArtifact RelatedArtifact(string sandbox, string path, string url)
+        {
+            ParmsRelatedArtifact parms = new ParmsRelatedArtifact();
+            parms.sandboxPath = sandbox;
+            parms.path = path;
+            parms.url = url;
+            return parms;
+        }
     }
 }
 
@@ -84,5 +112,13 @@ namespace com.ibm.team.filesystem.client.rest.parameters
         public string readScope;
         public string[] roots;
         public string[] ignorePatterns;
+    }
+
+    [Serializable]
+    public class ParmsRelatedArtifact : IParameterWrapper
+    {
+        public string sandboxPath;
+        public string path;
+        public string url;
     }
 }

@@ -74,5 +74,11 @@ namespace com.ibm.team.filesystem.client.rest
         ShareResultDTO postShare(ParmsShare parms, IProgressMonitor monitor);
 
         void postDisconnect(ParmsVersionables parms, IProgressMonitor monitor);
+
+        RelatedArtifactsDTO getRelatedArtifacts(ParmsRelatedArtifact parms, IProgressMonitor monitor);
+
+        void postAddRelatedArtifact(ParmsRelatedArtifact parms, IProgressMonitor monitor);
+
+        void postRemoveRelatedArtifact(ParmsRelatedArtifact parms, IProgressMonitor monitor);
     }
 }
