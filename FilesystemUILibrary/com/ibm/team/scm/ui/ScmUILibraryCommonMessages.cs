@@ -115,5 +115,8 @@ namespace com.ibm.team.scm.ui
         public static readonly string ShareComponent = resources.GetString("ShareComponent");
         public static readonly string SwitchSandboxTitle = resources.GetString("SwitchSandboxTitle");
         public static readonly string SwitchSandboxQuestion = resources.GetString("SwitchSandboxQuestion");
+        public static readonly string RelatedArtifactUrl = resources.GetString("RelatedArtifactUrl");
+        public static readonly string RelatedArtifactsError = resources.GetString("RelatedArtifactsError");
+        public static readonly string NoRelatedArtifacts = resources.GetString("NoRelatedArtifacts");
     }
 }
