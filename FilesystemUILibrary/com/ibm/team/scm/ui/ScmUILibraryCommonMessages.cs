@@ -118,5 +118,18 @@ namespace com.ibm.team.scm.ui
         public static readonly string RelatedArtifactUrl = resources.GetString("RelatedArtifactUrl");
         public static readonly string RelatedArtifactsError = resources.GetString("RelatedArtifactsError");
         public static readonly string NoRelatedArtifacts = resources.GetString("NoRelatedArtifacts");
+        public static readonly string PropertiesTitle = resources.GetString("PropertiesTitle");
+        public static readonly string PropertiesError = resources.GetString("PropertiesError");
+        public static readonly string PropertiesOf = resources.GetString("PropertiesOf");
+        public static readonly string PropertyName = resources.GetString("PropertyName");
+        public static readonly string PropertyValue = resources.GetString("PropertyValue");
+        public static readonly string PropertySandbox = resources.GetString("PropertySandbox");
+        public static readonly string PropertyShared = resources.GetString("PropertyShared");
+        public static readonly string PropertyIgnored = resources.GetString("PropertyIgnored");
+        public static readonly string PropertyChanged = resources.GetString("PropertyChanged");
+        public static readonly string PropertyRepository = resources.GetString("PropertyRepository");
+        public static readonly string PropertyComponent = resources.GetString("PropertyComponent");
+        public static readonly string PropertyRemotePath = resources.GetString("PropertyRemotePath");
+        public static readonly string PropertyLockedBy = resources.GetString("PropertyLockedBy");
     }
 }
