@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using com.ibm.team.filesystem.client;
+using com.ibm.team.filesystem.rest.client.share;
 using com.ibm.team.filesystem.ui.handlers;
 using com.ibm.team.filesystem.ui.sandboxexplorer;
 using com.ibm.team.filesystem.ui.util;

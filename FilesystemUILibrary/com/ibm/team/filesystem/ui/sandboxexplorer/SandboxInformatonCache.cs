@@ -182,6 +182,11 @@ namespace com.ibm.team.filesystem.ui.sandboxexplorer
                         }
                     }
                 }
+                foreach (KeyValuePair<string, SandboxItemSyncInfo> item in items)
+                {
+                    item.Value.DeepStructuralChanges = StructurallyUnresolvedFoldersCache.ContainsKey(item.Key);
+                    item.Value.StructuralChanges |= items.Any(i => Path.GetDirectoryName(i.Key) == item.Key && (i.Value.Added || i.Value.Deleted));
+                }
                 ChangesetInformationCache.Clear();
                 if (unresolved.Length > 0)
                 {

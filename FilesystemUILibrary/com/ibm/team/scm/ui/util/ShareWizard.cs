@@ -3,6 +3,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using com.ibm.team.filesystem.client;
+using com.ibm.team.filesystem.rest.client.share;
 using com.ibm.team.foundation.ui.dialogs;
 using com.ibm.team.foundation.ui.usercontrols;
 using com.ibm.team.foundation.ui.wpf;

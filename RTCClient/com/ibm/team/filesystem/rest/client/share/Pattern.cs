@@ -1,4 +1,4 @@
-namespace com.ibm.team.filesystem.client
+namespace com.ibm.team.filesystem.rest.client.share
 {
     /// <summary>A pattern of file names to ignore, with the '*' and '?' wildcards, as .jazzignore holds them.</summary>
     public class Pattern
