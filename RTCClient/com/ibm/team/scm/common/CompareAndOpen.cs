@@ -15,4 +15,14 @@ namespace com.ibm.team.scm.common
     {
         void OpenFile(string path, bool special);
     }
+
+    /// <summary>The version identifier options of a host that shows version identifiers the default way.</summary>
+    public sealed class DefaultVersionIdentifierOptions : IVersionIdentifierOptions
+    {
+        public static readonly DefaultVersionIdentifierOptions Instance = new DefaultVersionIdentifierOptions();
+
+        private DefaultVersionIdentifierOptions()
+        {
+        }
+    }
 }
