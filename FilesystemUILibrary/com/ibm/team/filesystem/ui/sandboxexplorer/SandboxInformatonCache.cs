@@ -133,7 +133,8 @@ namespace com.ibm.team.filesystem.ui.sandboxexplorer
         internal void Refresh(string sandboxPath, IList<string> paths, IProgressMonitor monitor)
         {
             sandboxPath = Path.GetFullPath(sandboxPath);
-            bool current = sandboxPath == Path.GetFullPath(SyncCache.Instance.GetCopyFileArea() ?? sandboxPath + "?");
+            string currentSandbox = SyncCache.Instance.GetCopyFileArea();
+            bool current = currentSandbox != null && Path.GetFullPath(currentSandbox) == sandboxPath;
             UnresolvedFileSyncInfo[] unresolved = current ? SyncCache.Instance.GetUnresolvedFiles(monitor) : new UnresolvedFileSyncInfo[0];
             List<string> conflicts = new List<string>(), localConflicts = new List<string>(), incoming = new List<string>(), newUnresolved = new List<string>();
             lock (cacheLock)
