@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using com.ibm.team.filesystem.client;
+using com.ibm.team.filesystem.client.operations;
 using com.ibm.team.filesystem.rest.client.share;
 using com.ibm.team.filesystem.ui.handlers;
 using com.ibm.team.filesystem.ui.sandboxexplorer;
@@ -241,6 +242,29 @@ namespace com.ibm.team.tests
                 ShareDisconnectUtility.Disconnect(new DisconnectArguments { Sandbox = sandbox, ShareRoots = Paths(docs) }, new NullProgressMonitor());
                 Assert.False(FilesystemClient.DefaultInstance.GetResourceProperties(sandbox, readme, new NullProgressMonitor()).Shared);
                 Assert.True(File.Exists(readme));
+            }
+        }
+
+        [Fact]
+        public void AcceptsChangeSetArtifactsAfterCheckingInThePendingChanges()
+        {
+            using (StandIn standIn = new StandIn())
+            {
+                ITeamRepository repository;
+                string sandbox = FilesystemTests.Sandbox(standIn, out repository);
+                string main = Path.Combine(sandbox, "src", "main.c"), added = Path.Combine(sandbox, "src", "new.c");
+                File.WriteAllText(added, "new\n");
+                new FilesystemTests().BobDelivers(repository, "bob\n");
+                IncomingFileSyncInformation[] incoming;
+                SyncCache.Instance.GetChangesetDataForIncomingFiles(new[] { main }, new[] { "_FileMain0000000000000001" }, out incoming, new NullProgressMonitor());
+                List<ChangeSetArtifact> changeSets = incoming.Select(i => new ChangeSetArtifact(new ComponentArtifact(new WorkspaceArtifact(sandbox, i.wkspSyncDTO), i.compSyncDTO),
+                    i.changeSetSyncDTO, ArtifactStatus.NEW)).ToList();
+
+                WorkspaceUpdateByAcceptOperation accept = new WorkspaceUpdateByAcceptOperation(new List<WorkspaceArtifact>(), new List<ComponentArtifact>(), new List<BaselineArtifact>(), changeSets);
+                accept.PendingChangesDilemma.Instruction.pendingChangesInstruction = PendingChangesInstruction.CONTINUE;
+                Assert.True(accept.Run(new NullProgressMonitor()));
+                Assert.Equal("bob\n", File.ReadAllText(main));
+                Assert.False(Dirty(sandbox, added));
             }
         }
     }

@@ -8,16 +8,30 @@ using com.ibm.team.scm.ui.util;
 
 namespace com.ibm.team.filesystem.ui
 {
-    /// <summary>What the host hands the filesystem UI: how the current sandbox is switched.</summary>
+    /// <summary>What the host hands the filesystem UI: how the current sandbox is switched, the pending changes commands.</summary>
     public static class FilesystemClientUIEnvironment
     {
         private static SandboxHelper sandboxHelper = new SandboxHelper();
+        private static PendingChangesCommandsProvider commandsProvider;
 
         public static SandboxHelper CurrentSandboxHelper
         {
             get { return sandboxHelper; }
             set { sandboxHelper = value ?? new SandboxHelper(); }
         }
+
+        /// <summary>The commands of the pending changes that handlers are bound to.</summary>
+        public static PendingChangesCommandsProvider CurrentPendingChangesCommandsProvider
+        {
+            get { return commandsProvider ?? (commandsProvider = new PendingChangesCommandsProvider()); }
+            set { commandsProvider = value; }
+        }
+    }
+
+    /// <summary>The commands of the pending changes.</summary>
+    public class PendingChangesCommandsProvider
+    {
+        public System.Windows.Input.RoutedCommand AcceptCommand { get; } = new System.Windows.Input.RoutedCommand("Accept", typeof(PendingChangesCommandsProvider));
     }
 
     /// <summary>Switches the current sandbox for an operation on another one, asking the user first.</summary>

@@ -67,8 +67,19 @@ namespace com.ibm.team.filesystem.ui.handlers
                 string[] paths = parms.versionables.ToArray();
                 AcceptScmPreferences prefs = parms.acceptScmPrefs ?? new AcceptScmPreferences(false, AcceptScmPreferences.PendingChangesOption.IGNORE);
                 string[] ids = FilesystemUtil.GetVersionableIds(new SubProgressMonitor(monitor, 20), paths, sandbox);
-                IncomingFileSyncInformation[] incoming;
-                SyncCache.Instance.GetChangesetDataForIncomingFiles(paths, ids, out incoming, new SubProgressMonitor(monitor, 10));
+                IncomingFileSyncInformation[] incoming = new IncomingFileSyncInformation[0];
+                if (parms.includeChangesets || !parms.includeBaselines)
+                {
+                    SyncCache.Instance.GetChangesetDataForIncomingFiles(paths, ids, out incoming, new SubProgressMonitor(monitor, 10));
+                }
+                if (parms.includeBaselines)
+                {
+                    // up to the flow target: all that is incoming in the shares of the selection
+                    string[] roots = paths.Select(SandboxUtil.GetShareRoot).Where(r => r != null).Distinct().ToArray();
+                    IncomingFileSyncInformation[] all;
+                    SyncCache.Instance.GetChangesetDataForIncomingFiles(roots, FilesystemUtil.GetVersionableIds(monitor, roots, sandbox), out all, monitor);
+                    incoming = incoming.Concat(all).ToArray();
+                }
                 if (incoming.Length == 0)
                 {
                     OperationUtil.Notify(ScmUILibraryCommonMessages.ACCEPT_TITLE, ScmUILibraryCommonMessages.NothingToAccept);

@@ -11,5 +11,9 @@ namespace com.ibm.team.scm.ui.util
         /// <summary>The selected files and folders.</summary>
         public IList<string> versionables;
         public AcceptScmPreferences acceptScmPrefs;
+        /// <summary>Accept the incoming change sets of the selection (also when neither this nor includeBaselines is set).</summary>
+        public bool includeChangesets;
+        /// <summary>Bring the components of the selection up to their flow target (its latest baseline and all).</summary>
+        public bool includeBaselines;
     }
 }

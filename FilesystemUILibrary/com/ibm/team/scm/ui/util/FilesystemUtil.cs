@@ -7,7 +7,11 @@ using com.ibm.team.filesystem.client;
 using com.ibm.team.filesystem.common.exceptions;
 using com.ibm.team.filesystem.rest.client.changeset;
 using com.ibm.team.filesystem.rest.client.resource;
+using com.ibm.team.filesystem.rest.client.sync;
 using com.ibm.team.filesystem.ui.sandboxexplorer;
+using com.ibm.team.repository.client.internalimpl;
+using com.ibm.team.repository.common;
+using com.ibm.team.scm.client;
 using com.ibm.team.foundation.ui;
 using com.ibm.team.process.ui.authentication;
 using com.ibm.team.foundation.core.operationrunner;
@@ -144,6 +148,36 @@ namespace com.ibm.team.scm.ui.util
         public static void ConflictCompareWithProgress(string sandbox, string path)
         {
             CompareWithUtility.CompareWithVersions(sandbox, path, false, true, ScmUILibraryCommonMessages.LocalLabel, ScmUILibraryCommonMessages.FlowTargetVersionLabel);
+        }
+
+        /// <summary>
+        /// The baselines of the flow targets of the shares of the paths that the workspaces do not have yet: those of a
+        /// flow target whose component has incoming change sets, the latest first.
+        /// </summary>
+        public static IncomingBaselineInformation[] GetIncomingBaslinesForShares(string sandbox, string[] paths, IProgressMonitor monitor)
+        {
+            List<IncomingBaselineInformation> found = new List<IncomingBaselineInformation>();
+            IEnumerable<ShareDTO> shares = paths.Select(p => FilesystemClient.DefaultInstance.GetResourceProperties(sandbox, p, monitor).Share)
+                .Where(s => s != null).GroupBy(s => s.ContextItemId + "/" + s.ComponentItemId).Select(g => g.First());
+            foreach (ShareDTO share in shares)
+            {
+                string root = System.IO.Path.Combine(sandbox, PathUtil.GetResourcePath(share.Path));
+                IncomingFileSyncInformation[] incoming;
+                SyncCache.Instance.GetChangesetDataForIncomingFiles(new[] { root }, GetVersionableIds(monitor, new[] { root }, sandbox), out incoming, monitor);
+                IncomingFileSyncInformation component = incoming.FirstOrDefault(i => i.compSyncDTO.ComponentItemId == share.ComponentItemId);
+                if (component == null)
+                {
+                    continue;
+                }
+                ITeamRepository repository = TeamRepositoryClient.DefaultInstance.GetTeamRepositoryById(share.RepositoryId);
+                string target = FilesystemClient.DefaultInstance.GetWorkspaceDetails(repository, share.ContextItemId, true, false, monitor).FlowTargetItemId;
+                found.AddRange(ScmClient.DefaultInstance.GetBaselines(repository, target, monitor).Reverse().Select(b => new IncomingBaselineInformation
+                {
+                    wkspSyncDTO = component.wkspSyncDTO, compSyncDTO = component.compSyncDTO,
+                    baselineSyncDTO = new BaselineSyncDTO { BaselineItemId = b.ItemId, Name = b.Name }
+                }));
+            }
+            return found.ToArray();
         }
 
         /// <returns>the versionable ids of the shared files and folders at or below the paths</returns>
