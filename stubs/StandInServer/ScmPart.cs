@@ -25,6 +25,15 @@ namespace com.ibm.team.stubs
         private List<Dictionary<string, object>> workspaces;
         private List<Dictionary<string, object>> baselineSets;
 
+        /// <summary>The workspaces and streams (FeedPart reads the streams' owners).</summary>
+        public List<Dictionary<string, object>> Workspaces
+        {
+            get { return workspaces; }
+        }
+
+        /// <summary>The deliveries of change sets into streams (streamItemId, workspaceItemId, changeSetItemId, date): the news of FeedPart.</summary>
+        public List<Dictionary<string, object>> Deliveries { get; private set; }
+
         public void Register(StandInServer server)
         {
             this.server = server;
@@ -33,6 +42,7 @@ namespace com.ibm.team.stubs
             changeSets = StandInServer.List(data, "changeSets");
             workspaces = StandInServer.List(data, "workspaces");
             baselineSets = StandInServer.List(data, "baselineSets");
+            Deliveries = StandInServer.List(data, "deliveries");
 
             server.Service(SCM_SERVICE, "Workspaces", server.Locked(this, GetWorkspaces));
             server.Service(SCM_SERVICE, "WorkspacesByName", server.Locked(this, GetWorkspacesByName));
