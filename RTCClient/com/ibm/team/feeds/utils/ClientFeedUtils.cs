@@ -1,4 +1,3 @@
-using System;
 using System.Linq;
 using com.ibm.team.repository.client.internalimpl;
 using com.ibm.team.repository.common;
