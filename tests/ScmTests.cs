@@ -16,7 +16,7 @@ namespace com.ibm.team.tests
     /// <summary>ScmClient against the stand-in's stubs/data/scm.json.</summary>
     public class ScmTests
     {
-        private const string PROJECT_AREA = "_ProjectArea0000000000001";
+        private const string PROJECT_AREA = "_ProjArea0000000000000001";
         private const string STREAM = "_StreamMain00000000000001";
         private const string CORE = "_CompCore0000000000000001";
         private const string UI = "_CompUi000000000000000002";
@@ -25,8 +25,8 @@ namespace com.ibm.team.tests
 
         private static ProjectAreaWorkingCopy ProjectArea(ITeamRepository repository)
         {
-            ProjectAreaWorkingCopy projectArea = new ProjectAreaWorkingCopy(repository, new ProjectAreaDTO { ItemId = PROJECT_AREA, Name = "Project One" });
-            projectArea.teamAreas.Add(new TeamAreaWorkingCopy(projectArea, "_TeamAreaUi0000000000001", "UI Team"));
+            ProjectAreaWorkingCopy projectArea = new ProjectAreaWorkingCopy(repository, new ProjectAreaDTO { ItemId = PROJECT_AREA, Name = "JUnit Project" });
+            projectArea.teamAreas.Add(new TeamAreaWorkingCopy(projectArea, "_TeamArea0000000000000002", "Core UI"));
             return projectArea;
         }
 
@@ -86,7 +86,7 @@ namespace com.ibm.team.tests
                 ITeamRepository repository = standIn.LoggedIn("bob");
 
                 List<ComponentWorkingCopy> components = scm.GetComponentsForProjectArea(repository, ProjectArea(repository), new NullProgressMonitor());
-                Assert.Equal(new[] { "Core:Project One", "UI:UI Team" }, components.Select(c => c.Name + ":" + c.Owner.Name).ToArray());
+                Assert.Equal(new[] { "Core:JUnit Project", "UI:Core UI" }, components.Select(c => c.Name + ":" + c.Owner.Name).ToArray());
                 Assert.Equal(PROJECT_AREA, components[1].Visibility.DefiningParentItemId);
 
                 Assert.Equal(new[] { "Fix the parser", "Initial import" },

@@ -6,6 +6,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -744,7 +745,7 @@ namespace com.ibm.team.stubs
         }
 
         /// <summary>
-        /// Delivers outgoing change sets to the flow target, noted in its "deliveries" (workspace, change sets, date); a workspace
+        /// Delivers outgoing change sets to the flow target, noted in ScmPart's deliveries (the news of FeedPart); a workspace
         /// that has not accepted all incoming ones may not.
         /// </summary>
         private object Deliver(Request request)
@@ -769,14 +770,14 @@ namespace com.ibm.team.stubs
             }
             List<string> delivered = Named(mine.Except(theirs), request).ToList();
             ((ArrayList) Entry(target, share.componentItemId)["changeSets"]).AddRange(delivered);
-            if (!target.ContainsKey("deliveries"))
+            foreach (string changeSet in delivered)
             {
-                target["deliveries"] = new ArrayList();
+                Scm.Deliveries.Add(new Dictionary<string, object>
+                {
+                    { "streamItemId", target["itemId"] }, { "workspaceItemId", workspace["itemId"] }, { "changeSetItemId", changeSet },
+                    { "date", DateTime.UtcNow.ToString("o", CultureInfo.InvariantCulture) }
+                });
             }
-            ((ArrayList) target["deliveries"]).Add(new Dictionary<string, object>
-            {
-                { "workspaceItemId", workspace["itemId"] }, { "changeSets", delivered }, { "date", (long) (DateTime.UtcNow - new DateTime(1970, 1, 1)).TotalMilliseconds }
-            });
             return StandInServer.Null();
         }
 
