@@ -18,8 +18,6 @@ using com.ibm.team.foundation.ui.dialogs;
 using com.ibm.team.process.ui.internalimpl;
 using com.ibm.team.process.ui.dialogs;
 using com.ibm.team.process.client;
-using com.ibm.team.process.client.workingcopies;
-using com.ibm.team.process.common.advice;
 using com.ibm.team.process.common;
 using com.ibm.team.RTC.NET.diagnostic;
 using com.ibm.team.repository.explorer.repositoryconnections.events;
@@ -27,7 +25,6 @@ using com.ibm.team.repository.explorer.repositoryconnections.contextmenus;
 using com.ibm.team.process.ui;
 using System.Threading;
 using System.Diagnostics;
-using com.ibm.team.repository.common.json;
 
 namespace com.ibm.team.repository.explorer.repositoryconnections
 {

@@ -20,7 +20,6 @@ using com.ibm.team.vs.@internal.service.dto;
 using com.ibm.team.repository.explorer.repositoryconnections.handlers;
 using com.ibm.team.process.common.events;
 using com.ibm.team.process;
-using com.ibm.team.process.common.storage;
 using com.ibm.team.foundation.ui.events;
 
 namespace com.ibm.team.repository.explorer.repositoryconnections
@@ -422,7 +421,7 @@ namespace com.ibm.team.repository.explorer.repositoryconnections
 		{
 			if (e.repository != null)
 			{
-				if (e.repository.State == TeamRepositoryState.LOGIN_CANCELLED)
+				if (e.repository.State == TeamRepositoryState.LOGGED_OUT)
 				{
 					TreeItem repo = repoItem.FindSubItem(e.repository);
 					if(repo != null)

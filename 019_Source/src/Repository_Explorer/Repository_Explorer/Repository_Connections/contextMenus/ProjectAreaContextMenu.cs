@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using com.ibm.team.foundation.ui;
 using com.ibm.team.process.common;
 using com.ibm.team.process.common.events;
-using com.ibm.team.process.common.storage;
 using com.ibm.team.process.common.wrapper;
 using com.ibm.team.process.ui;
 using com.ibm.team.repository.client;
@@ -16,8 +15,6 @@ using com.ibm.team.process;
 using com.ibm.team.foundation.ui.registry;
 using System;
 using System.Windows;
-using com.ibm.team.process.clientservices.eteam;
-using com.ibm.team.repository.explorer.repositoryconnections.reports;
 using com.ibm.team.repository.client.login;
 using com.ibm.team.repository.common;
 

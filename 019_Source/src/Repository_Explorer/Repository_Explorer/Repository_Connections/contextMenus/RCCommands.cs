@@ -5,8 +5,6 @@ using com.ibm.team.foundation.ui.login.internalimpl;
 using com.ibm.team.foundation.ui.registry;
 using com.ibm.team.process.common;
 using com.ibm.team.process.common.events;
-using com.ibm.team.process.common.storage;
-using com.ibm.team.process.@internal.client.connections;
 using com.ibm.team.process.ui;
 using com.ibm.team.process.ui.eteam;
 using com.ibm.team.process.ui.events;

@@ -1,0 +1,4 @@
+using System.Runtime.CompilerServices;
+
+// the tests reach ConnectionsDataProvider, internal as written
+[assembly: InternalsVisibleTo("Tests")]
