@@ -126,7 +126,7 @@ namespace com.ibm.team.repository.explorer.repositoryconnections.contextmenus
                         ++loggedInRepos;
                     }
                     // a repo in alternate authentication or a renamed repo can neither be logged on nor off.
-                    else if(tr.ErrorState == TeamRepositoryErrorState.ALTERNATE_AUTHENTICATION_CHALLENGE || object.Equals(tr.RepositoryId, tr.IsARenamedRepository()))
+                    else if(tr.ErrorState == TeamRepositoryErrorState.ALTERNATE_AUTHENTICATION_CHALLENGE || tr.IsARenamedRepository())
                     {
                         grayedOut = true;
                     }
