@@ -95,6 +95,7 @@ namespace com.ibm.team.tests
                 ITeamRepository manual = other.Repository("bob", "bob-pw");
                 try
                 {
+                    // the first use of the handler (once a process, as the view opens) logs in, in the background
                     RepositoryAutoLoginHandler handler = RepositoryAutoLoginHandler.DefaultInstance;
                     for (int i = 0; i < 100 && auto.State != TeamRepositoryState.LOGGED_IN; i++)
                     {
