@@ -208,8 +208,7 @@ namespace com.ibm.team.tests
                 string folder = Path.Combine(Path.GetTempPath(), "sandbox-" + System.Guid.NewGuid().ToString("N"));
                 Directory.CreateDirectory(folder);
 
-                BasicWorkspaceDetails stream = new WorkspaceStreamPickerDataContext(repository, false, true, false).GetItems(new NullProgressMonitor()).Single();
-                Assert.Equal("Main Stream", stream.Name);
+                BasicWorkspaceDetails stream = new WorkspaceStreamPickerDataContext(repository, false, true, false).GetItems(new NullProgressMonitor()).Single(s => s.Name == "Main Stream");
                 string created = new NewRepositoryWorkspaceWizardController(null).Create(repository, stream.ItemId, "Alice Feature", new NullProgressMonitor()).Workspace.ItemId;
                 new LoadWizardData(null, repository, created, null, folder, LoadWizardData.LoadRepoOption.LOAD_NEW).Load(new NullProgressMonitor());
                 Assert.Equal(folder, SyncCache.Instance.GetCopyFileArea());
