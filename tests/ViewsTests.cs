@@ -1,9 +1,14 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.Serialization;
 using System.Threading;
+using com.ibm.team.filesystem.client;
+using com.ibm.team.filesystem.common.wrappers;
+using com.ibm.team.filesystem.ui;
+using com.ibm.team.foundation.core.operationrunner;
 using com.ibm.team.foundation.ui;
 using com.ibm.team.process.client.internalimpl;
 using com.ibm.team.process.common;
@@ -12,13 +17,15 @@ using com.ibm.team.process.ui.internalimpl;
 using com.ibm.team.repository.client;
 using com.ibm.team.repository.common;
 using com.ibm.team.repository.explorer.repositoryconnections;
+using com.ibm.team.scm.common.wrappers;
+using com.ibm.team.scm.ui.util;
 using Xunit;
 
 namespace com.ibm.team.tests
 {
     /// <summary>
-    /// The Repository Connections view: the tree its page shows and the login when it opens.
-    /// The page and its menus are WPF (built, not run here); the tree items are not.
+    /// The Repository Connections view: the tree its page shows and the login when it opens; the Pending
+    /// Changes band: what it shows. The pages and menus are WPF (built, not run here); the tree items are not.
     /// </summary>
     public class ViewsTests
     {
@@ -110,6 +117,38 @@ namespace com.ibm.team.tests
                     TeamPlatform.GetTeamRepositoryClient().RemoveTeamRepository(auto);
                     TeamPlatform.GetTeamRepositoryClient().RemoveTeamRepository(manual);
                 }
+            }
+        }
+    
+
+        [Fact]
+        public void ThePendingChangesBandShowsItsInitialPageUntilASandboxIsSetThenItsPendingChanges()
+        {
+            using (StandIn standIn = new StandIn())
+            {
+                SyncCache.Instance.DisconnectCopyFileArea(SyncCache.Instance.GetCopyFileArea());
+                Assert.Null(PendingChangesModel.FromCache().Sandbox);
+
+                ITeamRepository alice;
+                string sandbox = FilesystemTests.Sandbox(standIn, out alice);
+                string main = Path.Combine(sandbox, "src", "main.c"), util = Path.Combine(sandbox, "src", "util.c");
+                FilesystemSandboxUtil.RefreshSandboxChanges(sandbox, new NullProgressMonitor());
+                Assert.Empty(PendingChangesModel.FromCache().Components);
+
+                File.WriteAllText(main, "int main() { return 1; }\n");
+                CheckinUndoUtility.CheckIn(sandbox, Path.Combine(sandbox, "src"), new List<string> { main }, false, "Main");
+                File.WriteAllText(util, "int util = 2;\n");
+                FilesystemSandboxUtil.RefreshSandboxChanges(sandbox, new NullProgressMonitor());
+                PendingChangesModel model = PendingChangesModel.FromCache();
+                TreeItem core = model.Components.Single();
+                Assert.Equal(new[] { "Core", "Main", Path.Combine("src", "util.c") }, new[] { core.Name, core.SubItems[0].Name, core.SubItems[1].Name });
+                Assert.IsType<ChangeSetWrapper>(core.SubItems[0].Handle);
+                FileItemWrapper file = (FileItemWrapper) core.SubItems[1].Handle;
+                Assert.Equal(util, file.Path);
+                Assert.Null(model.RepositoryToLogOnTo);
+
+                alice.Logout();
+                Assert.Equal(file.RepositoryURL, PendingChangesModel.FromCache().RepositoryToLogOnTo);
             }
         }
     }

@@ -12,6 +12,7 @@ namespace com.ibm.team.filesystem.client
         public string repositoryUrl;
         public string workspaceItemId;
         public string componentItemId;
+        public string componentName;
         public bool deleted;
         /// <summary>"file" or "folder"</summary>
         public string versionableItemType;

@@ -31,6 +31,7 @@ namespace com.ibm.team.filesystem.ui.sandboxexplorer
             CacheUpdates = new List<string>();
             FolderUpdates = new List<string>();
             AcceptedFoldersCache = new List<string>();
+            UnresolvedFilesCache = new UnresolvedFileSyncInfo[0];
         }
 
         public static SandboxInformatonCache DefaultInstance
@@ -53,6 +54,9 @@ namespace com.ibm.team.filesystem.ui.sandboxexplorer
 
         /// <summary>The folders with added or deleted items below them that are not checked in.</summary>
         public Dictionary<string, SandboxItemSyncInfo> StructurallyUnresolvedFoldersCache { get; private set; }
+
+        /// <summary>The local changes of the current sandbox that the last refresh found.</summary>
+        public UnresolvedFileSyncInfo[] UnresolvedFilesCache { get; private set; }
 
         /// <summary>The items whose state the last refresh changed.</summary>
         public List<string> CacheUpdates { get; private set; }
@@ -189,6 +193,7 @@ namespace com.ibm.team.filesystem.ui.sandboxexplorer
                     item.Value.StructuralChanges |= items.Any(i => Path.GetDirectoryName(i.Key) == item.Key && (i.Value.Added || i.Value.Deleted));
                 }
                 ChangesetInformationCache.Clear();
+                UnresolvedFilesCache = unresolved;
                 if (unresolved.Length > 0)
                 {
                     OutgoingFileSyncInformation[] outgoing;
@@ -221,6 +226,7 @@ namespace com.ibm.team.filesystem.ui.sandboxexplorer
                 {
                     items.Clear();
                     ChangesetInformationCache.Clear();
+                    UnresolvedFilesCache = new UnresolvedFileSyncInfo[0];
                     StructurallyUnresolvedFoldersCache.Clear();
                     sandbox = null;
                 }

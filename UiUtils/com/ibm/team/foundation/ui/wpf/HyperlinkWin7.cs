@@ -11,6 +11,13 @@ namespace com.ibm.team.foundation.ui.wpf
     public class HyperlinkWin7 : Hyperlink
     {
         public HyperlinkWin7()
+            : this(null)
+        {
+        }
+
+        /// <param name="inline">the text of the link</param>
+        public HyperlinkWin7(Inline inline)
+            : base(inline)
         {
             TextDecorations = null;
             Foreground = new SolidColorBrush(Color.FromRgb(0x00, 0x66, 0xCC));

@@ -197,7 +197,7 @@ namespace com.ibm.team.explorer.extensions.@namespace {
   } //RepositoryConnectionExtension
 
 
-  [Guid("9C3F7899-8821-4797-A4F3-51F0D5772F70"), ComInterfaceType(ComInterfaceType.InterfaceIsIUnknown), ComVisible(true)] 
+  [Guid("9C3F7899-8821-4797-A4F3-51F0D5772F70"), InterfaceType(ComInterfaceType.InterfaceIsIUnknown), ComVisible(true)] 
   public interface IRepositoryConnectionExtension_C {    
     IntPtr GetViewWindow();
     void DestroyViewWindow();
