@@ -13,6 +13,8 @@ namespace com.ibm.team.repository.common
 
         // the names other versions of the code use for the states above
         INITIAL = STATE_INITIAL, UNINITIALIZED = STATE_INITIAL,
+        // a repository the create-work-area wizard got back not logged in (new, or already there)
+        CREATED = STATE_INITIAL, EXISTS = STATE_INITIAL,
         LOGGING_IN = STATE_LOGGING_IN, AUTHENTICATING = STATE_LOGGING_IN,
         PartiallyLoggedIn = STATE_LOGIN_PHASE_1,
         LOGGED_IN = STATE_LOGGED_IN, LoggedIn = STATE_LOGGED_IN, AUTHENTICATED = STATE_LOGGED_IN,

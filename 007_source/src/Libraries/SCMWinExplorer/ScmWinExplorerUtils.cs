@@ -89,7 +89,7 @@ namespace com.ibm.team.explorer.scm
                 if (!string.IsNullOrEmpty(sandBox)) {
                     SetSandBox(sandBox, new SubProgressMonitor(monitor, 70));
                 } else {
-                    throw new Exception(string.Format(ScmWinExplorerResources.SET_SANDBOX_FAIL, sandBox));
+                    throw new Exception(string.Format(ScmWinExplorerResources.SET_SANDBOX_FAIL, firstPath));
                 }
 
                 String shareRoot = SandboxUtil.GetShareRoot(firstPath);		
@@ -392,6 +392,10 @@ namespace com.ibm.team.explorer.scm
             if (d != null && dl != null) {
                 d.BeginInvoke(DispatcherPriority.Normal, dl);
             }
+        }
+
+        public static void RunNonBlockingUiDelegate(Dispatcher d, Action dl) {
+            RunNonBlockingUiDelegate(d, (Delegate) dl);
         }
 
         public static void RunBlockingUiDelegate(Dispatcher d, Delegate dl) {

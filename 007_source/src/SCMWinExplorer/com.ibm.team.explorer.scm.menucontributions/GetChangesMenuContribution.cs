@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Windows;
 using com.ibm.team.explorer.scm.data;
-using com.ibm.team.explorer.scm.data.collections;
 using com.ibm.team.explorer.scm.resources;
 using com.ibm.team.explorer.scm.util;
 using com.ibm.team.filesystem.ui.handlers;

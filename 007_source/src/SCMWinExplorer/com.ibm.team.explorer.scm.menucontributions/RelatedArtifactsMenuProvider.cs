@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using com.ibm.team.explorer.scm.data.collections;
 using com.ibm.team.explorer.scm.resources;
 using com.ibm.team.explorer.scm.util;
 using com.ibm.team.foundation.client;

@@ -17,6 +17,13 @@ namespace com.ibm.team.explorer.scm.data
 {
     public sealed class ExplorerMenuItem : ContributedMenuItem, IDisposable
     {
+        /// <summary>Where in Explorer the item applies, used as its grouping.</summary>
+        public enum SelectionContext
+        {
+            MULTILEVEL_CONTAINER_CONTEXT = 39,
+            MULTILEVEL_CONTAINER_BACKGROUND_CONTEXT = 40
+        }
+
         private IntPtr _hBitMap = IntPtr.Zero;
         public delegate bool ShouldEnableHandler(IList<FileItem> items);
         public delegate void DoActionHandler(IntPtr hwnd, IList<FileItem> items);

@@ -1,8 +1,6 @@
 using com.ibm.team.explorer.scm.data;
-using com.ibm.team.explorer.scm.devsys;
 using com.ibm.team.explorer.scm.workitems.menucontributions;
 using com.ibm.team.explorer.scm.workitems.util;
-using com.ibm.team.explorer.scm.logging;
 using com.ibm.team.foundation.ui.registry;
 
 namespace com.ibm.team.explorer.scm.workitem

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Windows;
 using System.Threading;
 using com.ibm.team.explorer.scm.data;
@@ -47,7 +48,7 @@ namespace com.ibm.team.explorer.scm.menucontributions
             };
         }
 
-        internal bool CanShowAccept(List<FileItem> items)
+        internal bool CanShowAccept(IList<FileItem> items)
         {
             if (M.PreRequisiteChecksFailed()) return false;
 
@@ -64,7 +65,7 @@ namespace com.ibm.team.explorer.scm.menucontributions
             return false;
         }
 
-        internal static void DoAccept(IntPtr hwnd, List<FileItem> items)
+        internal static void DoAccept(IntPtr hwnd, IList<FileItem> items)
         {
             ProgressMonitorDialog progressMonitorDialog = new ProgressMonitorDialog(null, ScmWinExplorerResources.ACCEPTING_CHANGES);
             OperationRunner<SCMDelegateInParms, SCMDelegateOutParms> monitorexamples = new OperationRunner<SCMDelegateInParms, SCMDelegateOutParms>(progressMonitorDialog) { IsBlocking = true, CanCancel = true };
@@ -80,7 +81,7 @@ namespace com.ibm.team.explorer.scm.menucontributions
                     monitor.Done();
                 }
             }, 
-            new SCMDelegateInParms(FileItem.GetPaths(items)),
+            new SCMDelegateInParms(items, progressMonitorDialog.Dispatcher),
             delegate(SCMDelegateInParms inparms, SCMDelegateOutParms outparms, bool isCancelled, Exception e)
             {
                 if (isCancelled) return;
@@ -94,7 +95,7 @@ namespace com.ibm.team.explorer.scm.menucontributions
                 AcceptScmPreferences acceptScmPrefs;
                 GetAcceptScmPrefs(out acceptScmPrefs);
                 
-                ScmWinExplorerUtils.RunNonBlockingUIDelegate(progressMonitorDialog.Dispatcher, new ThreadStart(
+                ScmWinExplorerUtils.RunNonBlockingUiDelegate(progressMonitorDialog.Dispatcher, new ThreadStart(
                 delegate
                 {
                     AcceptParameters parms = new AcceptParameters();
@@ -112,7 +113,7 @@ namespace com.ibm.team.explorer.scm.menucontributions
             );
         }
 
-        internal bool CanShowAcceptBaselines(List<FileItem> items)
+        internal bool CanShowAcceptBaselines(IList<FileItem> items)
         {
             if (M.PreRequisiteChecksFailed()) return false;
 
@@ -127,7 +128,7 @@ namespace com.ibm.team.explorer.scm.menucontributions
         }
 
 
-        internal static void DoAcceptBaselines(IntPtr hwnd, List<FileItem> items)
+        internal static void DoAcceptBaselines(IntPtr hwnd, IList<FileItem> items)
         {
             ProgressMonitorDialog progressMonitorDialog = new ProgressMonitorDialog(null, ScmWinExplorerResources.ACCEPTING_CHANGES);
             OperationRunner<SCMDelegateInParms, SCMDelegateOutParms> monitorexamples = new OperationRunner<SCMDelegateInParms, SCMDelegateOutParms>(progressMonitorDialog) { IsBlocking = true, CanCancel = true };
@@ -143,7 +144,7 @@ namespace com.ibm.team.explorer.scm.menucontributions
                     monitor.Done();
                 }
             }, 
-            new SCMDelegateInParms(FileItem.GetPaths(items)),
+            new SCMDelegateInParms(items, progressMonitorDialog.Dispatcher),
             delegate(SCMDelegateInParms inparms, SCMDelegateOutParms outparms, bool isCancelled, Exception e)
             {
                 if (isCancelled) return;
@@ -157,7 +158,7 @@ namespace com.ibm.team.explorer.scm.menucontributions
                 AcceptScmPreferences acceptScmPrefs;
                 GetAcceptScmPrefs(out acceptScmPrefs);
 
-                ScmWinExplorerUtils.RunNonBlockingUIDelegate(progressMonitorDialog.Dispatcher, new ThreadStart(
+                ScmWinExplorerUtils.RunNonBlockingUiDelegate(progressMonitorDialog.Dispatcher, new ThreadStart(
                 delegate
                 {
                     AcceptParameters parms = new AcceptParameters();

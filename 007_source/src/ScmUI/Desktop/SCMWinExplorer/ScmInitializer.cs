@@ -44,7 +44,6 @@ namespace com.ibm.team.explorer.scm
     using System.Threading;
     using com.ibm.team.filesystem.ui.sandboxexplorer;
     using com.ibm.team.explorer.scm.ui;
-    using com.ibm.team.storage.common;
     using com.ibm.team.filesystem.client.registry;
     using com.ibm.team.repository.common;
     using com.ibm.team.explorer.scm.history;

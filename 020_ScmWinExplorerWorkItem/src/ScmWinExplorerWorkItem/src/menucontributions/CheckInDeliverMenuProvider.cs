@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading;
 
 using com.ibm.team.explorer.scm.data;
@@ -56,7 +57,7 @@ namespace com.ibm.team.explorer.scm.workitems.menucontributions
         /// </summary>
         /// <param name="items">User selections</param>
         /// <returns>False if the menu is not to be displayed, else true.</returns>
-        public bool CanShowCheckInDeliver(List<FileItem> items)
+        public bool CanShowCheckInDeliver(IList<FileItem> items)
         {
             if (items.Count == 0)
             {
@@ -95,7 +96,7 @@ namespace com.ibm.team.explorer.scm.workitems.menucontributions
         /// </summary>
         /// <param name="hwnd">Window handle of the parent window, obtained for each menu handler</param>
         /// <param name="items">User selections, obtained for each menu handler</param>        
-        public void DoCheckInDeliver(IntPtr hwnd, List<FileItem> items)
+        public void DoCheckInDeliver(IntPtr hwnd, IList<FileItem> items)
         {
             ProgressMonitorDialog viewer = new ProgressMonitorDialog(null, ScmWinExplorerWorkItemResources.DELIVER);
             OperationRunner<SCMDelegateInParms, SCMDelegateOutParms> or = new OperationRunner<SCMDelegateInParms, SCMDelegateOutParms>(viewer);
@@ -106,9 +107,9 @@ namespace com.ibm.team.explorer.scm.workitems.menucontributions
                 // operation
                 delegate(SCMDelegateInParms inparms, IProgressMonitor monitor)
                 {
-                    return ScmWinExplorerUtils.PreOp(monitor, inparms);
+                    return ScmWinExplorerUtils.PreOp(inparms, monitor);
                 },
-                    new SCMDelegateInParms(FileItem.GetPaths(items)),
+                    new SCMDelegateInParms(items, viewer.Dispatcher),
                     // action to be taken upon completion
                     delegate(SCMDelegateInParms inparms, SCMDelegateOutParms outparms, bool isCancelled, Exception e)
                     {
@@ -127,7 +128,7 @@ namespace com.ibm.team.explorer.scm.workitems.menucontributions
                             SetCheckinDeliverScmPrefs();
 
                             // Launch the Deliver UI
-                            ScmWinExplorerUtils.RunUIDelegete(viewer.Dispatcher, new ThreadStart(delegate
+                            ScmWinExplorerUtils.RunNonBlockingUiDelegate(viewer.Dispatcher, new ThreadStart(delegate
                             {
                                 CheckInDeliverUtility.CheckInAndDeliver(outparms.Sandbox, outparms.Sharedir,inparms.Paths.ToArray());
                             }));

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading;
 
 using com.ibm.team.explorer.scm.data;
@@ -49,7 +50,7 @@ namespace com.ibm.team.explorer.scm.workitems.menucontributions
         /// </summary>
         /// <param name="items">User selections</param>
         /// <returns>False if the menu is not to be displayed, else true.</returns>
-        internal bool CanShowDeliver(List<FileItem> items)
+        internal bool CanShowDeliver(IList<FileItem> items)
         {
             if (items.Count == 0)
             {
@@ -82,7 +83,7 @@ namespace com.ibm.team.explorer.scm.workitems.menucontributions
         /// </summary>
         /// <param name="hwnd">Window handle of the parent window, obtained for each menu handler</param>
         /// <param name="items">User selections, obtained for each menu handler</param>
-        internal static void DoDeliver(IntPtr hwnd, List<FileItem> items)
+        internal static void DoDeliver(IntPtr hwnd, IList<FileItem> items)
         {
             ProgressMonitorDialog viewer = new ProgressMonitorDialog(null, ScmWinExplorerWorkItemResources.DELIVERING_CHANGES);
             OperationRunner<SCMDelegateInParms, SCMDelegateOutParms> or = new OperationRunner<SCMDelegateInParms, SCMDelegateOutParms>(viewer);
@@ -93,9 +94,9 @@ namespace com.ibm.team.explorer.scm.workitems.menucontributions
                 // operation
                 delegate(SCMDelegateInParms inparms, IProgressMonitor monitor)
                 {
-                    return ScmWinExplorerUtils.PreOp(monitor, inparms);
+                    return ScmWinExplorerUtils.PreOp(inparms, monitor);
                 },
-                    new SCMDelegateInParms(FileItem.GetPaths(items)),
+                    new SCMDelegateInParms(items, viewer.Dispatcher),
                     // action to be taken upon completion
                     delegate(SCMDelegateInParms inparms, SCMDelegateOutParms outparms, bool isCancelled, Exception e)
                     {
@@ -115,7 +116,7 @@ namespace com.ibm.team.explorer.scm.workitems.menucontributions
                             SetDeliverScmPrefs();
 
                             // Launch the Deliver UI
-                            ScmWinExplorerUtils.RunUIDelegete(viewer.Dispatcher, new ThreadStart(delegate
+                            ScmWinExplorerUtils.RunNonBlockingUiDelegate(viewer.Dispatcher, new ThreadStart(delegate
                             {
                                 DeliverAndAssociateWorkItem.DeliverWithProgress(outparms.Sandbox, inparms.Paths.ToArray());
                             }));

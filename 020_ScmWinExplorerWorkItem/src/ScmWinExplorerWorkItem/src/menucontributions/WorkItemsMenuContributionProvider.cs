@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading;
 
 using com.ibm.team.explorer.scm.data;
@@ -82,7 +83,7 @@ namespace com.ibm.team.explorer.scm.workitems.menucontributions
         /// </summary>
         /// <param name="items">User selections</param>
         /// <returns>False if the menu is not to be displayed, else true.</returns>
-        private bool CanShowRelatedWorkItems(List<FileItem> items)
+        private bool CanShowRelatedWorkItems(IList<FileItem> items)
         {
             if (SubmenuItems == null)
             {
@@ -103,7 +104,7 @@ namespace com.ibm.team.explorer.scm.workitems.menucontributions
         /// </summary>
         /// <param name="hwnd"></param>
         /// <param name="items"></param>
-        private void DoShowRelatedWorkItems(IntPtr hwnd, List<FileItem> items)
+        private void DoShowRelatedWorkItems(IntPtr hwnd, IList<FileItem> items)
         {
         }
         /// <summary>
@@ -113,7 +114,7 @@ namespace com.ibm.team.explorer.scm.workitems.menucontributions
         /// </summary>
         /// <param name="items">User selections</param>
         /// <returns>False if the menu is not to be displayed, else true.</returns>
-        internal bool CanShowAssociateWorkItem(List<FileItem> items)
+        internal bool CanShowAssociateWorkItem(IList<FileItem> items)
         {
             if (items.Count == 0)
             {
@@ -140,7 +141,7 @@ namespace com.ibm.team.explorer.scm.workitems.menucontributions
         /// </summary>
         /// <param name="items">User selections</param>
         /// <returns>False if the menu is not to be displayed, else true.</returns>
-        internal bool CanShowRemoveWorkItem(List<FileItem> items)
+        internal bool CanShowRemoveWorkItem(IList<FileItem> items)
         {
             if (items.Count == 0)
             {
@@ -169,7 +170,7 @@ namespace com.ibm.team.explorer.scm.workitems.menucontributions
         /// </summary>
         /// <param name="hwnd">Window handle of the parent window, obtained for each menu handler</param>
         /// <param name="items">User selections, obtained for each menu handler</param>
-        internal static void DoAssociateWorkItem(IntPtr hwnd, List<FileItem> items)
+        internal static void DoAssociateWorkItem(IntPtr hwnd, IList<FileItem> items)
         {
             ProgressMonitorDialog viewer = new ProgressMonitorDialog(null, ScmWinExplorerWorkItemResources.ASSOCIATEWIINPROGRESS);
             OperationRunner<SCMDelegateInParms, SCMDelegateOutParms> or = new OperationRunner<SCMDelegateInParms, SCMDelegateOutParms>(viewer);
@@ -191,7 +192,7 @@ namespace com.ibm.team.explorer.scm.workitems.menucontributions
                        monitor.Done();
                    }
                },
-                   new SCMDelegateInParms(FileItem.GetPaths(items)),
+                   new SCMDelegateInParms(items, viewer.Dispatcher),
                    // action to be taken upon completion
                    delegate(SCMDelegateInParms inparms, SCMDelegateOutParms outparms, bool isCancelled, Exception e)
                    {
@@ -208,7 +209,7 @@ namespace com.ibm.team.explorer.scm.workitems.menucontributions
                            if (inparms == null || outparms == null) return;
 
                            // present work items dialog
-                           ScmWinExplorerUtils.RunUIDelegete(viewer.Dispatcher, new ThreadStart(delegate
+                           ScmWinExplorerUtils.RunNonBlockingUiDelegate(viewer.Dispatcher, new ThreadStart(delegate
                            {
                                AssociateRemoveWorkItemUtility.AssociateWorkItemsWithProgress(
                                    inparms.Paths.ToArray(), outparms.Sandbox);
@@ -226,7 +227,7 @@ namespace com.ibm.team.explorer.scm.workitems.menucontributions
         /// </summary>
         /// <param name="hwnd">Window handle of the parent window, obtained for each menu handler</param>
         /// <param name="items">User selections, obtained for each menu handler</param>        
-        internal static void DoRemoveWorkItem(IntPtr hwnd, List<FileItem> items)
+        internal static void DoRemoveWorkItem(IntPtr hwnd, IList<FileItem> items)
         {
             ProgressMonitorDialog viewer = new ProgressMonitorDialog(null, ScmWinExplorerWorkItemResources.REMOVINGWIINPROGRESS);
             OperationRunner<SCMDelegateInParms, SCMDelegateOutParms> or = new OperationRunner<SCMDelegateInParms, SCMDelegateOutParms>(viewer);
@@ -248,7 +249,7 @@ namespace com.ibm.team.explorer.scm.workitems.menucontributions
                          monitor.Done();
                      }
                  },
-                     new SCMDelegateInParms(FileItem.GetPaths(items)),
+                     new SCMDelegateInParms(items, viewer.Dispatcher),
                      // action to be taken upon completion
                      delegate(SCMDelegateInParms inparms, SCMDelegateOutParms outparms, bool isCancelled, Exception e)
                      {
@@ -265,7 +266,7 @@ namespace com.ibm.team.explorer.scm.workitems.menucontributions
                              if (inparms == null || outparms == null) return;
 
                              // Remove Associated Work Item
-                             ScmWinExplorerUtils.RunUIDelegete(viewer.Dispatcher, new ThreadStart(delegate
+                             ScmWinExplorerUtils.RunNonBlockingUiDelegate(viewer.Dispatcher, new ThreadStart(delegate
                              {
                                  AssociateRemoveWorkItemUtility.
                                      RemoveWorkItems(inparms.Paths.ToArray(), outparms.Sandbox, ScmWinExplorerWorkItemResources.REMOVE_WORKITEM);
@@ -280,7 +281,7 @@ namespace com.ibm.team.explorer.scm.workitems.menucontributions
         /// </summary>
         /// <param name="items">User selections</param>
         /// <returns>False if the menu is not to be displayed, else true.</returns>
-        private bool CanShowShowWorkItems(List<FileItem> items)
+        private bool CanShowShowWorkItems(IList<FileItem> items)
         {
             if (items.Count != 1)
             {
@@ -306,7 +307,7 @@ namespace com.ibm.team.explorer.scm.workitems.menucontributions
         /// </summary>   
         /// <param name="hwnd">Window handle of the parent window, obtained for each menu handler</param>
         /// <param name="items">User selections, obtained for each menu handler</param>               
-        private static void DoShowWorkItems(IntPtr hwnd, List<FileItem> items)
+        private static void DoShowWorkItems(IntPtr hwnd, IList<FileItem> items)
         {
             ProgressMonitorDialog viewer = new ProgressMonitorDialog(null, ScmWinExplorerWorkItemResources.SHOW_ASSOCIATED_WORKITEMS);
             OperationRunner<SCMDelegateInParms, SCMDelegateOutParms> or = new OperationRunner<SCMDelegateInParms, SCMDelegateOutParms>(viewer);
@@ -317,9 +318,9 @@ namespace com.ibm.team.explorer.scm.workitems.menucontributions
                      // operation
                  delegate(SCMDelegateInParms parms, IProgressMonitor monitor)
                  {
-                     return ScmWinExplorerUtils.PreOp(monitor, parms);
+                     return ScmWinExplorerUtils.PreOp(parms, monitor);
                  },
-                     new SCMDelegateInParms(FileItem.GetPaths(items)),
+                     new SCMDelegateInParms(items, viewer.Dispatcher),
                      // action to be taken upon completion
                      delegate(SCMDelegateInParms inparms, SCMDelegateOutParms outparms, bool isCancelled, Exception e)
                      {
@@ -336,7 +337,7 @@ namespace com.ibm.team.explorer.scm.workitems.menucontributions
                              if (inparms == null || outparms == null) return;
 
                              // Get the associated work items
-                             ScmWinExplorerUtils.RunUIDelegete(viewer.Dispatcher, new ThreadStart(delegate
+                             ScmWinExplorerUtils.RunNonBlockingUiDelegate(viewer.Dispatcher, new ThreadStart(delegate
                              {
                                  AssociateRemoveWorkItemUtility.
                                  ShowWorkItems(inparms.Paths.ToArray(), outparms.Sandbox, ScmWinExplorerWorkItemResources.SHOW_ASSOCIATED_WORKITEMS);

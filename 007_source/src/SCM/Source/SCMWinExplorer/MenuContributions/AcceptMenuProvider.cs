@@ -9,14 +9,9 @@ using com.ibm.team.foundation.core.operationrunner;
 using com.ibm.team.filesystem.common.conversion;
 using com.ibm.team.filesystem.common;
 using com.ibm.team.filesystem.client;
-using com.ibm.team.foundation.common.services;
 using com.ibm.team.repository.client;
 using com.ibm.team.filesystem.client.diagnostics;
-using com.ibm.team.explorer.scm.compareui;
 using com.ibm.team.process.client;
-using com.ibm.team.explorer.scm.vcslibrary;
-using com.ibm.teamstudio.distributed.client.auth.ui;
-using com.ibm.helper.diagnostics;
 using System.Windows;
 
 using com.ibm.team.filesystem.ui.handlers;

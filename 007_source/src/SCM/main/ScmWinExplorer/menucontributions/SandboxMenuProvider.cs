@@ -1,7 +1,5 @@
 using com.ibm.team.explorer.scm.resources;
 using com.ibm.team.explorer.scm.usercontrols;
-using com.ibm.team.explorer.scm.webcontent;
-using com.ibm.team.explorer.scm.tancontributions.progressdialognotifications;
 using com.ibm.team.filesystem.client;
 using com.ibm.team.repository.client;
 using com.ibm.team.RTC.NET.diagnostic;
@@ -162,7 +160,7 @@ namespace com.ibm.team.explorer.scm.menucontributions {
                 });
         }
         private static Boolean CanShowRepairSandbox(IList<FileItem> items) {
-            if (items.Count > 1) { return false; }
+            if (items.Count != 1) { return false; }
             if (items[0] == null) { return false; }
             if (ScmWinExplorerUtils.IsCurrentSandbox(items[0].Path)) { return true; }
             return false;

@@ -10,7 +10,6 @@ using com.ibm.team.scm.common;
 using com.ibm.team.scm.ui;
 using com.ibm.team.scm.ui.dialogs;
 
-using com.ibm.team.explorer.common;
 using com.ibm.team.repository.common;
 
 using com.ibm.team.scm.common.geometry;
@@ -18,7 +17,6 @@ using com.ibm.team.filesystem.client.content;
 using com.ibm.team.foundation.core.preferences;
 using com.ibm.team.foundation.core.utils;
 using com.ibm.team.foundation.ui.preferences;
-using com.ibm.team.explorer.scm.contributions;
 
 namespace com.ibm.team.explorer.scm
 {

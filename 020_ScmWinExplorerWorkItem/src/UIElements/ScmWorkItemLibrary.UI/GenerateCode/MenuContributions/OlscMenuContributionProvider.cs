@@ -63,7 +63,7 @@ namespace com.ibm.team.explorer.scm.workitems.menucontributions
                     string.Empty),
             };
         }
-        private bool CanShowRelatedArtifacts(List<FileItem> items)
+        private bool CanShowRelatedArtifacts(IList<FileItem> items)
         {
             if (SubmenuItems == null)
                 return false;
@@ -77,37 +77,37 @@ namespace com.ibm.team.explorer.scm.workitems.menucontributions
             return false;
         }
 
-        private bool CanShowOpenCR(List<FileItem> items)
+        private bool CanShowOpenCR(IList<FileItem> items)
         {
             return false;
         }
 
-        private bool CanShowAssociateCR(List<FileItem> items)
+        private bool CanShowAssociateCR(IList<FileItem> items)
         {
             return false;
         }
 
-        private bool CanShowRemoveCR(List<FileItem> items)
+        private bool CanShowRemoveCR(IList<FileItem> items)
         {
             return false;
         }
 
-        private void DoShowRelatedArtifacts(IntPtr hwnd, List<FileItem> items)
+        private void DoShowRelatedArtifacts(IntPtr hwnd, IList<FileItem> items)
         { 
            
         }
 
-        private void DoShowOpenCR(IntPtr hwnd, List<FileItem> items)
+        private void DoShowOpenCR(IntPtr hwnd, IList<FileItem> items)
         { 
            
         }
 
-        private void DoShowAssociateCR(IntPtr hwnd, List<FileItem> items)
+        private void DoShowAssociateCR(IntPtr hwnd, IList<FileItem> items)
         { 
             
         }
 
-        private void DoShowRemoveCR(IntPtr hwnd, List<FileItem> items)
+        private void DoShowRemoveCR(IntPtr hwnd, IList<FileItem> items)
         { 
             
         }        

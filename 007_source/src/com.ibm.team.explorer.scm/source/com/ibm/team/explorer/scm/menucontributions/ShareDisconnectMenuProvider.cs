@@ -62,7 +62,7 @@ namespace com.ibm.team.explorer.scm.menucontributions
         }
 
         // Share
-        private bool CanShowShare(List<FileItem> items) 
+        private bool CanShowShare(IList<FileItem> items) 
         {
             if (M.PreRequisiteChecksFailed()) 
             {
@@ -76,7 +76,7 @@ namespace com.ibm.team.explorer.scm.menucontributions
             return false;
         }
 
-        private static void DoShare(IntPtr hwnd, List<FileItem> items) 
+        private static void DoShare(IntPtr hwnd, IList<FileItem> items) 
         {
             ProgressMonitorDialog viewer =  new ProgressMonitorDialog(null, ScmWinExplorerResources.SHARE);
             OperationRunner < SCMDelegateInParms, SCMDelegateOutParms > runner = new OperationRunner<SCMDelegateInParms, SCMDelegateOutParms>(viewer){IsBlocking  = true, CanCancel  = true};
@@ -90,7 +90,7 @@ namespace com.ibm.team.explorer.scm.menucontributions
                 {
                     monitor.Done();
                 }
-            }, new SCMDelegateInParms(FileItem.GetPaths(items)), delegate(SCMDelegateInParms inparms, SCMDelegateOutParms outparms, Boolean isCancelled, Exception e){
+            }, new SCMDelegateInParms(items, viewer.Dispatcher), delegate(SCMDelegateInParms inparms, SCMDelegateOutParms outparms, Boolean isCancelled, Exception e){
                 if (isCancelled)
                 {
                     return;
@@ -104,7 +104,7 @@ namespace com.ibm.team.explorer.scm.menucontributions
                 {
                     return;
                 }
-                ScmWinExplorerUtils.RunNonBlockingUIDelegate(viewer.Dispatcher, delegate()
+                ScmWinExplorerUtils.RunNonBlockingUiDelegate(viewer.Dispatcher, delegate()
                 {
                     ShareHelper(inparms, outparms);
                 });
@@ -228,7 +228,7 @@ namespace com.ibm.team.explorer.scm.menucontributions
         }       
 
         // Disconnect
-        private bool CanShowDisconnect(List<FileItem> items) 
+        private bool CanShowDisconnect(IList<FileItem> items) 
         {
             if (M.PreRequisiteChecksFailed()) 
             {
@@ -242,7 +242,7 @@ namespace com.ibm.team.explorer.scm.menucontributions
             return false;            
         }
 
-        private static void DoDisconnect(IntPtr hwnd, List<FileItem> items)
+        private static void DoDisconnect(IntPtr hwnd, IList<FileItem> items)
         {
             ProgressMonitorDialog viewer =  new ProgressMonitorDialog(null, "" );
             OperationRunner < SCMDelegateInParms, SCMDelegateOutParms > runner = new OperationRunner<SCMDelegateInParms, SCMDelegateOutParms>(viewer){IsBlocking  = true, CanCancel  = true};
@@ -256,7 +256,7 @@ namespace com.ibm.team.explorer.scm.menucontributions
                 {
                     monitor.Done();
                 }
-            }, new SCMDelegateInParms(FileItem.GetPaths(items)), delegate(SCMDelegateInParms inparms, SCMDelegateOutParms outparms, Boolean isCancelled, Exception e){
+            }, new SCMDelegateInParms(items, viewer.Dispatcher), delegate(SCMDelegateInParms inparms, SCMDelegateOutParms outparms, Boolean isCancelled, Exception e){
                 if (isCancelled)
                 {
                     return;
@@ -270,7 +270,7 @@ namespace com.ibm.team.explorer.scm.menucontributions
                 {
                     return;
                 }
-                ScmWinExplorerUtils.RunNonBlockingUIDelegate(viewer.Dispatcher , delegate()
+                ScmWinExplorerUtils.RunNonBlockingUiDelegate(viewer.Dispatcher , delegate()
                 {
                     DisconnectHelper(inparms, outparms);
                 });

@@ -796,7 +796,7 @@ namespace com.ibm.team.explorer.scm.resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to unable to save changes to file.
+        ///   Looks up a localized string similar to unable to save changes to file {0}.
         /// </summary>
         internal static string File_Save_Error {
             get {
@@ -1735,7 +1735,7 @@ namespace com.ibm.team.explorer.scm.resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to failed due to full path not found.
+        ///   Looks up a localized string similar to {0}: failed due to full path not found.
         /// </summary>
         internal static string SET_SANDBOX_FAIL {
             get {
@@ -2073,6 +2073,141 @@ namespace com.ibm.team.explorer.scm.resources {
         internal static string Work_With_Source_Control_Link {
             get {
                 return ResourceManager.GetString("Work_With_Source_Control_Link", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Accept Baselines....
+        /// </summary>
+        internal static string ACCEPT_BASELINES {
+            get {
+                return ResourceManager.GetString("ACCEPT_BASELINES", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Accepts the incoming baselines of the selected items into the current sandbox..
+        /// </summary>
+        internal static string ACCEPT_BASELINES_HELP {
+            get {
+                return ResourceManager.GetString("ACCEPT_BASELINES_HELP", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The folder {0} is already shared in the component {1}..
+        /// </summary>
+        internal static string ALREADY_SHARED_ERROR {
+            get {
+                return ResourceManager.GetString("ALREADY_SHARED_ERROR", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Choose an existing folder to share..
+        /// </summary>
+        internal static string CHOOSE_VALID_FOLDER_MESSAGE {
+            get {
+                return ResourceManager.GetString("CHOOSE_VALID_FOLDER_MESSAGE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Disconnect.
+        /// </summary>
+        internal static string DISCONNECT {
+            get {
+                return ResourceManager.GetString("DISCONNECT", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Disconnects the selected folder from Jazz Source Control; its files stay on disk..
+        /// </summary>
+        internal static string DISCONNECT_HELP {
+            get {
+                return ResourceManager.GetString("DISCONNECT_HELP", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to An error occurred while sharing the folder..
+        /// </summary>
+        internal static string ERROR_SHARING {
+            get {
+                return ResourceManager.GetString("ERROR_SHARING", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The folder is in a sandbox that is not the current one, so it can't be shared from here..
+        /// </summary>
+        internal static string EXISTING_SANDBOX_NO_SHARE {
+            get {
+                return ResourceManager.GetString("EXISTING_SANDBOX_NO_SHARE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Share....
+        /// </summary>
+        internal static string SHARE {
+            get {
+                return ResourceManager.GetString("SHARE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Shares the selected folder with Jazz Source Control in a component of the current repository workspace..
+        /// </summary>
+        internal static string SHARE_HELP {
+            get {
+                return ResourceManager.GetString("SHARE_HELP", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The folders are shared. Do you want to deliver the new change sets to the stream now?.
+        /// </summary>
+        internal static string ShareWithDeliverMessageManyFolders {
+            get {
+                return ResourceManager.GetString("ShareWithDeliverMessageManyFolders", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The folder is shared. Do you want to deliver the new change set to the stream now?.
+        /// </summary>
+        internal static string ShareWithDeliverMessageOneFolder {
+            get {
+                return ResourceManager.GetString("ShareWithDeliverMessageOneFolder", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Deliver the Shared Changes.
+        /// </summary>
+        internal static string ShareWithDeliverTitle {
+            get {
+                return ResourceManager.GetString("ShareWithDeliverTitle", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Sharing the selected folders....
+        /// </summary>
+        internal static string SHARING_SELECTED {
+            get {
+                return ResourceManager.GetString("SHARING_SELECTED", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Sharing the folder....
+        /// </summary>
+        internal static string Sharing_Folder_Message {
+            get {
+                return ResourceManager.GetString("Sharing_Folder_Message", resourceCulture);
             }
         }
     }

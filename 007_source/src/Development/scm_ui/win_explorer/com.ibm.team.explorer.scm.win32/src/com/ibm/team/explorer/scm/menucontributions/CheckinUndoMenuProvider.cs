@@ -50,8 +50,8 @@ namespace com.ibm.team.explorer.scm.menucontributions
         {
             List<ExplorerMenuItem> retItems = new List<ExplorerMenuItem>();
             retItems.Add(new ExplorerMenuItem(ScmWinExplorerResources.NewChangeset, MenuItemType.Menuitem, ShouldShowNewChangeSet, DoNewChangeSet, ScmWinExplorerResources.NewChangesetHelp, (int)HelpContextEnum.SCM_NEW_CHANGESET, ExplorerImageCollection.GetImagePath("new-changeset-menu.ico")));
-            FileItem item = items[0];
-            if (!String.IsNullOrEmpty(item.WorkspaceItemId) && !String.IsNullOrEmpty(item.ComponentItemId))
+            FileItem item = items.Count > 0 ? items[0] : null;
+            if (item != null && !String.IsNullOrEmpty(item.WorkspaceItemId) && !String.IsNullOrEmpty(item.ComponentItemId))
             {
                 ChangeSetKey key = new ChangeSetKey(item.ComponentItemId, item.WorkspaceItemId);
 
