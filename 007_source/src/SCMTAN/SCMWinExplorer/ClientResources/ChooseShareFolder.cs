@@ -37,7 +37,7 @@ namespace com.ibm.team.explorer.scm
             FolderBrowserDialog dlg = new FolderBrowserDialog();
             dlg.SelectedPath = string.Empty;
             DialogResult result = dlg.ShowDialog();
-            if (result == DialogResult.OK)
+            if (result == System.Windows.Forms.DialogResult.OK)
             {
                 _Folder_Location.Text = dlg.SelectedPath;
                 if (!String.IsNullOrEmpty(_Folder_Location.Text))

@@ -185,7 +185,7 @@ namespace com.ibm.team.explorer.scm.workitems.menucontributions
                    try
                    {
                        monitor = ProgressMonitorUtil.BeginWork(monitor, ScmWinExplorerWorkItemResources.ASSOCIATEWIINPROGRESS, 100);
-                       return ScmWinExplorerUtils.PreOp(new SubProgressMonitor(monitor, 80), parms);
+                       return ScmWinExplorerUtils.PreOp(parms, new SubProgressMonitor(monitor, 80));
                    }
                    finally
                    {
@@ -242,7 +242,7 @@ namespace com.ibm.team.explorer.scm.workitems.menucontributions
                      try
                      {
                          monitor = ProgressMonitorUtil.BeginWork(monitor, ScmWinExplorerWorkItemResources.REMOVINGWIINPROGRESS, 100);
-                         return ScmWinExplorerUtils.PreOp(new SubProgressMonitor(monitor, 80), parms);
+                         return ScmWinExplorerUtils.PreOp(parms, new SubProgressMonitor(monitor, 80));
                      }
                      finally
                      {
