@@ -41,5 +41,27 @@ namespace com.ibm.team.filesystem.client.rest
         void postMove(ParmsMove parms, IProgressMonitor monitor);
 
         WorkspaceDetailsDTO getWorkspaceDetails(ParmsWorkspaceDetails parms, IProgressMonitor monitor);
+
+        /// <summary>Accepts incoming change sets of the flow target into the workspace and the sandbox; files changed on both sides are left in conflict.</summary>
+        void postAccept(ParmsChangeSets parms, IProgressMonitor monitor);
+
+        /// <summary>Delivers outgoing change sets of the workspace to its flow target.</summary>
+        void postDeliver(ParmsChangeSets parms, IProgressMonitor monitor);
+
+        /// <summary>Resolves conflicts with "mine", "proposed", "merged" or "auto".</summary>
+        void postResolve(ParmsResolve parms, IProgressMonitor monitor);
+
+        /// <summary>Discards outgoing change sets from the workspace; the sandbox's files go back to the workspace's versions.</summary>
+        void postDiscard(ParmsChangeSets parms, IProgressMonitor monitor);
+
+        /// <summary>The file at a path of a component in a workspace or stream; null when there is none.</summary>
+        ScmVersionable getVersionable(ParmsVersionable parms, IProgressMonitor monitor);
+
+        string getContent(ParmsContent parms, IProgressMonitor monitor);
+
+        /// <summary>Sets the check-in policy of all the daemon's sandboxes: whether their local changes are to be checked in automatically.</summary>
+        void postCheckinPolicy(ParmsCheckinPolicy parms, IProgressMonitor monitor);
+
+        bool getCheckinPolicy(ParmsCheckinPolicy parms, IProgressMonitor monitor);
     }
 }
