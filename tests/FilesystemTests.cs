@@ -25,7 +25,7 @@ namespace com.ibm.team.tests
         private readonly FilesystemClient client = FilesystemClient.DefaultInstance;
 
         /// <summary>Alice's workspace loaded into a new folder, the daemon setting pointed at the stand-in, the sandbox made current.</summary>
-        private static string Sandbox(StandIn standIn, out ITeamRepository repository)
+        internal static string Sandbox(StandIn standIn, out ITeamRepository repository)
         {
             Environment.SetEnvironmentVariable(FilesystemClient.DAEMON_URL_SETTING, standIn.Server.Url.Replace("/jazz/", "/"));
             repository = standIn.LoggedIn("alice");
@@ -37,7 +37,7 @@ namespace com.ibm.team.tests
         }
 
         /// <summary>Bob, in a sandbox of his own, brings his workspace up to date, changes main.c and delivers it to the stream.</summary>
-        private void BobDelivers(ITeamRepository repository, string content)
+        internal void BobDelivers(ITeamRepository repository, string content)
         {
             string sandbox = Path.Combine(Path.GetTempPath(), "sandbox-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(sandbox);
