@@ -47,6 +47,7 @@ namespace com.ibm.team.stubs
             Service("Discard", Discard);
             Service("Versionable", GetVersionable);
             Service("Content", GetContent);
+            Service("LinkWorkItems", LinkWorkItems);
             Service("CheckinPolicy", r =>
             {
                 if (r.Method != "POST")
@@ -431,7 +432,8 @@ namespace com.ibm.team.stubs
             return changeSetIds.Select(ChangeSet).Select(cs => StandInServer.Dto(DTO + "sync:ChangeSetSyncDTO", new Dictionary<string, object>
             {
                 { "changeSetItemId", cs["itemId"] }, { "comment", cs["comment"] },
-                { "versionableItemIds", ((IEnumerable) cs["versionables"]).Cast<string>().Select(v => v.Substring(v.IndexOf('/') + 1)).ToList() }
+                { "versionableItemIds", ((IEnumerable) cs["versionables"]).Cast<string>().Select(v => v.Substring(v.IndexOf('/') + 1)).ToList() },
+                { "workItems", WorkItems(cs).Cast<string>().Select(w => StandInServer.Dto(DTO + "sync:WorkItemSyncDTO", new Dictionary<string, object> { { "workItemItemId", w } })).ToList() }
             })).ToList();
         }
 
@@ -689,6 +691,37 @@ namespace com.ibm.team.stubs
                 throw new ServerError(404, "The sandbox holds no share of " + request.Get("componentItemId") + " in " + request.Get("workspaceItemId"), NOT_FOUND);
             }
             return share;
+        }
+
+        /// <summary>Associates work items with a change set of the share's workspace, or (remove) takes them away.</summary>
+        private object LinkWorkItems(Request request)
+        {
+            Share share = ShareOf(Open(request), request);
+            string changeSetId = request.Get("changeSetItemId");
+            if (!ChangeSetIds(Scm.FindWorkspace(share.workspaceItemId), share.componentItemId).Contains(changeSetId))
+            {
+                throw new ServerError(404, "The workspace holds no change set " + changeSetId, NOT_FOUND);
+            }
+            ArrayList workItems = WorkItems(ChangeSet(changeSetId));
+            foreach (string workItem in request.GetAll("workItemItemIds"))
+            {
+                workItems.Remove(workItem);
+                if (!Flag(request, "remove"))
+                {
+                    workItems.Add(workItem);
+                }
+            }
+            return StandInServer.Null();
+        }
+
+        /// <summary>The item ids of the work items associated with the change set.</summary>
+        private static ArrayList WorkItems(Dictionary<string, object> changeSet)
+        {
+            if (!changeSet.ContainsKey("workItems"))
+            {
+                changeSet["workItems"] = new ArrayList();
+            }
+            return (ArrayList) changeSet["workItems"];
         }
 
         private static IEnumerable<string> Named(IEnumerable<string> changeSetIds, Request request)

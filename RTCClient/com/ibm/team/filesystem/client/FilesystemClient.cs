@@ -343,6 +343,19 @@ namespace com.ibm.team.filesystem.client
             }
         }
 
+        /// <summary>Associates the work items (item ids) with the change set of the workspace, or, when remove, takes the associations away.</summary>
+        public void LinkWorkItems(string sandbox, string workspaceItemId, string componentItemId, string changeSetItemId, string[] workItemItemIds, bool remove, IProgressMonitor monitor)
+        {
+            ParmsLinkWorkItems parms = new ParmsLinkWorkItems();
+            parms.sandboxPath = sandbox;
+            parms.workspaceItemId = workspaceItemId;
+            parms.componentItemId = componentItemId;
+            parms.changeSetItemId = changeSetItemId;
+            parms.workItemItemIds = workItemItemIds;
+            parms.remove = remove;
+            Service().postLinkWorkItems(parms, monitor);
+        }
+
         private static ParmsChangeSets ChangeSets(string sandbox, string workspaceItemId, string componentItemId, string[] changeSetItemIds)
         {
             ParmsChangeSets parms = new ParmsChangeSets();

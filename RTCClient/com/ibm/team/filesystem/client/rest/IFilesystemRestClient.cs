@@ -63,5 +63,8 @@ namespace com.ibm.team.filesystem.client.rest
         void postCheckinPolicy(ParmsCheckinPolicy parms, IProgressMonitor monitor);
 
         bool getCheckinPolicy(ParmsCheckinPolicy parms, IProgressMonitor monitor);
+
+        /// <summary>Associates work items with a change set of the workspace, or removes the associations.</summary>
+        void postLinkWorkItems(ParmsLinkWorkItems parms, IProgressMonitor monitor);
     }
 }

@@ -127,4 +127,15 @@ namespace com.ibm.team.filesystem.client.rest.parameters
     {
         public bool? autoCheckin;
     }
+
+    [Serializable]
+    public class ParmsLinkWorkItems : IParameterWrapper
+    {
+        public string sandboxPath;
+        public string workspaceItemId;
+        public string componentItemId;
+        public string changeSetItemId;
+        public string[] workItemItemIds;
+        public bool remove;
+    }
 }

@@ -98,6 +98,10 @@ namespace com.ibm.team.filesystem.rest.client.sync
         /// <summary>The versionables the change set changes.</summary>
         [DataMember(Name = "versionableItemIds")]
         public string[] VersionableItemIds { get; set; }
+
+        /// <summary>The work items it is associated with.</summary>
+        [DataMember(Name = "workItems")]
+        public WorkItemSyncDTO[] WorkItems { get; set; }
     }
 
     [DataContract(Name = "BaselineSyncDTO", Namespace = "com.ibm.team.filesystem.rest.client.sync")]

@@ -1,0 +1,69 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows;
+using com.ibm.team.filesystem.client;
+using com.ibm.team.filesystem.rest.client.resource;
+using com.ibm.team.filesystem.ui.sandboxexplorer;
+using com.ibm.team.foundation.core.operationrunner;
+using com.ibm.team.foundation.ui;
+using com.ibm.team.scm.ui.operationparms;
+using com.ibm.team.scm.ui.util;
+using com.ibm.team.scm.workitem.data;
+
+namespace com.ibm.team.scm.workitem.util
+{
+    /// <summary>
+    /// Delivers the outgoing change sets of the components the selected files and folders are shared in
+    /// to the flow targets of their repository workspaces.
+    /// </summary>
+    public static class DeliverAndAssociateWorkItem
+    {
+        internal const string DeliverTitle = "Deliver";
+        internal const string DeliverError = "The changes could not be delivered.";
+        private const string DeliverAllQuestion = "All the outgoing change sets of the components of the selection will be delivered, not only those of the selected files. Deliver them?";
+        private const string PendingChangesQuestion = "Some of the selected files have changes that are not checked in; they will not be delivered. Deliver the checked-in changes?";
+
+        /// <summary>Delivers with the options the menus set in DeliverScmPrefs and DeliverWorkItemPrefs.</summary>
+        public static void DeliverWithProgress(string sandbox, string[] paths)
+        {
+            DeliverWithProgress(sandbox, paths, null,
+                new DeliverScmParms(DeliverScmPrefs.DefaultInstance.WarnForExtraFiles, DeliverScmParms.PendingChangesOption.PROMPT),
+                new DeliverWorkItemPreferences(DeliverWorkItemPrefs.DefaultInstance.AskForWorkItems));
+        }
+
+        /// <param name="changeSetItemIds">the change sets to deliver; null delivers all the outgoing ones of those components</param>
+        /// <param name="workItemOptions">whether to ask for work items to associate: the client has no work item link
+        /// service (nor has the stand-in server), so no work item is associated</param>
+        public static void DeliverWithProgress(string sandbox, string[] paths, string[] changeSetItemIds, DeliverScmParms scmOptions, DeliverWorkItemPreferences workItemOptions)
+        {
+            List<ChangeSetKey> components = null;
+            bool pendingChanges = false;
+            if (!OperationUtil.Run(DeliverTitle, DeliverError, monitor =>
+            {
+                components = paths.Select(p => FilesystemClient.DefaultInstance.GetResourceProperties(sandbox, p, monitor))
+                    .Where(p => p.Shared && p.Share != null).Select(p => new ChangeSetKey(p.Share.ComponentItemId, p.Share.ContextItemId)).Distinct().ToList();
+                pendingChanges = scmOptions.PendingChanges == DeliverScmParms.PendingChangesOption.PROMPT && FilesystemUtil.GetLocalChanges(sandbox, paths, monitor).Length > 0;
+            }))
+            {
+                return;
+            }
+            if ((pendingChanges && !Confirm(PendingChangesQuestion)) || (scmOptions.WarnForExtraChanges && changeSetItemIds == null && !Confirm(DeliverAllQuestion)))
+            {
+                return;
+            }
+            OperationUtil.Run(DeliverTitle, DeliverError, monitor =>
+            {
+                foreach (ChangeSetKey component in components)
+                {
+                    FilesystemClient.DefaultInstance.Deliver(sandbox, component.WorkspaceItemId, component.ComponentItemId, changeSetItemIds, monitor);
+                }
+                SandboxInformatonCache.DefaultInstance.Refresh(sandbox, paths, monitor);
+            });
+        }
+
+        private static bool Confirm(string question)
+        {
+            return MessageDialog.YesNo(DeliverTitle, question, MessageBoxResult.Yes) == MessageBoxResult.Yes;
+        }
+    }
+}
