@@ -48,6 +48,9 @@ namespace com.ibm.team.stubs
             Service("Versionable", GetVersionable);
             Service("Content", GetContent);
             Service("LinkWorkItems", LinkWorkItems);
+            Service("Reverse", Reverse);
+            Service("ChangeSetComment", ChangeSetComment);
+            Service("Unload", Unload);
             Service("CheckinPolicy", r =>
             {
                 if (r.Method != "POST")
@@ -208,8 +211,14 @@ namespace com.ibm.team.stubs
 
         private Dictionary<string, Version> Files(Dictionary<string, object> workspace, string componentItemId)
         {
+            return Files(ChangeSetIds(workspace, componentItemId));
+        }
+
+        /// <summary>The files as the change sets, applied in turn, leave them.</summary>
+        private Dictionary<string, Version> Files(IEnumerable<string> changeSetIds)
+        {
             Dictionary<string, Version> files = new Dictionary<string, Version>();
-            foreach (string changeSetId in ChangeSetIds(workspace, componentItemId))
+            foreach (string changeSetId in changeSetIds)
             {
                 foreach (Dictionary<string, object> change in Changes(ChangeSet(changeSetId)))
                 {
@@ -862,6 +871,76 @@ namespace com.ibm.team.stubs
             }
             ArrayList held = (ArrayList) Entry(workspace, share.componentItemId)["changeSets"];
             discarded.ForEach(held.Remove);
+            Restore(sandbox, share, workspace, touched);
+            return StandInServer.Null();
+        }
+
+        /// <summary>Reverses a change set of the workspace: a new outgoing change set puts its files back as they were before it.</summary>
+        private object Reverse(Request request)
+        {
+            Sandbox sandbox = Open(request);
+            Share share = ShareOf(sandbox, request);
+            Dictionary<string, object> workspace = Scm.FindWorkspace(share.workspaceItemId);
+            List<string> held = ChangeSetIds(workspace, share.componentItemId);
+            string reversed = request.GetAll("changeSetItemIds").FirstOrDefault(held.Contains);
+            if (reversed == null)
+            {
+                throw new ServerError(404, "The workspace holds none of the change sets named", NOT_FOUND);
+            }
+            List<string> touched = Changes(ChangeSet(reversed)).Select(c => (string) c["itemId"]).Distinct().ToList();
+            if (held.Skip(held.IndexOf(reversed) + 1).SelectMany(id => Changes(ChangeSet(id))).Any(c => touched.Contains((string) c["itemId"]))
+                || LocalChanges(sandbox).Any(c => touched.Contains(c.ItemId)))
+            {
+                throw new ServerError(409, "Files of the change set were changed since: reverse the later changes first", "com.ibm.team.scm.common.StaleDataException");
+            }
+            Dictionary<string, Version> before = Files(held.Take(held.IndexOf(reversed)));
+            Dictionary<string, object> reverse = OutgoingChangeSet(workspace, share.componentItemId, null, "Reverse of: " + ChangeSet(reversed)["comment"]);
+            foreach (Dictionary<string, object> change in Changes(ChangeSet(reversed)).GroupBy(c => c["itemId"]).Select(g => g.Last()))
+            {
+                Version version;
+                before.TryGetValue((string) change["itemId"], out version);
+                ((ArrayList) reverse["changes"]).Add(new Dictionary<string, object>
+                    { { "itemId", change["itemId"] }, { "path", version == null ? change["path"] : version.Path }, { "content", version == null ? null : version.Content } });
+                ((ArrayList) reverse["versionables"]).Add(FILE_ITEM + change["itemId"]);
+            }
+            Restore(sandbox, share, workspace, touched);
+            return StandInServer.Null();
+        }
+
+        /// <summary>Sets the comment of an outgoing change set of the workspace.</summary>
+        private object ChangeSetComment(Request request)
+        {
+            Share share = ShareOf(Open(request), request);
+            OutgoingChangeSet(Scm.FindWorkspace(share.workspaceItemId), share.componentItemId, request.Get("changeSetItemId"), null)["comment"] = request.Get("comment") ?? "";
+            return StandInServer.Null();
+        }
+
+        /// <summary>Takes the shares of a workspace's components (all when none is named) out of the sandbox; with delete, their files go too.</summary>
+        private object Unload(Request request)
+        {
+            Sandbox sandbox = Open(request);
+            List<string> named = request.GetAll("componentItemIds");
+            List<Share> unloaded = sandbox.Meta.shares.Where(s => s.workspaceItemId == request.Get("workspaceItemId") && (named.Count == 0 || named.Contains(s.componentItemId))).ToList();
+            if (unloaded.Count == 0)
+            {
+                throw new ServerError(404, "The sandbox holds nothing of the workspace " + request.Get("workspaceItemId"), NOT_FOUND);
+            }
+            foreach (Share share in unloaded)
+            {
+                sandbox.Meta.shares.Remove(share);
+                sandbox.Meta.items.RemoveAll(i => i.componentItemId == share.componentItemId);
+                if (Flag(request, "delete"))
+                {
+                    Directory.Delete(Full(sandbox, share.root), true);
+                }
+            }
+            Save(sandbox);
+            return StandInServer.Null();
+        }
+
+        /// <summary>Writes the workspace's versions of the files (item ids) into the sandbox, a file it no longer has is removed.</summary>
+        private void Restore(Sandbox sandbox, Share share, Dictionary<string, object> workspace, List<string> touched)
+        {
             Dictionary<string, Version> files = Files(workspace, share.componentItemId);
             foreach (string itemId in touched.Distinct())
             {
@@ -883,7 +962,6 @@ namespace com.ibm.team.stubs
             }
             Seen(sandbox, workspace, share.componentItemId);
             Save(sandbox);
-            return StandInServer.Null();
         }
 
         /// <summary>The file at a path of a component in a workspace (or stream): its path, item id and state.</summary>

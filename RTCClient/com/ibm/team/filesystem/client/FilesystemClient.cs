@@ -356,6 +356,35 @@ namespace com.ibm.team.filesystem.client
             Service().postLinkWorkItems(parms, monitor);
         }
 
+        /// <summary>Reverses the change set of the workspace: a new outgoing change set puts its files back as they were before it.</summary>
+        public void Reverse(string sandbox, string workspaceItemId, string componentItemId, string changeSetItemId, IProgressMonitor monitor)
+        {
+            Service().postReverse(ChangeSets(sandbox, workspaceItemId, componentItemId, new[] { changeSetItemId }), monitor);
+        }
+
+        /// <summary>Sets the comment of an outgoing change set of the workspace.</summary>
+        public void SetChangeSetComment(string sandbox, string workspaceItemId, string componentItemId, string changeSetItemId, string comment, IProgressMonitor monitor)
+        {
+            ParmsChangeSetComment parms = new ParmsChangeSetComment();
+            parms.sandboxPath = sandbox;
+            parms.workspaceItemId = workspaceItemId;
+            parms.componentItemId = componentItemId;
+            parms.changeSetItemId = changeSetItemId;
+            parms.comment = comment;
+            Service().postChangeSetComment(parms, monitor);
+        }
+
+        /// <summary>Takes the components of the workspace (all when none are named) out of the sandbox; with delete, their files go too.</summary>
+        public void Unload(string sandbox, string workspaceItemId, string[] componentItemIds, bool delete, IProgressMonitor monitor)
+        {
+            ParmsUnload parms = new ParmsUnload();
+            parms.sandboxPath = sandbox;
+            parms.workspaceItemId = workspaceItemId;
+            parms.componentItemIds = componentItemIds;
+            parms.delete = delete;
+            Service().postUnload(parms, monitor);
+        }
+
         private static ParmsChangeSets ChangeSets(string sandbox, string workspaceItemId, string componentItemId, string[] changeSetItemIds)
         {
             ParmsChangeSets parms = new ParmsChangeSets();

@@ -62,8 +62,14 @@ namespace com.ibm.team.scm.ui.historyview.standalone
         /// <summary>Reads the change sets of the input in the background, then lists their comments, newest first.</summary>
         public void ShowHistory(string title, ChangeSetsFromExternalFile input)
         {
+            ShowHistory(title, input.GetChangeSets);
+        }
+
+        /// <summary>Reads the change sets (newest first) in the background, then lists their comments.</summary>
+        public void ShowHistory(string title, System.Func<IProgressMonitor, ChangeSetDTO[]> history)
+        {
             ChangeSetDTO[] changeSets = null;
-            if (OperationUtil.Run(ScmUILibraryCommonMessages.HistoryTitle, ScmUILibraryCommonMessages.HistoryError, monitor => changeSets = input.GetChangeSets(monitor)))
+            if (OperationUtil.Run(ScmUILibraryCommonMessages.HistoryTitle, ScmUILibraryCommonMessages.HistoryError, monitor => changeSets = history(monitor)))
             {
                 ListBox list = new ListBox { ItemsSource = changeSets.Select(cs => string.IsNullOrEmpty(cs.Comment) ? ScmUILibraryCommonMessages.NoComment : cs.Comment).ToList() };
                 new Window { Title = string.Format(ScmUILibraryCommonMessages.HistoryOf, title), Content = list, Width = 500, Height = 400 }.Show();

@@ -66,5 +66,13 @@ namespace com.ibm.team.filesystem.client.rest
 
         /// <summary>Associates work items with a change set of the workspace, or removes the associations.</summary>
         void postLinkWorkItems(ParmsLinkWorkItems parms, IProgressMonitor monitor);
+
+        /// <summary>Reverses a change set of the workspace with a new outgoing change set; the sandbox's files follow.</summary>
+        void postReverse(ParmsChangeSets parms, IProgressMonitor monitor);
+
+        void postChangeSetComment(ParmsChangeSetComment parms, IProgressMonitor monitor);
+
+        /// <summary>Takes components of a workspace out of the sandbox (all when none is named), with their files when delete.</summary>
+        void postUnload(ParmsUnload parms, IProgressMonitor monitor);
     }
 }

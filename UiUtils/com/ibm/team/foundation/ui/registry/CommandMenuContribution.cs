@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Input;
@@ -46,6 +47,37 @@ namespace com.ibm.team.foundation.ui.registry
             ContributedMenuItem item = new ContributedMenuItem { Header = command.Text, Command = command, MenuGroup = group };
             item.CommandBindings.Add(new CommandBinding(command, (sender, e) => Run(elements, selection.ParentView)));
             result.Add(item);
+        }
+    }
+
+    /// <summary>A contribution of one command whose work (and, when given, whether it applies) the creator hands in.</summary>
+    public class ActionMenuContribution<T> : CommandMenuContribution<T> where T : class
+    {
+        private readonly Action<IList<T>, object> run;
+        private readonly Func<IList<T>, bool> applies;
+
+        public ActionMenuContribution(string label, MenuGroup group, Action<IList<T>, object> run, Func<IList<T>, bool> applies = null)
+            : base(label, group)
+        {
+            this.run = run;
+            this.applies = applies;
+        }
+
+        public ActionMenuContribution(RoutedUICommand command, MenuGroup group, Action<IList<T>, object> run, Func<IList<T>, bool> applies = null)
+            : base(command, group)
+        {
+            this.run = run;
+            this.applies = applies;
+        }
+
+        protected override bool AppliesTo(IList<T> elements, object parentView)
+        {
+            return base.AppliesTo(elements, parentView) && (applies == null || applies(elements));
+        }
+
+        protected override void Run(IList<T> elements, object parentView)
+        {
+            run(elements, parentView);
         }
     }
 }

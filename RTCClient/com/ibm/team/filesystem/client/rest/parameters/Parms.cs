@@ -138,4 +138,23 @@ namespace com.ibm.team.filesystem.client.rest.parameters
         public string[] workItemItemIds;
         public bool remove;
     }
+
+    [Serializable]
+    public class ParmsChangeSetComment : IParameterWrapper
+    {
+        public string sandboxPath;
+        public string workspaceItemId;
+        public string componentItemId;
+        public string changeSetItemId;
+        public string comment;
+    }
+
+    [Serializable]
+    public class ParmsUnload : IParameterWrapper
+    {
+        public string sandboxPath;
+        public string workspaceItemId;
+        public string[] componentItemIds;
+        public bool delete;
+    }
 }
