@@ -1,6 +1,6 @@
 using System.Windows;
 using System.Windows.Forms;
-using com.ibm.team.filesystem.ui.util;
+using com.ibm.team.scm.ui.util;
 
 namespace com.ibm.team.explorer.scm.util
 {

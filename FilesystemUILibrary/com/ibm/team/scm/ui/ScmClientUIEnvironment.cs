@@ -10,5 +10,8 @@ namespace com.ibm.team.scm.ui
 
         /// <summary>What is done once a workspace is loaded.</summary>
         public static DefaultScmClientLoadHelper CurrentClientLoadHelper { get; set; }
+
+        /// <summary>What the host offers scripts.</summary>
+        public static ScriptingMediatorProvider ScriptingMediatorProvider { get; set; }
     }
 }
