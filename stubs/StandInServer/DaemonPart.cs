@@ -14,7 +14,7 @@ using System.Text.RegularExpressions;
 
 namespace com.ibm.team.stubs
 {
-    public class DaemonPart : IServerPart
+    public partial class DaemonPart : IServerPart
     {
         private const string SERVICE = "com.ibm.team.filesystem.client.rest.IFilesystemRestClient";
         private const string DTO = "com.ibm.team.filesystem.rest.client.";
@@ -45,11 +45,11 @@ namespace com.ibm.team.stubs
             Service("Deliver", Deliver);
             Service("Resolve", Resolve);
             Service("Discard", Discard);
+            Service("ChangeSetComment", SetChangeSetComment);
             Service("Versionable", GetVersionable);
             Service("Content", GetContent);
             Service("LinkWorkItems", LinkWorkItems);
             Service("Reverse", Reverse);
-            Service("ChangeSetComment", ChangeSetComment);
             Service("Unload", Unload);
             Service("CheckinPolicy", r =>
             {
@@ -904,14 +904,6 @@ namespace com.ibm.team.stubs
                 ((ArrayList) reverse["versionables"]).Add(FILE_ITEM + change["itemId"]);
             }
             Restore(sandbox, share, workspace, touched);
-            return StandInServer.Null();
-        }
-
-        /// <summary>Sets the comment of an outgoing change set of the workspace.</summary>
-        private object ChangeSetComment(Request request)
-        {
-            Share share = ShareOf(Open(request), request);
-            OutgoingChangeSet(Scm.FindWorkspace(share.workspaceItemId), share.componentItemId, request.Get("changeSetItemId"), null)["comment"] = request.Get("comment") ?? "";
             return StandInServer.Null();
         }
 

@@ -26,7 +26,7 @@ namespace com.ibm.team.filesystem.client
     /// and remote content, done by the daemon on the sandbox files against the repository workspaces.
     /// The daemon's URL is the setting RTC_SCM_DAEMON_URL (environment).
     /// </summary>
-    public class FilesystemClient
+    public partial class FilesystemClient
     {
         /// <summary>The setting (environment variable) holding the URL of the SCM daemon.</summary>
         public const string DAEMON_URL_SETTING = "RTC_SCM_DAEMON_URL";
@@ -360,18 +360,6 @@ namespace com.ibm.team.filesystem.client
         public void Reverse(string sandbox, string workspaceItemId, string componentItemId, string changeSetItemId, IProgressMonitor monitor)
         {
             Service().postReverse(ChangeSets(sandbox, workspaceItemId, componentItemId, new[] { changeSetItemId }), monitor);
-        }
-
-        /// <summary>Sets the comment of an outgoing change set of the workspace.</summary>
-        public void SetChangeSetComment(string sandbox, string workspaceItemId, string componentItemId, string changeSetItemId, string comment, IProgressMonitor monitor)
-        {
-            ParmsChangeSetComment parms = new ParmsChangeSetComment();
-            parms.sandboxPath = sandbox;
-            parms.workspaceItemId = workspaceItemId;
-            parms.componentItemId = componentItemId;
-            parms.changeSetItemId = changeSetItemId;
-            parms.comment = comment;
-            Service().postChangeSetComment(parms, monitor);
         }
 
         /// <summary>Takes the components of the workspace (all when none are named) out of the sandbox; with delete, their files go too.</summary>

@@ -140,16 +140,6 @@ namespace com.ibm.team.filesystem.client.rest.parameters
     }
 
     [Serializable]
-    public class ParmsChangeSetComment : IParameterWrapper
-    {
-        public string sandboxPath;
-        public string workspaceItemId;
-        public string componentItemId;
-        public string changeSetItemId;
-        public string comment;
-    }
-
-    [Serializable]
     public class ParmsUnload : IParameterWrapper
     {
         public string sandboxPath;
