@@ -189,7 +189,7 @@ namespace com.ibm.team.tests
                 string folder = Path.Combine(Path.GetTempPath(), "sandbox-" + System.Guid.NewGuid().ToString("N"));
                 Directory.CreateDirectory(folder);
 
-                BasicWorkspaceDetails stream = new WorkspaceStreamPickerDataContext(repository, false, true, false).GetItems(new NullProgressMonitor()).Single();
+                BasicWorkspaceDetails stream = new WorkspaceStreamPickerDataContext(repository, false, true, false).GetItems(new NullProgressMonitor()).Single(s => s.ItemId == "_StreamMain00000000000001");
                 Assert.Equal("Main Stream", stream.Name);
                 string created = new NewRepositoryWorkspaceWizardController(null).Create(repository, stream.ItemId, "Alice Feature", new NullProgressMonitor()).Workspace.ItemId;
                 new LoadWizardData(null, repository, created, null, folder, LoadWizardData.LoadRepoOption.LOAD_NEW).Load(new NullProgressMonitor());
