@@ -46,6 +46,7 @@ namespace com.ibm.team.stubs
             Service("Resolve", Resolve);
             Service("Discard", Discard);
             Service("ChangeSetComment", SetChangeSetComment);
+            Service("Repair", Repair);
             Service("Versionable", GetVersionable);
             Service("Content", GetContent);
             Service("LinkWorkItems", LinkWorkItems);
@@ -154,6 +155,7 @@ namespace com.ibm.team.stubs
         {
             Directory.CreateDirectory(Path.Combine(sandbox.Root, METADATA));
             File.WriteAllText(Path.Combine(sandbox.Root, METADATA, "sandbox.json"), server.Json.Serialize(sandbox.Meta));
+            File.WriteAllText(Path.Combine(sandbox.Root, METADATA, BACKUP), server.Json.Serialize(sandbox.Meta));
         }
 
         private static string Relative(Sandbox sandbox, string path)
