@@ -2,6 +2,8 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using com.ibm.team.filesystem.client;
+using com.ibm.team.filesystem.client.operations;
+using com.ibm.team.filesystem.rest.client.share;
 using com.ibm.team.filesystem.ui.handlers;
 using com.ibm.team.filesystem.ui.sandboxexplorer;
 using com.ibm.team.filesystem.ui.util;
@@ -97,13 +99,19 @@ namespace com.ibm.team.tests
         }
 
         [Fact]
-        public void LocksIgnoresMovesAndRenames()
+        public void LinksArtifactsLocksIgnoresMovesAndRenames()
         {
             using (StandIn standIn = new StandIn())
             {
                 ITeamRepository repository;
                 string sandbox = FilesystemTests.Sandbox(standIn, out repository);
                 string share = Path.Combine(sandbox, "src"), main = Path.Combine(share, "main.c"), util = Path.Combine(share, "util.c"), log = Path.Combine(share, "build.log");
+
+                FilesystemClient client = FilesystemClient.DefaultInstance;
+                client.AddRelatedArtifact(sandbox, main, "https://example.org/wi/1", new NullProgressMonitor());
+                client.AddRelatedArtifact(sandbox, main, "https://example.org/wi/2", new NullProgressMonitor());
+                client.RemoveRelatedArtifact(sandbox, main, "https://example.org/wi/1", new NullProgressMonitor());
+                Assert.Equal(new[] { "https://example.org/wi/2" }, client.GetRelatedArtifacts(sandbox, main, new NullProgressMonitor()));
 
                 LockUnlockUtility.LockResourcesInDefaultFlowTarget(Paths(main), false);
                 Assert.True(SandboxUtil.IsLocked(main) && SandboxInformatonCache.DefaultInstance.GetSandboxItemSyncInfo(main).Locked);
@@ -157,7 +165,7 @@ namespace com.ibm.team.tests
         }
 
         [Fact]
-        public void AcceptsIncomingChangesAndResolvesAConflict()
+        public void ComparesAcceptsIncomingChangesAndResolvesAConflict()
         {
             using (StandIn standIn = new StandIn())
             {
@@ -170,6 +178,9 @@ namespace com.ibm.team.tests
                 SandboxInformatonCache cache = SandboxInformatonCache.DefaultInstance;
                 Assert.True(cache.GetSandboxItemSyncInfo(main).Incoming && !cache.GetSandboxItemSyncInfo(main).Conflict);
                 Assert.True(cache.GetSandboxItemSyncInfo(util).LocalConflict);
+                // what the compare commands compare main.c with: its workspace version and the flow target's
+                Assert.Equal("int main() { return parse(); }\n", File.ReadAllText(CompareWithUtility.GetRemoteVersion(sandbox, main, false, new NullProgressMonitor())));
+                Assert.Equal("bob\n", File.ReadAllText(CompareWithUtility.GetRemoteVersion(sandbox, main, true, new NullProgressMonitor())));
 
                 AcceptScmPreferences prefs = new AcceptScmPreferences(false, AcceptScmPreferences.PendingChangesOption.IGNORE);
                 Assert.True(new AcceptVersionablesOperation(new AcceptParameters { sandbox = sandbox, shareDir = share, versionables = Paths(main), acceptScmPrefs = prefs })
@@ -197,12 +208,62 @@ namespace com.ibm.team.tests
                 string folder = Path.Combine(Path.GetTempPath(), "sandbox-" + System.Guid.NewGuid().ToString("N"));
                 Directory.CreateDirectory(folder);
 
-                BasicWorkspaceDetails stream = new WorkspaceStreamPickerDataContext(repository, false, true, false).GetItems(new NullProgressMonitor()).Single(s => s.ItemId == "_StreamMain00000000000001");
-                Assert.Equal("Main Stream", stream.Name);
+                BasicWorkspaceDetails stream = new WorkspaceStreamPickerDataContext(repository, false, true, false).GetItems(new NullProgressMonitor()).Single(s => s.Name == "Main Stream");
                 string created = new NewRepositoryWorkspaceWizardController(null).Create(repository, stream.ItemId, "Alice Feature", new NullProgressMonitor()).Workspace.ItemId;
                 new LoadWizardData(null, repository, created, null, folder, LoadWizardData.LoadRepoOption.LOAD_NEW).Load(new NullProgressMonitor());
                 Assert.Equal(folder, SyncCache.Instance.GetCopyFileArea());
                 Assert.True(File.Exists(Path.Combine(folder, "src", "main.c")) && File.Exists(Path.Combine(folder, "ui", "window.c")));
+            }
+        }
+
+        [Fact]
+        public void SharesAFolderIntoANewComponentAndDisconnectsIt()
+        {
+            using (StandIn standIn = new StandIn())
+            {
+                ITeamRepository repository;
+                string sandbox = FilesystemTests.Sandbox(standIn, out repository);
+                string docs = Path.Combine(sandbox, "docs"), readme = Path.Combine(docs, "readme.txt");
+                Directory.CreateDirectory(docs);
+                File.WriteAllText(readme, "read me\n");
+                ShareArguments share = new ShareArguments
+                {
+                    Sandbox = sandbox, ShareRoots = Paths(docs),
+                    Output = new ShareWizardOutput { Repository = repository, WorkspaceItemId = ALICE_WORKSPACE, NewComponentName = "Docs2", IgnorePatterns = new List<Pattern>() }
+                };
+
+                bool componentCreated, workspaceCreated;
+                com.ibm.team.scm.common.WorkspaceWorkingCopy workspace;
+                Assert.True(ShareDisconnectUtility.Share(share, out componentCreated, out workspaceCreated, out workspace, new NullProgressMonitor()).ComponentCreated);
+                Assert.True(FilesystemClient.DefaultInstance.GetResourceProperties(sandbox, readme, new NullProgressMonitor()).Shared && !Dirty(sandbox, readme));
+                Assert.True(SandboxInformatonCache.DefaultInstance.GetSandboxItemSyncInfo(readme).Outgoing);
+
+                ShareDisconnectUtility.Disconnect(new DisconnectArguments { Sandbox = sandbox, ShareRoots = Paths(docs) }, new NullProgressMonitor());
+                Assert.False(FilesystemClient.DefaultInstance.GetResourceProperties(sandbox, readme, new NullProgressMonitor()).Shared);
+                Assert.True(File.Exists(readme));
+            }
+        }
+
+        [Fact]
+        public void AcceptsChangeSetArtifactsAfterCheckingInThePendingChanges()
+        {
+            using (StandIn standIn = new StandIn())
+            {
+                ITeamRepository repository;
+                string sandbox = FilesystemTests.Sandbox(standIn, out repository);
+                string main = Path.Combine(sandbox, "src", "main.c"), added = Path.Combine(sandbox, "src", "new.c");
+                File.WriteAllText(added, "new\n");
+                new FilesystemTests().BobDelivers(repository, "bob\n");
+                IncomingFileSyncInformation[] incoming;
+                SyncCache.Instance.GetChangesetDataForIncomingFiles(new[] { main }, new[] { "_FileMain0000000000000001" }, out incoming, new NullProgressMonitor());
+                List<ChangeSetArtifact> changeSets = incoming.Select(i => new ChangeSetArtifact(new ComponentArtifact(new WorkspaceArtifact(sandbox, i.wkspSyncDTO), i.compSyncDTO),
+                    i.changeSetSyncDTO, ArtifactStatus.NEW)).ToList();
+
+                WorkspaceUpdateByAcceptOperation accept = new WorkspaceUpdateByAcceptOperation(new List<WorkspaceArtifact>(), new List<ComponentArtifact>(), new List<BaselineArtifact>(), changeSets);
+                accept.PendingChangesDilemma.Instruction.pendingChangesInstruction = PendingChangesInstruction.CONTINUE;
+                Assert.True(accept.Run(new NullProgressMonitor()));
+                Assert.Equal("bob\n", File.ReadAllText(main));
+                Assert.False(Dirty(sandbox, added));
             }
         }
     }

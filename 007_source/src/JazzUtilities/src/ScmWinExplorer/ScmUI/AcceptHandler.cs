@@ -3,11 +3,8 @@ using System.Collections.Generic;
 using System.Threading;
 
 using com.ibm.team.scm.common;
-using com.ibm.team.scm.common.dto;
 using com.ibm.team.repository.client;
 using com.ibm.team.repository.common;
-using com.ibm.team.repository.common.query;
-using com.ibm.team.foundation.common;
 using com.ibm.team.process.common;
 using System.Dynamic;
 using com.ibm.team.filesystem.client.operations;

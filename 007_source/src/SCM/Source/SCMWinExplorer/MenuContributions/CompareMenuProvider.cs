@@ -6,11 +6,9 @@ using com.ibm.team.explorer.scm.resources;
 using com.ibm.team.explorer.scm.data;
 using com.ibm.team.foundation.ui.operationrunner;
 using com.ibm.team.foundation.core.operationrunner;
-using com.ibm.team.filesystem.common.conversion;
 using com.ibm.team.filesystem.common;
 using com.ibm.team.filesystem.client;
 using com.ibm.team.repository.client;
-using com.ibm.team.filesystem.client.diagnostics;
 using com.ibm.team.process.client;
 using System.Windows;
 

@@ -3,7 +3,6 @@ using System.Windows;
 
 using com.ibm.team.filesystem.client;
 using com.ibm.team.foundation.core.io;
-using com.ibm.team.process.ui.preferences;
 using com.ibm.team.repository.dtos;
 using com.ibm.team.scm.client;
 using com.ibm.team.scm.common;
@@ -12,11 +11,8 @@ using com.ibm.team.scm.ui.dialogs;
 
 using com.ibm.team.repository.common;
 
-using com.ibm.team.scm.common.geometry;
-using com.ibm.team.filesystem.client.content;
 using com.ibm.team.foundation.core.preferences;
 using com.ibm.team.foundation.core.utils;
-using com.ibm.team.foundation.ui.preferences;
 
 namespace com.ibm.team.explorer.scm
 {

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
-using System.Windows.Input;
 using com.ibm.team.filesystem.client;
 using com.ibm.team.filesystem.client.operations;
 using com.ibm.team.filesystem.common.wrappers;
@@ -83,7 +82,7 @@ namespace com.ibm.team.filesystem.ui.menucontributions
     /// <summary>Loads the selected workspace (all its components) or components into a folder the user picks.</summary>
     public class SimpleLoadMenuContribution : ActionMenuContribution<Wrapper>
     {
-        public SimpleLoadMenuContribution(RoutedUICommand command)
+        public SimpleLoadMenuContribution(MenuCommand command)
             : base(command, MenuGroup.REPOSITORY, (elements, view) =>
             {
                 FolderBrowserDialog dialog = new FolderBrowserDialog { SelectedPath = SyncCache.Instance.GetCopyFileArea() ?? string.Empty };
@@ -99,7 +98,7 @@ namespace com.ibm.team.filesystem.ui.menucontributions
     /// <summary>Loads the selected workspace or components again into the current sandbox.</summary>
     public class SimpleReloadMenuContribution : ActionMenuContribution<Wrapper>
     {
-        public SimpleReloadMenuContribution(RoutedUICommand command)
+        public SimpleReloadMenuContribution(MenuCommand command)
             : base(command, MenuGroup.REPOSITORY, (elements, view) => LoadSelection.Load(elements, SyncCache.Instance.GetCopyFileArea()),
                 elements => LoadSelection.IsOneWorkspace(elements) && SyncCache.Instance.GetCopyFileArea() != null)
         {
@@ -109,7 +108,7 @@ namespace com.ibm.team.filesystem.ui.menucontributions
     /// <summary>Takes the selected workspace or components out of the current sandbox; their files stay.</summary>
     public class SimpleUnloadMenuContribution : ActionMenuContribution<Wrapper>
     {
-        public SimpleUnloadMenuContribution(RoutedUICommand command)
+        public SimpleUnloadMenuContribution(MenuCommand command)
             : base(command, MenuGroup.REPOSITORY, (elements, view) => OperationUtil.Run(command.Text, "The components could not be unloaded.", monitor =>
             {
                 string sandbox = SyncCache.Instance.GetCopyFileArea();

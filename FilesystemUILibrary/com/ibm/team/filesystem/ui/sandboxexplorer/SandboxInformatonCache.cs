@@ -133,7 +133,8 @@ namespace com.ibm.team.filesystem.ui.sandboxexplorer
         internal void Refresh(string sandboxPath, IList<string> paths, IProgressMonitor monitor)
         {
             sandboxPath = Path.GetFullPath(sandboxPath);
-            bool current = sandboxPath == Path.GetFullPath(SyncCache.Instance.GetCopyFileArea() ?? sandboxPath + "?");
+            string currentSandbox = SyncCache.Instance.GetCopyFileArea();
+            bool current = currentSandbox != null && Path.GetFullPath(currentSandbox) == sandboxPath;
             UnresolvedFileSyncInfo[] unresolved = current ? SyncCache.Instance.GetUnresolvedFiles(monitor) : new UnresolvedFileSyncInfo[0];
             List<string> conflicts = new List<string>(), localConflicts = new List<string>(), incoming = new List<string>(), newUnresolved = new List<string>();
             lock (cacheLock)
@@ -181,6 +182,11 @@ namespace com.ibm.team.filesystem.ui.sandboxexplorer
                             StructurallyUnresolvedFoldersCache[folder] = info;
                         }
                     }
+                }
+                foreach (KeyValuePair<string, SandboxItemSyncInfo> item in items)
+                {
+                    item.Value.DeepStructuralChanges = StructurallyUnresolvedFoldersCache.ContainsKey(item.Key);
+                    item.Value.StructuralChanges |= items.Any(i => Path.GetDirectoryName(i.Key) == item.Key && (i.Value.Added || i.Value.Deleted));
                 }
                 ChangesetInformationCache.Clear();
                 if (unresolved.Length > 0)

@@ -6,22 +6,63 @@ using System.Windows.Input;
 namespace com.ibm.team.foundation.ui.registry
 {
     /// <summary>
+    /// The command of a context menu item: its text and what it does. A command made with its text alone is
+    /// given its work by each contribution that offers it (With).
+    /// </summary>
+    public class MenuCommand : ICommand
+    {
+        private readonly Action<object> execute;
+
+        public MenuCommand(string text)
+            : this(text, null)
+        {
+        }
+
+        public MenuCommand(string text, Action<object> execute)
+        {
+            Text = text;
+            this.execute = execute;
+        }
+
+        public string Text { get; private set; }
+
+        public event EventHandler CanExecuteChanged;
+
+        public bool CanExecute(object parameter)
+        {
+            return execute != null;
+        }
+
+        public void Execute(object parameter)
+        {
+            execute(parameter);
+        }
+
+        /// <returns>the command with this text that does the work</returns>
+        public MenuCommand With(Action<object> work)
+        {
+            return new MenuCommand(Text, work);
+        }
+    }
+
+    /// <summary>
     /// A contribution of one command for a selection of T: its menu item runs the command on the selected
-    /// elements. Subclasses say when the command applies and what it does.
+    /// elements. Subclasses say when the command applies and what it does. No WPF type is touched before
+    /// the menu is made, so the contribution can be registered where WPF is missing.
     /// </summary>
     public abstract class CommandMenuContribution<T> : MenuContribution where T : class
     {
-        private readonly RoutedUICommand command;
+        private readonly MenuCommand command;
         private readonly MenuGroup group;
 
-        protected CommandMenuContribution(RoutedUICommand command, MenuGroup group)
+        protected CommandMenuContribution(MenuCommand command, MenuGroup group)
         {
             this.command = command;
             this.group = group;
         }
 
         protected CommandMenuContribution(string label, MenuGroup group)
-            : this(new RoutedUICommand(label, label, typeof(T)), group)
+            : this(new MenuCommand(label), group)
         {
         }
 
@@ -40,13 +81,10 @@ namespace com.ibm.team.foundation.ui.registry
                 return;
             }
             List<T> elements = selection.SelectedElements.Cast<T>().ToList();
-            if (!AppliesTo(elements, selection.ParentView))
+            if (AppliesTo(elements, selection.ParentView))
             {
-                return;
+                result.Add(new ContributedMenuItem { Header = command.Text, Command = command.With(p => Run(elements, selection.ParentView)), MenuGroup = group });
             }
-            ContributedMenuItem item = new ContributedMenuItem { Header = command.Text, Command = command, MenuGroup = group };
-            item.CommandBindings.Add(new CommandBinding(command, (sender, e) => Run(elements, selection.ParentView)));
-            result.Add(item);
         }
     }
 
@@ -57,13 +95,11 @@ namespace com.ibm.team.foundation.ui.registry
         private readonly Func<IList<T>, bool> applies;
 
         public ActionMenuContribution(string label, MenuGroup group, Action<IList<T>, object> run, Func<IList<T>, bool> applies = null)
-            : base(label, group)
+            : this(new MenuCommand(label), group, run, applies)
         {
-            this.run = run;
-            this.applies = applies;
         }
 
-        public ActionMenuContribution(RoutedUICommand command, MenuGroup group, Action<IList<T>, object> run, Func<IList<T>, bool> applies = null)
+        public ActionMenuContribution(MenuCommand command, MenuGroup group, Action<IList<T>, object> run, Func<IList<T>, bool> applies = null)
             : base(command, group)
         {
             this.run = run;
