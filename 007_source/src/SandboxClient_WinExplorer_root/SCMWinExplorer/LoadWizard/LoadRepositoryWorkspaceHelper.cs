@@ -12,7 +12,6 @@ using com.ibm.team.scm;
 using com.ibm.team.scm.common;
 using com.ibm.team.scm.common.wrappers;
 using com.ibm.team.scm.ui;
-using com.ibm.team.scm.ui.dialogs;
 using com.ibm.team.scm.ui.usercontrols.workspacestreampicker;
 using com.ibm.team.scm.ui.wizards.loadrepositoryworkspace;
 using System;

@@ -27,7 +27,6 @@ namespace com.ibm.team.explorer.scm
     using com.ibm.team.scm.client;
     using com.ibm.team.scm.common;
     using com.ibm.team.scm.ui;
-    using com.ibm.team.scm.ui.model;
     using com.ibm.team.scm.ui.util;
     using com.ibm.team.foundation.ui;
 
@@ -45,7 +44,6 @@ namespace com.ibm.team.explorer.scm
     using com.ibm.team.explorer.scm.history;
     using com.ibm.team.filesystem.common.events;
     using com.ibm.team.foundation.core.data;
-    using com.ibm.team.filesystem.ui.sandboxexplorer.teamartifact;
 
     public sealed class ScmInitializer
     {

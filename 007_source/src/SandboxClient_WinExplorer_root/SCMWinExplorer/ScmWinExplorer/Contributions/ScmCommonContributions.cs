@@ -7,7 +7,6 @@ using com.ibm.team.repository.dtos;
 using com.ibm.team.scm.client;
 using com.ibm.team.scm.common;
 using com.ibm.team.scm.ui;
-using com.ibm.team.scm.ui.dialogs;
 
 using com.ibm.team.repository.common;
 

@@ -13,7 +13,6 @@ namespace com.ibm.team.explorer.scm.menucontributions
 
     using com.ibm.team.filesystem.rest.client.share;
     using com.ibm.team.filesystem.common.exceptions;
-    using com.ibm.team.filesystem.common.preferences;
 
     using com.ibm.team.foundation.core.explorer.preferences;
     using com.ibm.team.foundation.core.operationrunner;
@@ -25,7 +24,6 @@ namespace com.ibm.team.explorer.scm.menucontributions
 
     using com.ibm.team.scm.ui;
     using com.ibm.team.scm.ui.operationparms;
-    using com.ibm.team.scm.ui.preferences;
     using com.ibm.team.scm.ui.util;
     using com.ibm.team.scm.workitem.data;
     using com.ibm.team.scm.workitem.util;
