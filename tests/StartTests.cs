@@ -5,6 +5,8 @@ using System.Linq;
 using System.Reflection;
 using com.ibm.team.explorer.initializer;
 using com.ibm.team.explorer.scm.data;
+using com.ibm.team.explorer.scm.wizards.createworkarea;
+using com.ibm.team.explorer.scm.workitems.provider;
 using com.ibm.team.filesystem.client;
 using com.ibm.team.foundation.core.client;
 using com.ibm.team.foundation.core.operationrunner;
@@ -62,6 +64,40 @@ namespace com.ibm.team.tests
 
                 // the start, as Explorer makes it, registers the FileItem menus of 007 and 020; in basic mode SccMenuContribution takes the basic list
                 Assert.Equal("SccMenuContribution,ScmWorkItemMenuConribution basic", InDomain("Start"));
+            }
+        }
+
+        [Fact]
+        public void TheWizardCreatesAWorkAreaAndWorkItemsAreAssociatedWithTheCurrentChangeSet()
+        {
+            using (StandIn standIn = new StandIn())
+            {
+                ITeamRepository repository;
+                string sandbox = FilesystemTests.Sandbox(standIn, out repository);
+
+                // the create-work-area wizard's Finish: a workspace from the stream (by its URL), loaded into the folder
+                string workArea = Path.Combine(Path.GetTempPath(), "workarea-" + Guid.NewGuid().ToString("N"));
+                Directory.CreateDirectory(workArea);
+                BasicModeAcceptTeamInviteWizardData data = new BasicModeAcceptTeamInviteWizardData
+                {
+                    Repository = repository, WorkAreaString = workArea,
+                    RepositoryWorkspaceStreamUrl = repository.ConnectionInfo.RepositoryURI + "resource/itemOid/com.ibm.team.scm.Workspace/_StreamMain00000000000001"
+                };
+                string workspace = data.CreateAndLoadWorkArea(new NullProgressMonitor());
+                Assert.True(File.Exists(Path.Combine(workArea, "src", "main.c")) && File.Exists(Path.Combine(workArea, "ui", "window.c")));
+                Assert.NotEqual("_StreamMain00000000000001", workspace);
+
+                // Related Work Items: associate work item 1 with the current change set of a file, show it, remove it
+                SyncCache.Instance.SetCurrentCopyFileArea(sandbox, new NullProgressMonitor());
+                string[] main = { Path.Combine(sandbox, "src", "main.c") };
+                Assert.Throws<ResourceNotFoundException>(() => AssociateRemoveWorkItemUtility.LinkWorkItems(main, sandbox, new[] { "1" }, false, new NullProgressMonitor()));
+                File.AppendAllText(main[0], "// changed\n");
+                FilesystemClient.DefaultInstance.CheckInVersionables(sandbox, null, "_WorkspaceAlice0000000001", "_CompCore0000000000000001", null, "Changed",
+                    null, main, null, new NullProgressMonitor());
+                AssociateRemoveWorkItemUtility.LinkWorkItems(main, sandbox, new[] { "1" }, false, new NullProgressMonitor());
+                Assert.Equal(new[] { "1: Crash when the sandbox path holds a space" }, AssociateRemoveWorkItemUtility.DescribeWorkItems(main, sandbox, new NullProgressMonitor()));
+                AssociateRemoveWorkItemUtility.LinkWorkItems(main, sandbox, new[] { "1" }, true, new NullProgressMonitor());
+                Assert.Empty(AssociateRemoveWorkItemUtility.DescribeWorkItems(main, sandbox, new NullProgressMonitor()));
             }
         }
 

@@ -1,18 +1,9 @@
 using System;
-using System.Collections.Generic;
-using System.IO;
-using System.Linq;
 using System.Windows;
-using System.Xml.Linq;
 using com.ibm.team.explorer.scm.resources;
-using com.ibm.team.filesystem.client;
 using com.ibm.team.foundation.core.operationrunner;
 using com.ibm.team.foundation.ui.operationrunner;
 using com.ibm.team.foundation.ui.wizards;
-using com.ibm.team.repository.common;
-using com.ibm.team.scm.client;
-using com.ibm.team.scm.dto;
-using com.ibm.team.scm.rest.dto;
 
 namespace com.ibm.team.explorer.scm.wizards.createworkarea
 {
@@ -76,7 +67,7 @@ namespace com.ibm.team.explorer.scm.wizards.createworkarea
             ProgressMonitorDialog dialog = new ProgressMonitorDialog(null, ScmWinExplorerResources.Create_Work_Area_Title);
             OperationRunner<BasicModeAcceptTeamInviteWizardData, string> runner =
                 new OperationRunner<BasicModeAcceptTeamInviteWizardData, string>(dialog) { IsBlocking = false, CanCancel = true };
-            runner.Run(CreateAndLoadWorkArea, data,
+            runner.Run((inparms, monitor) => inparms.CreateAndLoadWorkArea(monitor), data,
                 delegate(BasicModeAcceptTeamInviteWizardData inparms, string workspace, bool isCancelled, Exception ex)
                 {
                     if (ex != null)
@@ -86,57 +77,5 @@ namespace com.ibm.team.explorer.scm.wizards.createworkarea
                 });
         }
 
-        /// <summary>
-        /// Creates a repository workspace seeded from the stream, with its components (those the load rule
-        /// file names, when there is one), and loads it into the work area folder; returns its item id.
-        /// </summary>
-        internal static string CreateAndLoadWorkArea(BasicModeAcceptTeamInviteWizardData data, IProgressMonitor monitor)
-        {
-            monitor = ProgressMonitorUtil.BeginWork(monitor, ScmWinExplorerResources.Create_Work_Area_Title, 100);
-            try
-            {
-                string streamUrl = !string.IsNullOrEmpty(data.RepositoryWorkspaceStreamUrl)
-                    ? data.RepositoryWorkspaceStreamUrl : StreamUrlOfConnectFile(data.RepositoryWorkspaceRuleFile);
-                if (string.IsNullOrEmpty(streamUrl))
-                {
-                    throw new Exception(ScmWinExplorerResources.Create_WorkArea_Error_No_StreamURL);
-                }
-                string streamId = streamUrl.Split('?')[0].TrimEnd('/').Split('/').Last();
-                ITeamRepository repository = data.Repository;
-                WorkspaceDTO stream = ScmClient.DefaultInstance.GetWorkspace(repository, streamId, new SubProgressMonitor(monitor, 20));
-                string rules = string.IsNullOrEmpty(data.LocalLoadRuleFile) ? null : File.ReadAllText(data.LocalLoadRuleFile);
-                List<string> componentIds = new List<string>();
-                foreach (Component component in stream.Components ?? new Component[0])
-                {
-                    if (rules == null || rules.Contains(component.Name))
-                    {
-                        componentIds.Add(component.ItemId);
-                    }
-                }
-                string name = Path.GetFileName(data.WorkAreaString.TrimEnd(Path.DirectorySeparatorChar)) + " " + stream.Workspace.Name;
-                WorkspaceDTO workspace = ScmClient.DefaultInstance.CreateWorkspace(repository, name, null, stream.Workspace,
-                    componentIds, new SubProgressMonitor(monitor, 30));
-                FilesystemClient.DefaultInstance.Load(repository, data.WorkAreaString, workspace.Workspace.ItemId,
-                    componentIds.ToArray(), new SubProgressMonitor(monitor, 50));
-                return workspace.Workspace.ItemId;
-            }
-            finally
-            {
-                monitor.Done();
-            }
-        }
-
-        /// <summary>The stream URL a connect file gives: the first absolute URI among its attributes and texts.</summary>
-        private static string StreamUrlOfConnectFile(string file)
-        {
-            if (string.IsNullOrEmpty(file))
-            {
-                return null;
-            }
-            XDocument document = XDocument.Load(file);
-            IEnumerable<string> values = document.Descendants().SelectMany(el => el.Attributes().Select(a => a.Value))
-                .Concat(document.Descendants().Where(el => !el.HasElements).Select(el => el.Value.Trim()));
-            return values.FirstOrDefault(v => Uri.IsWellFormedUriString(v, UriKind.Absolute));
-        }
     }
 }
