@@ -6,7 +6,7 @@ using System.Reflection;
 using com.ibm.team.explorer.initializer;
 using com.ibm.team.explorer.scm.data;
 using com.ibm.team.explorer.scm.wizards.createworkarea;
-using com.ibm.team.explorer.scm.workitems.provider;
+using com.ibm.team.scm.workitem.util;
 using com.ibm.team.filesystem.client;
 using com.ibm.team.foundation.core.client;
 using com.ibm.team.foundation.core.operationrunner;
@@ -90,14 +90,14 @@ namespace com.ibm.team.tests
                 // Related Work Items: associate work item 1 with the current change set of a file, show it, remove it
                 SyncCache.Instance.SetCurrentCopyFileArea(sandbox, new NullProgressMonitor());
                 string[] main = { Path.Combine(sandbox, "src", "main.c") };
-                Assert.Throws<ResourceNotFoundException>(() => AssociateRemoveWorkItemUtility.LinkWorkItems(main, sandbox, new[] { "1" }, false, new NullProgressMonitor()));
+                Assert.Throws<ResourceNotFoundException>(() => WorkItemLinks.Link(main, sandbox, new[] { "1" }, false, new NullProgressMonitor()));
                 File.AppendAllText(main[0], "// changed\n");
                 FilesystemClient.DefaultInstance.CheckInVersionables(sandbox, null, "_WorkspaceAlice0000000001", "_CompCore0000000000000001", null, "Changed",
                     null, main, null, new NullProgressMonitor());
-                AssociateRemoveWorkItemUtility.LinkWorkItems(main, sandbox, new[] { "1" }, false, new NullProgressMonitor());
-                Assert.Equal(new[] { "1: Crash when the sandbox path holds a space" }, AssociateRemoveWorkItemUtility.DescribeWorkItems(main, sandbox, new NullProgressMonitor()));
-                AssociateRemoveWorkItemUtility.LinkWorkItems(main, sandbox, new[] { "1" }, true, new NullProgressMonitor());
-                Assert.Empty(AssociateRemoveWorkItemUtility.DescribeWorkItems(main, sandbox, new NullProgressMonitor()));
+                WorkItemLinks.Link(main, sandbox, new[] { "1" }, false, new NullProgressMonitor());
+                Assert.Equal(new[] { "1: Crash when the sandbox path holds a space" }, WorkItemLinks.Describe(main, sandbox, new NullProgressMonitor()));
+                WorkItemLinks.Link(main, sandbox, new[] { "1" }, true, new NullProgressMonitor());
+                Assert.Empty(WorkItemLinks.Describe(main, sandbox, new NullProgressMonitor()));
             }
         }
 

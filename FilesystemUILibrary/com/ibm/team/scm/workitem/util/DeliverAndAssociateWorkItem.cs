@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
@@ -6,6 +7,8 @@ using com.ibm.team.filesystem.rest.client.resource;
 using com.ibm.team.filesystem.ui.sandboxexplorer;
 using com.ibm.team.foundation.core.operationrunner;
 using com.ibm.team.foundation.ui;
+using com.ibm.team.foundation.ui.dialogs;
+using com.ibm.team.foundation.ui.wpf;
 using com.ibm.team.scm.ui.operationparms;
 using com.ibm.team.scm.ui.util;
 using com.ibm.team.scm.workitem.data;
@@ -21,6 +24,7 @@ namespace com.ibm.team.scm.workitem.util
         internal const string DeliverTitle = "Deliver";
         internal const string DeliverError = "The changes could not be delivered.";
         private const string DeliverAllQuestion = "All the outgoing change sets of the components of the selection will be delivered, not only those of the selected files. Deliver them?";
+        private const string WorkItemNumbers = "Work items to associate with the change sets, by number, separated by commas:";
         private const string PendingChangesQuestion = "Some of the selected files have changes that are not checked in; they will not be delivered. Deliver the checked-in changes?";
 
         /// <summary>Delivers with the options the menus set in DeliverScmPrefs and DeliverWorkItemPrefs.</summary>
@@ -32,8 +36,8 @@ namespace com.ibm.team.scm.workitem.util
         }
 
         /// <param name="changeSetItemIds">the change sets to deliver; null delivers all the outgoing ones of those components</param>
-        /// <param name="workItemOptions">whether to ask for work items to associate: the client has no work item link
-        /// service (nor has the stand-in server), so no work item is associated</param>
+        /// <param name="workItemOptions">whether to ask for work items (by number) to associate with the current change sets of
+        /// the files before they are delivered</param>
         public static void DeliverWithProgress(string sandbox, string[] paths, string[] changeSetItemIds, DeliverScmParms scmOptions, DeliverWorkItemPreferences workItemOptions)
         {
             List<ChangeSetKey> components = null;
@@ -51,8 +55,14 @@ namespace com.ibm.team.scm.workitem.util
             {
                 return;
             }
+            InputDialog ask = workItemOptions.AskForWorkItems ? new InputDialog(null, DeliverTitle, WorkItemNumbers, string.Empty) : null;
+            string[] workItems = ask != null && WPFUtil.ShowModalDialog(ask) == true ? ask.Value.Split(new[] { ',', ' ' }, StringSplitOptions.RemoveEmptyEntries) : new string[0];
             OperationUtil.Run(DeliverTitle, DeliverError, monitor =>
             {
+                if (workItems.Length > 0)
+                {
+                    WorkItemLinks.Link(paths, sandbox, workItems, false, monitor);
+                }
                 foreach (ChangeSetKey component in components)
                 {
                     FilesystemClient.DefaultInstance.Deliver(sandbox, component.WorkspaceItemId, component.ComponentItemId, changeSetItemIds, monitor);
