@@ -6,6 +6,7 @@ using System.Reflection;
 using com.ibm.team.explorer.initializer;
 using com.ibm.team.explorer.scm.data;
 using com.ibm.team.explorer.scm.wizards.createworkarea;
+using com.ibm.team.scm.client;
 using com.ibm.team.scm.workitem.util;
 using com.ibm.team.filesystem.client;
 using com.ibm.team.foundation.core.client;
@@ -68,7 +69,7 @@ namespace com.ibm.team.tests
         }
 
         [Fact]
-        public void TheWizardCreatesAWorkAreaAndWorkItemsAreAssociatedWithTheCurrentChangeSet()
+        public void TheWizardCreatesAWorkAreaWorkItemsAreAssociatedWithTheCurrentChangeSetAndItIsDelivered()
         {
             using (StandIn standIn = new StandIn())
             {
@@ -98,6 +99,12 @@ namespace com.ibm.team.tests
                 Assert.Equal(new[] { "1: Crash when the sandbox path holds a space" }, WorkItemLinks.Describe(main, sandbox, new NullProgressMonitor()));
                 WorkItemLinks.Link(main, sandbox, new[] { "1" }, true, new NullProgressMonitor());
                 Assert.Empty(WorkItemLinks.Describe(main, sandbox, new NullProgressMonitor()));
+
+                // Deliver, as 020's menu calls it, once the stream's incoming change set is accepted
+                FilesystemClient.DefaultInstance.Accept(sandbox, "_WorkspaceAlice0000000001", "_CompCore0000000000000001", null, new NullProgressMonitor());
+                DeliverAndAssociateWorkItem.DeliverWithProgress(sandbox, main);
+                Assert.Equal("Changed", ScmClient.DefaultInstance.GetComponentHistory(repository, "_StreamMain00000000000001", "_CompCore0000000000000001",
+                    new NullProgressMonitor()).ChangeSets[0].Comment);
             }
         }
 

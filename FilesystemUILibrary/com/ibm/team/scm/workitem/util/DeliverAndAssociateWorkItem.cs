@@ -17,7 +17,7 @@ namespace com.ibm.team.scm.workitem.util
 {
     /// <summary>
     /// Delivers the outgoing change sets of the components the selected files and folders are shared in
-    /// to the flow targets of their repository workspaces.
+    /// to the flow targets of their repository workspaces, with the work items the user names associated first.
     /// </summary>
     public static class DeliverAndAssociateWorkItem
     {
@@ -55,8 +55,7 @@ namespace com.ibm.team.scm.workitem.util
             {
                 return;
             }
-            InputDialog ask = workItemOptions.AskForWorkItems ? new InputDialog(null, DeliverTitle, WorkItemNumbers, string.Empty) : null;
-            string[] workItems = ask != null && WPFUtil.ShowModalDialog(ask) == true ? ask.Value.Split(new[] { ',', ' ' }, StringSplitOptions.RemoveEmptyEntries) : new string[0];
+            string[] workItems = workItemOptions.AskForWorkItems ? AskForWorkItems() : new string[0];
             OperationUtil.Run(DeliverTitle, DeliverError, monitor =>
             {
                 if (workItems.Length > 0)
@@ -69,6 +68,13 @@ namespace com.ibm.team.scm.workitem.util
                 }
                 SandboxInformatonCache.DefaultInstance.Refresh(sandbox, paths, monitor);
             });
+        }
+
+        /// <returns>the numbers of the work items the user names (none when cancelled)</returns>
+        private static string[] AskForWorkItems()
+        {
+            InputDialog ask = new InputDialog(null, DeliverTitle, WorkItemNumbers, string.Empty);
+            return WPFUtil.ShowModalDialog(ask) == true ? ask.Value.Split(new[] { ',', ' ' }, StringSplitOptions.RemoveEmptyEntries) : new string[0];
         }
 
         private static bool Confirm(string question)
