@@ -54,6 +54,9 @@ namespace com.ibm.team.stubs
             Service("RemoveRelatedArtifact", r => RelatedArtifacts(r, false));
             Service("Versionable", GetVersionable);
             Service("Content", GetContent);
+            Service("LinkWorkItems", LinkWorkItems);
+            Service("Reverse", Reverse);
+            Service("Unload", Unload);
             Service("CheckinPolicy", r =>
             {
                 if (r.Method != "POST")
@@ -215,8 +218,14 @@ namespace com.ibm.team.stubs
 
         private Dictionary<string, Version> Files(Dictionary<string, object> workspace, string componentItemId)
         {
+            return Files(ChangeSetIds(workspace, componentItemId));
+        }
+
+        /// <summary>The files as the change sets, applied in turn, leave them.</summary>
+        private Dictionary<string, Version> Files(IEnumerable<string> changeSetIds)
+        {
             Dictionary<string, Version> files = new Dictionary<string, Version>();
-            foreach (string changeSetId in ChangeSetIds(workspace, componentItemId))
+            foreach (string changeSetId in changeSetIds)
             {
                 foreach (Dictionary<string, object> change in Changes(ChangeSet(changeSetId)))
                 {
@@ -439,7 +448,8 @@ namespace com.ibm.team.stubs
             return changeSetIds.Select(ChangeSet).Select(cs => StandInServer.Dto(DTO + "sync:ChangeSetSyncDTO", new Dictionary<string, object>
             {
                 { "changeSetItemId", cs["itemId"] }, { "comment", cs["comment"] },
-                { "versionableItemIds", ((IEnumerable) cs["versionables"]).Cast<string>().Select(v => v.Substring(v.IndexOf('/') + 1)).ToList() }
+                { "versionableItemIds", ((IEnumerable) cs["versionables"]).Cast<string>().Select(v => v.Substring(v.IndexOf('/') + 1)).ToList() },
+                { "workItems", WorkItems(cs).Cast<string>().Select(w => StandInServer.Dto(DTO + "sync:WorkItemSyncDTO", new Dictionary<string, object> { { "workItemItemId", w } })).ToList() }
             })).ToList();
         }
 
@@ -699,6 +709,37 @@ namespace com.ibm.team.stubs
             return share;
         }
 
+        /// <summary>Associates work items with a change set of the share's workspace, or (remove) takes them away.</summary>
+        private object LinkWorkItems(Request request)
+        {
+            Share share = ShareOf(Open(request), request);
+            string changeSetId = request.Get("changeSetItemId");
+            if (!ChangeSetIds(Scm.FindWorkspace(share.workspaceItemId), share.componentItemId).Contains(changeSetId))
+            {
+                throw new ServerError(404, "The workspace holds no change set " + changeSetId, NOT_FOUND);
+            }
+            ArrayList workItems = WorkItems(ChangeSet(changeSetId));
+            foreach (string workItem in request.GetAll("workItemItemIds"))
+            {
+                workItems.Remove(workItem);
+                if (!Flag(request, "remove"))
+                {
+                    workItems.Add(workItem);
+                }
+            }
+            return StandInServer.Null();
+        }
+
+        /// <summary>The item ids of the work items associated with the change set.</summary>
+        private static ArrayList WorkItems(Dictionary<string, object> changeSet)
+        {
+            if (!changeSet.ContainsKey("workItems"))
+            {
+                changeSet["workItems"] = new ArrayList();
+            }
+            return (ArrayList) changeSet["workItems"];
+        }
+
         private static IEnumerable<string> Named(IEnumerable<string> changeSetIds, Request request)
         {
             List<string> named = request.GetAll("changeSetItemIds");
@@ -837,6 +878,68 @@ namespace com.ibm.team.stubs
             }
             ArrayList held = (ArrayList) Entry(workspace, share.componentItemId)["changeSets"];
             discarded.ForEach(held.Remove);
+            Restore(sandbox, share, workspace, touched);
+            return StandInServer.Null();
+        }
+
+        /// <summary>Reverses a change set of the workspace: a new outgoing change set puts its files back as they were before it.</summary>
+        private object Reverse(Request request)
+        {
+            Sandbox sandbox = Open(request);
+            Share share = ShareOf(sandbox, request);
+            Dictionary<string, object> workspace = Scm.FindWorkspace(share.workspaceItemId);
+            List<string> held = ChangeSetIds(workspace, share.componentItemId);
+            string reversed = request.GetAll("changeSetItemIds").FirstOrDefault(held.Contains);
+            if (reversed == null)
+            {
+                throw new ServerError(404, "The workspace holds none of the change sets named", NOT_FOUND);
+            }
+            List<string> touched = Changes(ChangeSet(reversed)).Select(c => (string) c["itemId"]).Distinct().ToList();
+            if (held.Skip(held.IndexOf(reversed) + 1).SelectMany(id => Changes(ChangeSet(id))).Any(c => touched.Contains((string) c["itemId"]))
+                || LocalChanges(sandbox).Any(c => touched.Contains(c.ItemId)))
+            {
+                throw new ServerError(409, "Files of the change set were changed since: reverse the later changes first", "com.ibm.team.scm.common.StaleDataException");
+            }
+            Dictionary<string, Version> before = Files(held.Take(held.IndexOf(reversed)));
+            Dictionary<string, object> reverse = OutgoingChangeSet(workspace, share.componentItemId, null, "Reverse of: " + ChangeSet(reversed)["comment"]);
+            foreach (Dictionary<string, object> change in Changes(ChangeSet(reversed)).GroupBy(c => c["itemId"]).Select(g => g.Last()))
+            {
+                Version version;
+                before.TryGetValue((string) change["itemId"], out version);
+                ((ArrayList) reverse["changes"]).Add(new Dictionary<string, object>
+                    { { "itemId", change["itemId"] }, { "path", version == null ? change["path"] : version.Path }, { "content", version == null ? null : version.Content } });
+                ((ArrayList) reverse["versionables"]).Add(FILE_ITEM + change["itemId"]);
+            }
+            Restore(sandbox, share, workspace, touched);
+            return StandInServer.Null();
+        }
+
+        /// <summary>Takes the shares of a workspace's components (all when none is named) out of the sandbox; with delete, their files go too.</summary>
+        private object Unload(Request request)
+        {
+            Sandbox sandbox = Open(request);
+            List<string> named = request.GetAll("componentItemIds");
+            List<Share> unloaded = sandbox.Meta.shares.Where(s => s.workspaceItemId == request.Get("workspaceItemId") && (named.Count == 0 || named.Contains(s.componentItemId))).ToList();
+            if (unloaded.Count == 0)
+            {
+                throw new ServerError(404, "The sandbox holds nothing of the workspace " + request.Get("workspaceItemId"), NOT_FOUND);
+            }
+            foreach (Share share in unloaded)
+            {
+                sandbox.Meta.shares.Remove(share);
+                sandbox.Meta.items.RemoveAll(i => i.componentItemId == share.componentItemId);
+                if (Flag(request, "delete"))
+                {
+                    Directory.Delete(Full(sandbox, share.root), true);
+                }
+            }
+            Save(sandbox);
+            return StandInServer.Null();
+        }
+
+        /// <summary>Writes the workspace's versions of the files (item ids) into the sandbox, a file it no longer has is removed.</summary>
+        private void Restore(Sandbox sandbox, Share share, Dictionary<string, object> workspace, List<string> touched)
+        {
             Dictionary<string, Version> files = Files(workspace, share.componentItemId);
             foreach (string itemId in touched.Distinct())
             {
@@ -858,7 +961,6 @@ namespace com.ibm.team.stubs
             }
             Seen(sandbox, workspace, share.componentItemId);
             Save(sandbox);
-            return StandInServer.Null();
         }
 
         /// <summary>The file at a path of a component in a workspace (or stream): its path, item id and state.</summary>

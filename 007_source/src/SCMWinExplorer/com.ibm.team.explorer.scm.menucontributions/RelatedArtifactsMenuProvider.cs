@@ -1,15 +1,12 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using com.ibm.team.explorer.scm.data.collections;
 using com.ibm.team.explorer.scm.resources;
 using com.ibm.team.explorer.scm.util;
-using com.ibm.team.foundation.client;
 using com.ibm.team.foundation.core.operationrunner;
 using com.ibm.team.foundation.ui.operationrunner;
 using com.ibm.team.foundation.ui.wpf;
 using com.ibm.team.explorer.scm.data;
-using com.ibm.team.scm.ui.@internal.util;
 using System.Windows;
 using com.ibm.team.scm.client;
 using com.ibm.team.scm.ui.handlers;

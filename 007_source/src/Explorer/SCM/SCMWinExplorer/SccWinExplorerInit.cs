@@ -12,7 +12,6 @@ using com.ibm.team.filesystem.common;
 using com.ibm.team.filesystem.common.wrappers;
 using com.ibm.team.filesystem.ui.handlers;
 using com.ibm.team.filesystem.ui.menucontributions;
-using com.ibm.team.scm.client.operations;
 using com.ibm.team.scm.common.wrappers;
 using com.ibm.team.scm.ui.historyview;
 using com.ibm.team.scm.ui.historyview.menucontributions;

@@ -24,13 +24,10 @@ namespace com.ibm.team.explorer.scm
     
     using com.ibm.team.foundation.ui.dialogs;
     using com.ibm.team.filesystem.common;
-    using com.ibm.team.filesystem.common.change;
     using com.ibm.team.scm.client;
     using com.ibm.team.scm.common;
     using com.ibm.team.scm.ui;
-    using com.ibm.team.scm.ui.model;
     using com.ibm.team.scm.ui.util;
-    using com.ibm.team.foundation.ui.dialogs.operation;
     using com.ibm.team.foundation.ui;
 
     using com.ibm.team.scm.ui.events;
@@ -38,19 +35,15 @@ namespace com.ibm.team.explorer.scm
     using com.ibm.team.scm.ui.wizards;
     using com.ibm.team.scm.ui.wizards.loadrepositoryworkspace;
     using com.ibm.team.filesystem.client;
-    using com.ibm.team.foundation.ui.workingcopymanagement;
     using com.ibm.team.filesystem.ui;
-    using com.ibm.team.filesystem.client.exceptions;
     using System.Threading;
     using com.ibm.team.filesystem.ui.sandboxexplorer;
     using com.ibm.team.explorer.scm.ui;
-    using com.ibm.team.storage.common;
     using com.ibm.team.filesystem.client.registry;
     using com.ibm.team.repository.common;
     using com.ibm.team.explorer.scm.history;
     using com.ibm.team.filesystem.common.events;
     using com.ibm.team.foundation.core.data;
-    using com.ibm.team.filesystem.ui.sandboxexplorer.teamartifact;
 
     public sealed class ScmInitializer
     {

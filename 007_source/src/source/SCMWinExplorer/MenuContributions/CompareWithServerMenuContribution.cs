@@ -5,7 +5,6 @@ using com.ibm.team.foundation.core.operationrunner;
 using com.ibm.team.foundation.ui.operationrunner;
 using com.ibm.team.scm.common;
 using com.ibm.team.scm.ui.util;
-using com.ibm.team.filesystem.client.failurehandlers;
 using System;
 using System.Collections.Generic;
 

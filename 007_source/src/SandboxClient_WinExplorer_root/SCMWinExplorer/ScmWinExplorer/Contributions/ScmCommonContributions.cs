@@ -3,22 +3,15 @@ using System.Windows;
 
 using com.ibm.team.filesystem.client;
 using com.ibm.team.foundation.core.io;
-using com.ibm.team.process.ui.preferences;
 using com.ibm.team.repository.dtos;
 using com.ibm.team.scm.client;
 using com.ibm.team.scm.common;
 using com.ibm.team.scm.ui;
-using com.ibm.team.scm.ui.dialogs;
 
-using com.ibm.team.explorer.common;
 using com.ibm.team.repository.common;
 
-using com.ibm.team.scm.common.geometry;
-using com.ibm.team.filesystem.client.content;
 using com.ibm.team.foundation.core.preferences;
 using com.ibm.team.foundation.core.utils;
-using com.ibm.team.foundation.ui.preferences;
-using com.ibm.team.explorer.scm.contributions;
 
 namespace com.ibm.team.explorer.scm
 {

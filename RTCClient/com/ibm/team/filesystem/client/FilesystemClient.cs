@@ -343,6 +343,36 @@ namespace com.ibm.team.filesystem.client
             }
         }
 
+        /// <summary>Associates the work items (item ids) with the change set of the workspace, or, when remove, takes the associations away.</summary>
+        public void LinkWorkItems(string sandbox, string workspaceItemId, string componentItemId, string changeSetItemId, string[] workItemItemIds, bool remove, IProgressMonitor monitor)
+        {
+            ParmsLinkWorkItems parms = new ParmsLinkWorkItems();
+            parms.sandboxPath = sandbox;
+            parms.workspaceItemId = workspaceItemId;
+            parms.componentItemId = componentItemId;
+            parms.changeSetItemId = changeSetItemId;
+            parms.workItemItemIds = workItemItemIds;
+            parms.remove = remove;
+            Service().postLinkWorkItems(parms, monitor);
+        }
+
+        /// <summary>Reverses the change set of the workspace: a new outgoing change set puts its files back as they were before it.</summary>
+        public void Reverse(string sandbox, string workspaceItemId, string componentItemId, string changeSetItemId, IProgressMonitor monitor)
+        {
+            Service().postReverse(ChangeSets(sandbox, workspaceItemId, componentItemId, new[] { changeSetItemId }), monitor);
+        }
+
+        /// <summary>Takes the components of the workspace (all when none are named) out of the sandbox; with delete, their files go too.</summary>
+        public void Unload(string sandbox, string workspaceItemId, string[] componentItemIds, bool delete, IProgressMonitor monitor)
+        {
+            ParmsUnload parms = new ParmsUnload();
+            parms.sandboxPath = sandbox;
+            parms.workspaceItemId = workspaceItemId;
+            parms.componentItemIds = componentItemIds;
+            parms.delete = delete;
+            Service().postUnload(parms, monitor);
+        }
+
         private static ParmsChangeSets ChangeSets(string sandbox, string workspaceItemId, string componentItemId, string[] changeSetItemIds)
         {
             ParmsChangeSets parms = new ParmsChangeSets();

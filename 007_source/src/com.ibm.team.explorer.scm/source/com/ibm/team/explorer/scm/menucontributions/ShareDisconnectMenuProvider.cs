@@ -13,7 +13,6 @@ namespace com.ibm.team.explorer.scm.menucontributions
 
     using com.ibm.team.filesystem.rest.client.share;
     using com.ibm.team.filesystem.common.exceptions;
-    using com.ibm.team.filesystem.common.preferences;
 
     using com.ibm.team.foundation.core.explorer.preferences;
     using com.ibm.team.foundation.core.operationrunner;
@@ -25,7 +24,6 @@ namespace com.ibm.team.explorer.scm.menucontributions
 
     using com.ibm.team.scm.ui;
     using com.ibm.team.scm.ui.operationparms;
-    using com.ibm.team.scm.ui.preferences;
     using com.ibm.team.scm.ui.util;
     using com.ibm.team.scm.workitem.data;
     using com.ibm.team.scm.workitem.util;
@@ -62,7 +60,7 @@ namespace com.ibm.team.explorer.scm.menucontributions
         }
 
         // Share
-        private bool CanShowShare(List<FileItem> items) 
+        private bool CanShowShare(IList<FileItem> items) 
         {
             if (M.PreRequisiteChecksFailed()) 
             {
@@ -76,7 +74,7 @@ namespace com.ibm.team.explorer.scm.menucontributions
             return false;
         }
 
-        private static void DoShare(IntPtr hwnd, List<FileItem> items) 
+        private static void DoShare(IntPtr hwnd, IList<FileItem> items) 
         {
             ProgressMonitorDialog viewer =  new ProgressMonitorDialog(null, ScmWinExplorerResources.SHARE);
             OperationRunner < SCMDelegateInParms, SCMDelegateOutParms > runner = new OperationRunner<SCMDelegateInParms, SCMDelegateOutParms>(viewer){IsBlocking  = true, CanCancel  = true};
@@ -90,7 +88,7 @@ namespace com.ibm.team.explorer.scm.menucontributions
                 {
                     monitor.Done();
                 }
-            }, new SCMDelegateInParms(FileItem.GetPaths(items)), delegate(SCMDelegateInParms inparms, SCMDelegateOutParms outparms, Boolean isCancelled, Exception e){
+            }, new SCMDelegateInParms(items, viewer.Dispatcher), delegate(SCMDelegateInParms inparms, SCMDelegateOutParms outparms, Boolean isCancelled, Exception e){
                 if (isCancelled)
                 {
                     return;
@@ -104,7 +102,7 @@ namespace com.ibm.team.explorer.scm.menucontributions
                 {
                     return;
                 }
-                ScmWinExplorerUtils.RunNonBlockingUIDelegate(viewer.Dispatcher, delegate()
+                ScmWinExplorerUtils.RunNonBlockingUiDelegate(viewer.Dispatcher, delegate()
                 {
                     ShareHelper(inparms, outparms);
                 });
@@ -228,7 +226,7 @@ namespace com.ibm.team.explorer.scm.menucontributions
         }       
 
         // Disconnect
-        private bool CanShowDisconnect(List<FileItem> items) 
+        private bool CanShowDisconnect(IList<FileItem> items) 
         {
             if (M.PreRequisiteChecksFailed()) 
             {
@@ -242,7 +240,7 @@ namespace com.ibm.team.explorer.scm.menucontributions
             return false;            
         }
 
-        private static void DoDisconnect(IntPtr hwnd, List<FileItem> items)
+        private static void DoDisconnect(IntPtr hwnd, IList<FileItem> items)
         {
             ProgressMonitorDialog viewer =  new ProgressMonitorDialog(null, "" );
             OperationRunner < SCMDelegateInParms, SCMDelegateOutParms > runner = new OperationRunner<SCMDelegateInParms, SCMDelegateOutParms>(viewer){IsBlocking  = true, CanCancel  = true};
@@ -256,7 +254,7 @@ namespace com.ibm.team.explorer.scm.menucontributions
                 {
                     monitor.Done();
                 }
-            }, new SCMDelegateInParms(FileItem.GetPaths(items)), delegate(SCMDelegateInParms inparms, SCMDelegateOutParms outparms, Boolean isCancelled, Exception e){
+            }, new SCMDelegateInParms(items, viewer.Dispatcher), delegate(SCMDelegateInParms inparms, SCMDelegateOutParms outparms, Boolean isCancelled, Exception e){
                 if (isCancelled)
                 {
                     return;
@@ -270,7 +268,7 @@ namespace com.ibm.team.explorer.scm.menucontributions
                 {
                     return;
                 }
-                ScmWinExplorerUtils.RunNonBlockingUIDelegate(viewer.Dispatcher , delegate()
+                ScmWinExplorerUtils.RunNonBlockingUiDelegate(viewer.Dispatcher , delegate()
                 {
                     DisconnectHelper(inparms, outparms);
                 });
