@@ -4,6 +4,9 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Windows.Threading;
+using com.ibm.team.explorer.extensions.common;
+using com.ibm.team.explorer.extensions.deskband;
+using com.ibm.team.explorer.extensions.@namespace;
 using com.ibm.team.explorer.initializer;
 using com.ibm.team.explorer.scm.data;
 using com.ibm.team.foundation.ui.registry;
@@ -13,7 +16,8 @@ namespace com.ibm.team.examples
     /// <summary>
     /// Plays Explorer's part: starts the program as Explorer does, makes the FileItem selection of the paths given,
     /// prints the FileItem context menu (label, enabled, children indented) and, given --invoke "label", runs that
-    /// item's handler. Usage: ExplorerHost [--invoke "label"] path...
+    /// item's handler; given --views, opens the Repository Connections view and the Pending Changes desk band
+    /// instead. Usage: ExplorerHost [--invoke "label"] path... | ExplorerHost --views
     /// </summary>
     public static class ExplorerHost
     {
@@ -24,6 +28,10 @@ namespace com.ibm.team.examples
             try
             {
                 new PackageInitializer().Initialize();
+                if (Array.IndexOf(args, "--views") >= 0)
+                {
+                    return ShowViews();
+                }
                 List<FileItem> items = new List<FileItem>();
                 for (int i = 0; i < args.Length; i++)
                 {
@@ -38,6 +46,32 @@ namespace com.ibm.team.examples
             {
                 Console.Error.WriteLine("Stopped where WPF is missing: " + e.Message);
                 return 2;
+            }
+        }
+
+        /// <summary>Opens the views as Explorer does and prints their windows (their content is WPF).</summary>
+        private static int ShowViews()
+        {
+            Site site = new Site();
+            RepositoryConnectionExtension connections = new RepositoryConnectionExtension();
+            connections.SetSite(site);
+            Console.WriteLine("Repository Connections view: window " + connections.GetViewWindow());
+            PendingChangesExtn band = new PendingChangesExtn();
+            band.SetSite(site);
+            IntPtr window;
+            band.GetWindow(out window);
+            band.ShowDW(true);
+            Console.WriteLine("Pending Changes band: window " + window);
+            return 0;
+        }
+
+        /// <summary>Explorer's site of its views and bands, told when one takes or loses the focus.</summary>
+        private class Site : IInputObjectSite
+        {
+            public int OnFocusChangeIS(IntPtr punkObj, int fSetFocus)
+            {
+                Console.WriteLine(fSetFocus != 0 ? "focus in" : "focus out");
+                return 0;
             }
         }
 

@@ -35,7 +35,7 @@ namespace com.ibm.team.explorer.extensions.deskband
 
         private void CompareEditorSet(object sender, CompareEditorSetEventArgs e)
         {
-            SccWinExplorerInit.DefaultInstance.SetCompareEditor(e.currentCompareEditor, e.compareAction, e.useExternalEditor);
+            SccWinExplorerInit.DefaultInstance.SetCompareEditor(e.externalCompareTool, e.externalCompareConfiguration);
         }
 		
         protected override string GetTitle()

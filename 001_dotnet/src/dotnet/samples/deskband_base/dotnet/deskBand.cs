@@ -290,5 +290,5 @@ namespace com.ibm.team.explorer.extensions.deskband
     /// <summary>
     /// Simple enum allowing to choose in which position the deskband will be (horizontal / vertical).
     /// </summary>
-    public enum Position : int { M_HORIZONTAL, M_VERTICAL };
+    public enum Position : int { M_HORIZONTAL, M_VERTICAL, Bottom = M_HORIZONTAL };
 }

@@ -2,7 +2,7 @@ using System.Windows;
 using System.Windows.Forms;
 using System.Windows.Forms.Integration;
 
-namespace com.ibm.team.explorer.extensions.common
+namespace com.ibm.team.explorer.extensions
 {
     /// <summary>
     /// The window Explorer gets from a desk band or a view (a WinForms control, whose Handle is
