@@ -63,8 +63,8 @@ namespace com.ibm.team.filesystem.ui
                 }
                 foreach (UnresolvedFileSyncInfo file in files)
                 {
-                    component.Add(new TreeItem(file.path.Substring(model.Sandbox.Length).TrimStart(Path.DirectorySeparatorChar), null, component,
-                        new FileItemWrapper(file.repositoryUrl, model.Sandbox, file.path, file.workspaceItemId, file.componentItemId, file.versionId, null)));
+                    component.Add(new TreeItem(file.path.Substring(file.sandboxPath.Length).TrimStart(Path.DirectorySeparatorChar), null, component,
+                        new FileItemWrapper(file.repositoryUrl, file.sandboxPath, file.path, file.workspaceItemId, file.componentItemId, file.versionId, null)));
                 }
                 model.Components.Add(component);
             }
