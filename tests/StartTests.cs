@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using com.ibm.team.explorer.initializer;
+using com.ibm.team.explorer.scm;
 using com.ibm.team.explorer.scm.data;
 using com.ibm.team.explorer.scm.wizards.createworkarea;
 using com.ibm.team.scm.client;
@@ -53,6 +54,11 @@ namespace com.ibm.team.tests
                 Assert.Equal(repository.ConnectionInfo.RepositoryURI, changed[0].RepositoryURL);
                 Assert.True(added.SyncInfo.Unresolved && !added.SyncInfo.Shared);
                 Assert.True(!outside[0].SyncInfo.Shared && outside[0].RepositoryURL == string.Empty);
+
+                // a handler's background work first finds the sandbox and share of the selection (PreOp); outside every sandbox it names the path
+                SCMDelegateOutParms found = ScmWinExplorerUtils.PreOp(new SCMDelegateInParms(changed, null), new NullProgressMonitor());
+                Assert.Equal(new[] { sandbox, Path.Combine(sandbox, "src") }, new[] { found.Sandbox, found.Sharedir });
+                Assert.Contains(outside[0].Path, Assert.ThrowsAny<Exception>(() => ScmWinExplorerUtils.PreOp(new SCMDelegateInParms(outside, null), new NullProgressMonitor())).Message);
 
                 // Check In, Undo and Show History for the changed file; only Set Sandbox for the folder outside
                 Assert.True(Enabled("CheckinUndoMenuProvider", "CanShowCheckin", changed) && Enabled("CheckinUndoMenuProvider", "CanShowUndo", changed)
