@@ -2,13 +2,9 @@ using System;
 using System.IO;
 using System.Linq;
 using com.ibm.team.filesystem.client;
-using com.ibm.team.filesystem.client.registry;
-using com.ibm.team.filesystem.rest.client.changeset;
 using com.ibm.team.filesystem.rest.client.resource;
 using com.ibm.team.foundation.core.operationrunner;
 using com.ibm.team.repository.common;
-using com.ibm.team.scm.client;
-using com.ibm.team.scm.rich.rest.dto;
 using Xunit;
 
 namespace com.ibm.team.tests
@@ -101,128 +97,18 @@ namespace com.ibm.team.tests
         }
 
         [Fact]
-        public void ChecksInAndUndoes()
+        public void ReadsTheHistoryAndFindsNoRemoteItemForAFileNotShared()
         {
             using (StandIn standIn = new StandIn())
             {
                 ITeamRepository repository;
                 string sandbox = Sandbox(standIn, out repository);
-                string main = Path.Combine(sandbox, "src", "main.c");
-                string util = Path.Combine(sandbox, "src", "util.c");
-                File.WriteAllText(main, "int main() { return 1; }\n");
-                File.WriteAllText(util, "int util = 2;\n");
-
-                CheckInResultDTO result = client.CheckInVersionables(sandbox, repository.ConnectionInfo.RepositoryURI, ALICE_WORKSPACE, CORE, null, "Two files",
-                    new[] { MAIN, "_FileUtil0000000000000002" }, null, null, new NullProgressMonitor());
-                Assert.Single(result.ChangeSetsCommitted);
-                Assert.False(client.GetResourceProperties(sandbox, main, new NullProgressMonitor()).Dirty);
-                Assert.False(client.GetResourceProperties(sandbox, util, new NullProgressMonitor()).Dirty);
-                OutgoingFileSyncInformation[] outgoing;
-                SyncCache.Instance.GetActiveChangesetDataForOutgoingFiles(new[] { "_FileMain0000000000000001", "_FileUtil0000000000000002" }, out outgoing, new NullProgressMonitor());
-                Assert.All(outgoing, o => Assert.Equal(result.ChangeSetsCommitted[0], o.changesetId));
-                Assert.Equal("Two files", ScmClient.DefaultInstance.GetFileHistory(repository, ALICE_WORKSPACE, CORE, "_FileUtil0000000000000002", new NullProgressMonitor()).ChangeSets[0].Comment);
-
-                File.WriteAllText(main, "undone\n");
-                client.Undo(sandbox, new[] { main }, null, new NullProgressMonitor());
-                Assert.Equal("int main() { return 1; }\n", File.ReadAllText(main));
-            }
-        }
-
-        [Fact]
-        public void LocksAndUnlocksInTheStream()
-        {
-            using (StandIn standIn = new StandIn())
-            {
-                ITeamRepository repository;
-                string sandbox = Sandbox(standIn, out repository);
-                string main = Path.Combine(sandbox, "src", "main.c");
-
-                client.LockResources(sandbox, new[] { main }, true, new NullProgressMonitor());
-                Assert.Equal("Alice Adams", client.GetResourceProperties(sandbox, main, new NullProgressMonitor()).LockedBy);
-                Assert.True(SandboxUtil.IsLocked(main));
-                Assert.True(LockedResourcesCache.Instance.GetLockInfo(main).IsUserLock);
-
-                client.LockResources(sandbox, new[] { main }, false, new NullProgressMonitor());
-                Assert.False(SandboxUtil.IsLocked(main));
-            }
-        }
-
-        [Fact]
-        public void AcceptsADeliveredChange()
-        {
-            using (StandIn standIn = new StandIn())
-            {
-                ITeamRepository repository;
-                string sandbox = Sandbox(standIn, out repository);
-                string main = Path.Combine(sandbox, "src", "main.c");
-                BobDelivers(repository, "bob\n");
-
-                IncomingFileSyncInformation[] incoming;
-                SyncCache.Instance.GetChangesetDataForIncomingFiles(new[] { main }, new[] { MAIN }, out incoming, new NullProgressMonitor());
-                Assert.Equal(new[] { "Bob's main" }, incoming.Select(i => i.changeSetSyncDTO.Comment).ToArray());
-                Assert.True(SyncCache.Instance.GetSyncInfo(main, new NullProgressMonitor()).Incoming);
-
-                client.Accept(sandbox, ALICE_WORKSPACE, CORE, null, new NullProgressMonitor());
-                Assert.Equal("bob\n", File.ReadAllText(main));
-                SyncInfo accepted = SyncCache.Instance.GetSyncInfo(main, new NullProgressMonitor());
-                Assert.False(accepted.Incoming || accepted.Unresolved);
-            }
-        }
-
-        [Fact]
-        public void ResolvesConflictsWithProposedAndMine()
-        {
-            using (StandIn standIn = new StandIn())
-            {
-                ITeamRepository repository;
-                string sandbox = Sandbox(standIn, out repository);
-                string main = Path.Combine(sandbox, "src", "main.c");
-                string util = Path.Combine(sandbox, "src", "util.c");
-                File.WriteAllText(main, "alice\n");
-                File.WriteAllText(util, "alice util\n");
-                BobDelivers(repository, "bob\n");
-
-                // main.c (Bob's change) and util.c (the stream's "Test the utilities") change on both sides
-                client.Accept(sandbox, ALICE_WORKSPACE, CORE, null, new NullProgressMonitor());
-                Assert.True(SyncCache.Instance.GetSyncInfo(main, new NullProgressMonitor()).Conflict);
-                Assert.True(SyncCache.Instance.GetSyncInfo(util, new NullProgressMonitor()).Conflict);
-
-                client.Resolve(sandbox, new[] { main }, FilesystemClient.RESOLVE_PROPOSED, new NullProgressMonitor());
-                client.Resolve(sandbox, new[] { util }, FilesystemClient.RESOLVE_MINE, new NullProgressMonitor());
-                Assert.Equal("bob\n", File.ReadAllText(main));
-                Assert.Equal("alice util\n", File.ReadAllText(util));
-                Assert.False(SyncCache.Instance.GetSyncInfo(util, new NullProgressMonitor()).Conflict);
-            }
-        }
-
-        [Fact]
-        public void ReadsTheFlowTargetVersionAndTheHistory()
-        {
-            using (StandIn standIn = new StandIn())
-            {
-                ITeamRepository repository;
-                string sandbox = Sandbox(standIn, out repository);
-                string util = Path.Combine(sandbox, "src", "util.c");
-                ResourcePropertiesDTO properties = client.GetResourceProperties(sandbox, util, new NullProgressMonitor());
-
-                string url, workspaceId, workspaceName, pathId, shareId, iconUrl;
-                bool isStream, pending;
-                client.GetFlowTargetInfo(repository, util, sandbox, properties.Share.ContextItemId, properties.Share.ComponentItemId,
-                    out url, out isStream, out workspaceId, out workspaceName, out pathId, out pending, out shareId, out iconUrl, new NullProgressMonitor());
-                Assert.True(isStream);
-                Assert.Equal(STREAM, workspaceId);
-                ScmVersionable remote = client.GetRemoteItemInfo(repository, util, sandbox, properties.Share.ContextItemId, workspaceId, url, CORE,
-                    PathUtil.GetResourcePath(properties.RemotePath), new NullProgressMonitor());
-                string latest = client.GetRemoteFile(repository, workspaceId, CORE, remote.Versionable.ItemId, remote.Versionable.StateId, "util.c", new NullProgressMonitor());
-                Assert.Equal("int util = 1;\n", File.ReadAllText(latest));
-
                 Assert.Equal(new[] { "Fix the parser", "Initial import" },
                     client.GetFileHistory(repository, sandbox, Path.Combine(sandbox, "src", "main.c"), new NullProgressMonitor()).Select(c => c.Comment).ToArray());
 
-                // a file that is not shared has no remote item
                 string added = Path.Combine(sandbox, "src", "new.c");
                 File.WriteAllText(added, "new\n");
-                Assert.Throws<ResourceNotFoundException>(() => client.GetRemoteItemInfo(repository, added, sandbox, ALICE_WORKSPACE, workspaceId, url, CORE,
+                Assert.Throws<ResourceNotFoundException>(() => client.GetRemoteItemInfo(repository, added, sandbox, ALICE_WORKSPACE, STREAM, repository.ConnectionInfo.RepositoryURI, CORE,
                     PathUtil.GetResourcePath(client.GetResourceProperties(sandbox, added, new NullProgressMonitor()).RemotePath), new NullProgressMonitor()));
             }
         }

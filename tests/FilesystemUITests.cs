@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using com.ibm.team.filesystem.client;
 using com.ibm.team.filesystem.client.operations;
+using com.ibm.team.filesystem.client.registry;
 using com.ibm.team.filesystem.rest.client.share;
 using com.ibm.team.filesystem.ui.handlers;
 using com.ibm.team.filesystem.ui.sandboxexplorer;
@@ -115,6 +116,7 @@ namespace com.ibm.team.tests
 
                 LockUnlockUtility.LockResourcesInDefaultFlowTarget(Paths(main), false);
                 Assert.True(SandboxUtil.IsLocked(main) && SandboxInformatonCache.DefaultInstance.GetSandboxItemSyncInfo(main).Locked);
+                Assert.True(LockedResourcesCache.Instance.GetLockInfo(main).IsUserLock);
                 LockUnlockUtility.UnlockResourcesInDefaultFlowTarget(Paths(main));
                 Assert.False(SandboxUtil.IsLocked(main));
 
