@@ -11,20 +11,18 @@ namespace com.ibm.team.filesystem.ui
     /// <summary>What the host hands the filesystem UI: how the current sandbox is switched, the pending changes commands.</summary>
     public static class FilesystemClientUIEnvironment
     {
-        private static SandboxHelper sandboxHelper = new SandboxHelper();
+        private static readonly SandboxHelper sandboxHelper = new SandboxHelper();
         private static PendingChangesCommandsProvider commandsProvider;
 
         public static SandboxHelper CurrentSandboxHelper
         {
             get { return sandboxHelper; }
-            set { sandboxHelper = value ?? new SandboxHelper(); }
         }
 
         /// <summary>The commands of the pending changes that handlers are bound to.</summary>
         public static PendingChangesCommandsProvider CurrentPendingChangesCommandsProvider
         {
             get { return commandsProvider ?? (commandsProvider = new PendingChangesCommandsProvider()); }
-            set { commandsProvider = value; }
         }
     }
 
