@@ -202,7 +202,7 @@ namespace com.ibm.team.filesystem.ui.sandboxexplorer
             EventHandler<SandboxCacheEventArgs> updated = SandboxCacheUpdated;
             if (updated != null)
             {
-                updated(this, new SandboxCacheEventArgs(sandboxPath));
+                updated(this, new SandboxCacheEventArgs());
             }
             SandboxExplorerEventMediator.DefaultInstance.OnRefresh(new List<string>(CacheUpdates), conflicts, localConflicts, incoming, newUnresolved);
             EventHandler<AutoCheckinEventArgs> autoCheckin = AutoCheckinChanges;

@@ -68,14 +68,8 @@ namespace com.ibm.team.filesystem.ui.sandboxexplorer.events
         }
     }
 
-    /// <summary>The sandbox whose cache was refreshed.</summary>
+    /// <summary>A sandbox's cache was refreshed (its updated items are SandboxInformatonCache's CacheUpdates).</summary>
     public class SandboxCacheEventArgs : EventArgs
     {
-        public readonly string Sandbox;
-
-        public SandboxCacheEventArgs(string sandbox)
-        {
-            Sandbox = sandbox;
-        }
     }
 }
