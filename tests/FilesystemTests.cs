@@ -112,5 +112,31 @@ namespace com.ibm.team.tests
                     PathUtil.GetResourcePath(client.GetResourceProperties(sandbox, added, new NullProgressMonitor()).RemotePath), new NullProgressMonitor()));
             }
         }
+
+        [Fact]
+        public void ResolvesConflictsWithProposedAndMine()
+        {
+            using (StandIn standIn = new StandIn())
+            {
+                ITeamRepository repository;
+                string sandbox = Sandbox(standIn, out repository);
+                string main = Path.Combine(sandbox, "src", "main.c");
+                string util = Path.Combine(sandbox, "src", "util.c");
+                File.WriteAllText(main, "alice\n");
+                File.WriteAllText(util, "alice util\n");
+                BobDelivers(repository, "bob\n");
+
+                // main.c (Bob's change) and util.c (the stream's "Test the utilities") change on both sides
+                client.Accept(sandbox, ALICE_WORKSPACE, CORE, null, new NullProgressMonitor());
+                Assert.True(SyncCache.Instance.GetSyncInfo(main, new NullProgressMonitor()).Conflict);
+                Assert.True(SyncCache.Instance.GetSyncInfo(util, new NullProgressMonitor()).Conflict);
+
+                client.Resolve(sandbox, new[] { main }, FilesystemClient.RESOLVE_PROPOSED, new NullProgressMonitor());
+                client.Resolve(sandbox, new[] { util }, FilesystemClient.RESOLVE_MINE, new NullProgressMonitor());
+                Assert.Equal("bob\n", File.ReadAllText(main));
+                Assert.Equal("alice util\n", File.ReadAllText(util));
+                Assert.False(SyncCache.Instance.GetSyncInfo(util, new NullProgressMonitor()).Conflict);
+            }
+        }
     }
 }
