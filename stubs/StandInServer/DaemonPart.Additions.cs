@@ -102,7 +102,7 @@ namespace com.ibm.team.stubs
                 }
             }
             Save(sandbox);
-            return StandInServer.Complex(StandInServer.Dto(DTO + "share:ShareResultDTO", new Dictionary<string, object> { { "componentItemId", componentItemId }, { "componentCreated", created } }));
+            return StandInServer.Complex(StandInServer.Dto(DTO + "share:ShareResultDTO", new Dictionary<string, object> { { "componentCreated", created } }));
         }
 
         /// <summary>Takes the shares of the folders out of the sandbox: the files stay, no longer shared.</summary>

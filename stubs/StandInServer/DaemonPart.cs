@@ -59,10 +59,6 @@ namespace com.ibm.team.stubs
             Service("Unload", Unload);
             Service("CheckinPolicy", r =>
             {
-                if (r.Method != "POST")
-                {
-                    return StandInServer.Primitive(autoCheckin);
-                }
                 autoCheckin = Flag(r, "autoCheckin");
                 return StandInServer.Null();
             });
@@ -425,7 +421,7 @@ namespace com.ibm.team.stubs
             Dictionary<string, object> target = FlowTarget(workspace);
             return StandInServer.Dto(DTO + "sync:WorkspaceSyncDTO", new Dictionary<string, object>
             {
-                { "repositoryUrl", share.repositoryUrl }, { "workspaceItemId", workspace["itemId"] }, { "workspaceName", workspace["name"] },
+                { "repositoryUrl", share.repositoryUrl }, { "workspaceItemId", workspace["itemId"] },
                 { "flowTargetItemId", target == null ? null : target["itemId"] },
                 { "outOfSync", sandbox.Meta.shares.Where(s => s.workspaceItemId == share.workspaceItemId).Any(s => !InSync(sandbox, s)) },
                 { "components", componentItemIds.Select(componentItemId =>
@@ -434,7 +430,7 @@ namespace com.ibm.team.stubs
                         List<string> theirs = ChangeSetIds(target, componentItemId);
                         return StandInServer.Dto(DTO + "sync:ComponentSyncDTO", new Dictionary<string, object>
                         {
-                            { "componentItemId", componentItemId }, { "componentName", Scm.FindComponent(componentItemId)["name"] },
+                            { "componentItemId", componentItemId },
                             { "outgoing", target == null ? new List<Dictionary<string, object>>() : ChangeSetSyncs(mine.Except(theirs)) },
                             { "incoming", ChangeSetSyncs(theirs.Except(mine)) },
                             { "conflicts", sandbox.Meta.items.Where(i => i.componentItemId == componentItemId && i.conflictStateId != null).Select(i => i.path).ToList() }

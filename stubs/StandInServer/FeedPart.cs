@@ -33,9 +33,9 @@ namespace com.ibm.team.stubs
             ScmPart scm = server.Part<ScmPart>();
             lock (scm)
             {
-                Dictionary<string, Dictionary<string, object>> streams = scm.Workspaces
+                Dictionary<string, Dictionary<string, object>> streams = scm.workspaces
                     .Where(w => (bool) w["stream"] && Equals(w["ownerItemId"], area)).ToDictionary(w => (string) w["itemId"]);
-                Dictionary<string, Dictionary<string, object>> workspaces = scm.Workspaces.ToDictionary(w => (string) w["itemId"]);
+                Dictionary<string, Dictionary<string, object>> workspaces = scm.workspaces.ToDictionary(w => (string) w["itemId"]);
                 return new XElement(ATOM + "feed", new XAttribute(XNamespace.Xmlns + "ext", EXTENSION.NamespaceName),
                     new XElement(ATOM + "title", request.Get("itemType") + " " + area),
                     new XElement(ATOM + "updated", XmlConvert.ToString(DateTime.UtcNow, XmlDateTimeSerializationMode.Utc)),

@@ -25,12 +25,6 @@ namespace com.ibm.team.stubs
         internal List<Dictionary<string, object>> workspaces;
         private List<Dictionary<string, object>> baselineSets;
 
-        /// <summary>The workspaces and streams (FeedPart reads the streams' owners).</summary>
-        public List<Dictionary<string, object>> Workspaces
-        {
-            get { return workspaces; }
-        }
-
         /// <summary>The deliveries of change sets into streams (streamItemId, workspaceItemId, changeSetItemId, date): the news of FeedPart.</summary>
         public List<Dictionary<string, object>> Deliveries { get; private set; }
 

@@ -70,12 +70,6 @@ namespace com.ibm.team.filesystem.client
             Service().postCheckinPolicy(parms, monitor);
         }
 
-        /// <returns>whether the daemon's policy is to check in the sandboxes' local changes automatically</returns>
-        public bool IsAutoCheckinEnabled(IProgressMonitor monitor)
-        {
-            return Service().getCheckinPolicy(new ParmsCheckinPolicy(), monitor);
-        }
-
         /// <summary>Watches the files of the current sandbox: a change (but in the metadata folder) raises FilesystemEventMediator.SandboxChanged.</summary>
         public void EnableSandboxListening(IProgressMonitor monitor)
         {

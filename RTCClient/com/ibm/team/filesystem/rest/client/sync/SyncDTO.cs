@@ -50,9 +50,6 @@ namespace com.ibm.team.filesystem.rest.client.sync
         [DataMember(Name = "workspaceItemId")]
         public string WorkspaceItemId { get; set; }
 
-        [DataMember(Name = "workspaceName")]
-        public string WorkspaceName { get; set; }
-
         [DataMember(Name = "flowTargetItemId")]
         public string FlowTargetItemId { get; set; }
 
@@ -69,9 +66,6 @@ namespace com.ibm.team.filesystem.rest.client.sync
     {
         [DataMember(Name = "componentItemId")]
         public string ComponentItemId { get; set; }
-
-        [DataMember(Name = "componentName")]
-        public string ComponentName { get; set; }
 
         /// <summary>Checked in, not yet in the flow target; the last one is the current change set.</summary>
         [DataMember(Name = "outgoing")]
