@@ -40,38 +40,29 @@ namespace com.ibm.team.filesystem.client.operations
         public ComponentSyncDTO Component { get; private set; }
     }
 
-    /// <summary>A change set of a component, incoming or not.</summary>
+    /// <summary>A change set of a component to accept.</summary>
     public class ChangeSetArtifact
     {
         public ChangeSetArtifact(ComponentArtifact component, ChangeSetSyncDTO changeSet, ArtifactStatus status)
         {
             Component = component;
             ChangeSet = changeSet;
-            Status = status;
         }
 
         public ComponentArtifact Component { get; private set; }
 
         public ChangeSetSyncDTO ChangeSet { get; private set; }
-
-        public ArtifactStatus Status { get; private set; }
     }
 
-    /// <summary>A baseline of a component's flow target, incoming or not.</summary>
+    /// <summary>A baseline of a component's flow target to accept: the accept brings the whole component up to its flow target.</summary>
     public class BaselineArtifact
     {
         public BaselineArtifact(ComponentArtifact component, BaselineSyncDTO baseline, ArtifactStatus status)
         {
             Component = component;
-            Baseline = baseline;
-            Status = status;
         }
 
         public ComponentArtifact Component { get; private set; }
-
-        public BaselineSyncDTO Baseline { get; private set; }
-
-        public ArtifactStatus Status { get; private set; }
     }
 
     /// <summary>The local changes an accept meets, and what to do with them.</summary>

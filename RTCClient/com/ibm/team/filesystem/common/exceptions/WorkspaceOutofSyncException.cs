@@ -8,9 +8,6 @@ namespace com.ibm.team.filesystem.common.exceptions
         public WorkspaceOutofSyncException(string[] outOfSyncShares)
             : base("The sandbox is out of sync with its repository workspace: " + string.Join(", ", outOfSyncShares))
         {
-            OutOfSyncShares = outOfSyncShares;
         }
-
-        public string[] OutOfSyncShares { get; private set; }
     }
 }

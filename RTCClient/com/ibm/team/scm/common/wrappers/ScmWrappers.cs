@@ -14,8 +14,6 @@ namespace com.ibm.team.scm.common.wrappers
             this.repositoryUrl = repositoryUrl;
             ItemId = itemId;
             Name = name;
-            OwnerItemId = ownerItemId;
-            Description = description;
             IsStream = isStream;
         }
 
@@ -27,10 +25,6 @@ namespace com.ibm.team.scm.common.wrappers
         public string ItemId { get; private set; }
 
         public string Name { get; private set; }
-
-        public string OwnerItemId { get; private set; }
-
-        public string Description { get; private set; }
 
         public bool IsStream { get; private set; }
     }
