@@ -32,9 +32,8 @@ namespace com.ibm.team.stubs
             server.Service(STATUS_SERVICE, "ServerInfo", ServerInfo);
             server.Service(CONTRIBUTOR_SERVICE, "CurrentContributor", r => StandInServer.Complex(ContributorDto(FindByUserId(server.RequireUser(r)))));
             server.Service(CONTRIBUTOR_SERVICE, "Contributors", GetContributors);
-            server.Service(CONTRIBUTOR_SERVICE, "Contributor", PostContributor);
             server.Service(ADMIN_SERVICE, "ContributorByUUID", ContributorByUUID);
-            foreach (string method in new[] { "LicenseInfo", "AssignedLicenses", "TerminateLeases", "TerminateLease", "UsedLicenseInfo", "ContributorLicenseType" })
+            foreach (string method in new[] { "LicenseInfo", "AssignedLicenses", "TerminateLeases" })
             {
                 server.Service(LICENSE_SERVICE, method, RefuseLicence);
             }
@@ -90,24 +89,6 @@ namespace com.ibm.team.stubs
             return StandInServer.ComplexArray(Contributors
                 .Where(c => Contains(c["name"], name) && Contains(c["userId"], userId))
                 .Select(ContributorDto));
-        }
-
-        private object PostContributor(Request request)
-        {
-            server.RequireUser(request);
-            string userId = request.Get("userId");
-            Dictionary<string, object> user = FindByUserId(userId);
-            if (user == null)
-            {
-                user = new Dictionary<string, object>
-                {
-                    { "itemId", "_" + Guid.NewGuid().ToString("N") }, { "userId", userId }, { "password", null }, { "archived", false }
-                };
-                Contributors.Add(user);
-            }
-            user["name"] = request.Get("name") ?? userId;
-            user["emailAddress"] = request.Get("emailAddress");
-            return StandInServer.Complex(ContributorDto(user));
         }
 
         private object ContributorByUUID(Request request)
