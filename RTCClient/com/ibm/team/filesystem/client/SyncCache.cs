@@ -79,7 +79,7 @@ namespace com.ibm.team.filesystem.client
                 currentSandbox = new SandboxWorkingCopy(sandbox);
             }
             FilesystemEventMediator.DefaultInstance.OnSandboxConnected(sandbox);
-            SyncEventsMediator.DefaultInstance.OnSyncTargetsChanged(Workspaces(sync)
+            SyncEventsMediator.DefaultInstance.OnSyncTargetsChanged(sync.Workspaces
                 .Where(w => w.FlowTargetItemId != null).Select(w => new TargetWorkspace(w.RepositoryUrl, w.FlowTargetItemId)).ToList());
         }
 
@@ -101,7 +101,7 @@ namespace com.ibm.team.filesystem.client
             foreach (string versionableItemId in versionableItemIds)
             {
                 LocalChangeSyncDTO local = sync.LocalChanges.FirstOrDefault(c => c.VersionableItemId == versionableItemId);
-                foreach (WorkspaceSyncDTO workspace in Workspaces(sync))
+                foreach (WorkspaceSyncDTO workspace in sync.Workspaces)
                 {
                     foreach (ComponentSyncDTO component in workspace.Components)
                     {
@@ -126,7 +126,7 @@ namespace com.ibm.team.filesystem.client
         public void GetChangesetDataForIncomingFiles(string[] paths, string[] versionableItemIds, out IncomingFileSyncInformation[] syncInfos, IProgressMonitor monitor)
         {
             SyncDTO sync = Sync(paths.Length > 0 ? SandboxOf(paths[0]) : GetCopyFileArea(), monitor);
-            syncInfos = (from workspace in Workspaces(sync)
+            syncInfos = (from workspace in sync.Workspaces
                          from component in workspace.Components
                          from changeSet in component.Incoming
                          where changeSet.VersionableItemIds.Intersect(versionableItemIds).Any()
@@ -137,13 +137,13 @@ namespace com.ibm.team.filesystem.client
         /// <returns>whether a workspace of the sandbox flows to a target (something to accept from and deliver to)</returns>
         public bool AnyWorkspaceHasCurrentFlowTarget(string sandbox)
         {
-            return Workspaces(Sync(sandbox, new NullProgressMonitor())).Any(w => w.FlowTargetItemId != null);
+            return Sync(sandbox, new NullProgressMonitor()).Workspaces.Any(w => w.FlowTargetItemId != null);
         }
 
         /// <returns>the workspaces of the current sandbox changed in the repository since the sandbox last saw them</returns>
         public List<string> GetOutOfSyncWorkspaceIds(IProgressMonitor monitor)
         {
-            return Workspaces(Sync(GetCopyFileArea(), monitor)).Where(w => w.OutOfSync).Select(w => w.WorkspaceItemId).ToList();
+            return Sync(GetCopyFileArea(), monitor).Workspaces.Where(w => w.OutOfSync).Select(w => w.WorkspaceItemId).ToList();
         }
 
         /// <returns>the local changes of the current sandbox that are not checked in</returns>
@@ -154,7 +154,7 @@ namespace com.ibm.team.filesystem.client
             return sync.LocalChanges.Select(c => new UnresolvedFileSyncInfo
             {
                 sandboxPath = sandbox, path = Path.Combine(sandbox, PathUtil.GetResourcePath(c.Path)), versionId = c.VersionableItemId,
-                repositoryUrl = Workspaces(sync).Where(w => w.WorkspaceItemId == c.WorkspaceItemId).Select(w => w.RepositoryUrl).FirstOrDefault(),
+                repositoryUrl = sync.Workspaces.Where(w => w.WorkspaceItemId == c.WorkspaceItemId).Select(w => w.RepositoryUrl).FirstOrDefault(),
                 workspaceItemId = c.WorkspaceItemId, componentItemId = c.ComponentItemId, deleted = c.Kind == "deleted",
                 versionableItemType = c.VersionableItemType
             }).ToArray();
@@ -169,7 +169,7 @@ namespace com.ibm.team.filesystem.client
             string full = Path.GetFullPath(path);
             LocalChangeSyncDTO[] local = sync.LocalChanges
                 .Where(c => IsAtOrBelow(Path.Combine(sandbox, PathUtil.GetResourcePath(c.Path)), full)).ToArray();
-            List<ComponentSyncDTO> components = Workspaces(sync).SelectMany(w => w.Components).ToList();
+            List<ComponentSyncDTO> components = sync.Workspaces.SelectMany(w => w.Components).ToList();
             Func<ChangeSetSyncDTO[], bool> changes = sets => properties.ItemId != null && sets.Any(cs => cs.VersionableItemIds.Contains(properties.ItemId));
             SyncInfo info = new SyncInfo
             {
@@ -198,11 +198,6 @@ namespace com.ibm.team.filesystem.client
                 throw new ResourceNotFoundException("Not in a sandbox: " + path);
             }
             return sandbox;
-        }
-
-        private static IEnumerable<WorkspaceSyncDTO> Workspaces(SyncDTO sync)
-        {
-            return sync.Workspaces;
         }
 
         private static bool IsAtOrBelow(string path, string folder)

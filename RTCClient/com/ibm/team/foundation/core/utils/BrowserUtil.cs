@@ -11,9 +11,7 @@ namespace com.ibm.team.foundation.core.utils
         public static void OpenInDefaultBrowser(string url)
         {
             RTCTrace.Msg(TraceLevel.Info, "BrowserUtil: opening " + url);
-            ProcessStartInfo info = new ProcessStartInfo(url);
-            info.UseShellExecute = true;
-            Process.Start(info);
+            Shell32.OpenFile(url);
         }
     }
 }
