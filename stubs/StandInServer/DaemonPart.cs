@@ -59,7 +59,7 @@ namespace com.ibm.team.stubs
             Service("Unload", Unload);
             Service("CheckinPolicy", r =>
             {
-                autoCheckin = Flag(r, "autoCheckin");
+                autoCheckin = ScmPart.Flag(r, "autoCheckin", false);
                 return StandInServer.Null();
             });
         }
@@ -473,7 +473,7 @@ namespace com.ibm.team.stubs
         {
             Sandbox sandbox = Open(request);
             List<Change> changes = Selected(sandbox, request);
-            bool ignoreDilemma = Flag(request, "ignoreDilemma");
+            bool ignoreDilemma = ScmPart.Flag(request, "ignoreDilemma", false);
             List<Change> malformed = changes.Where(c => c.Kind != "deleted" && !IsUtf8(Full(sandbox, c.Path))).ToList();
             if (malformed.Count > 0 && !ignoreDilemma)
             {
@@ -600,7 +600,7 @@ namespace com.ibm.team.stubs
         private object LockFiles(Request request)
         {
             Sandbox sandbox = Open(request);
-            bool lockFiles = Flag(request, "lockResources");
+            bool lockFiles = ScmPart.Flag(request, "lockResources", false);
             foreach (string path in request.GetAll("paths"))
             {
                 string relative = Relative(sandbox, path);
@@ -642,7 +642,7 @@ namespace com.ibm.team.stubs
         private object Ignore(Request request)
         {
             Sandbox sandbox = Open(request);
-            bool ignore = Flag(request, "ignore");
+            bool ignore = ScmPart.Flag(request, "ignore", false);
             foreach (string path in request.GetAll("paths"))
             {
                 string ignoreFile = Path.Combine(Path.GetDirectoryName(Full(sandbox, Relative(sandbox, path))), IGNORE_FILE);
@@ -718,7 +718,7 @@ namespace com.ibm.team.stubs
             foreach (string workItem in request.GetAll("workItemItemIds"))
             {
                 workItems.Remove(workItem);
-                if (!Flag(request, "remove"))
+                if (!ScmPart.Flag(request, "remove", false))
                 {
                     workItems.Add(workItem);
                 }
@@ -924,7 +924,7 @@ namespace com.ibm.team.stubs
             {
                 sandbox.Meta.shares.Remove(share);
                 sandbox.Meta.items.RemoveAll(i => i.componentItemId == share.componentItemId);
-                if (Flag(request, "delete"))
+                if (ScmPart.Flag(request, "delete", false))
                 {
                     Directory.Delete(Full(sandbox, share.root), true);
                 }
@@ -998,14 +998,9 @@ namespace com.ibm.team.stubs
                         { "typeName", !stream ? "Contributor" : Equals(workspace["ownerItemId"], workspace["projectAreaItemId"]) ? "ProjectArea" : "TeamArea" },
                         { "itemId", workspace["ownerItemId"] }
                     }) },
-                { "flowTargetItemId", Flag(request, "includeFlowTarget") && target != null ? target["itemId"] : null },
-                { "componentItemIds", Flag(request, "includeComponents") ? ScmPart.WorkspaceComponents(workspace).Cast<Dictionary<string, object>>().Select(c => c["itemId"]).ToList() : null }
+                { "flowTargetItemId", ScmPart.Flag(request, "includeFlowTarget", false) && target != null ? target["itemId"] : null },
+                { "componentItemIds", ScmPart.Flag(request, "includeComponents", false) ? ScmPart.WorkspaceComponents(workspace).Cast<Dictionary<string, object>>().Select(c => c["itemId"]).ToList() : null }
             }));
-        }
-
-        private static bool Flag(Request request, string name)
-        {
-            return string.Equals(request.Get(name), "true", StringComparison.OrdinalIgnoreCase);
         }
     }
 }

@@ -358,7 +358,7 @@ namespace com.ibm.team.stubs
 
         // ---- helpers ----
 
-        private static bool Flag(Request request, string name, bool fallback)
+        internal static bool Flag(Request request, string name, bool fallback)
         {
             string value = request.Get(name);
             return value == null ? fallback : string.Equals(value, "true", StringComparison.OrdinalIgnoreCase);
