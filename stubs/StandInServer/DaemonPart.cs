@@ -59,11 +59,7 @@ namespace com.ibm.team.stubs
             Service("Unload", Unload);
             Service("CheckinPolicy", r =>
             {
-                if (r.Method != "POST")
-                {
-                    return StandInServer.Primitive(autoCheckin);
-                }
-                autoCheckin = Flag(r, "autoCheckin");
+                autoCheckin = ScmPart.Flag(r, "autoCheckin", false);
                 return StandInServer.Null();
             });
         }
@@ -425,7 +421,7 @@ namespace com.ibm.team.stubs
             Dictionary<string, object> target = FlowTarget(workspace);
             return StandInServer.Dto(DTO + "sync:WorkspaceSyncDTO", new Dictionary<string, object>
             {
-                { "repositoryUrl", share.repositoryUrl }, { "workspaceItemId", workspace["itemId"] }, { "workspaceName", workspace["name"] },
+                { "repositoryUrl", share.repositoryUrl }, { "workspaceItemId", workspace["itemId"] },
                 { "flowTargetItemId", target == null ? null : target["itemId"] },
                 { "outOfSync", sandbox.Meta.shares.Where(s => s.workspaceItemId == share.workspaceItemId).Any(s => !InSync(sandbox, s)) },
                 { "components", componentItemIds.Select(componentItemId =>
@@ -434,7 +430,7 @@ namespace com.ibm.team.stubs
                         List<string> theirs = ChangeSetIds(target, componentItemId);
                         return StandInServer.Dto(DTO + "sync:ComponentSyncDTO", new Dictionary<string, object>
                         {
-                            { "componentItemId", componentItemId }, { "componentName", Scm.FindComponent(componentItemId)["name"] },
+                            { "componentItemId", componentItemId },
                             { "outgoing", target == null ? new List<Dictionary<string, object>>() : ChangeSetSyncs(mine.Except(theirs)) },
                             { "incoming", ChangeSetSyncs(theirs.Except(mine)) },
                             { "conflicts", sandbox.Meta.items.Where(i => i.componentItemId == componentItemId && i.conflictStateId != null).Select(i => i.path).ToList() }
@@ -477,7 +473,7 @@ namespace com.ibm.team.stubs
         {
             Sandbox sandbox = Open(request);
             List<Change> changes = Selected(sandbox, request);
-            bool ignoreDilemma = Flag(request, "ignoreDilemma");
+            bool ignoreDilemma = ScmPart.Flag(request, "ignoreDilemma", false);
             List<Change> malformed = changes.Where(c => c.Kind != "deleted" && !IsUtf8(Full(sandbox, c.Path))).ToList();
             if (malformed.Count > 0 && !ignoreDilemma)
             {
@@ -604,7 +600,7 @@ namespace com.ibm.team.stubs
         private object LockFiles(Request request)
         {
             Sandbox sandbox = Open(request);
-            bool lockFiles = Flag(request, "lockResources");
+            bool lockFiles = ScmPart.Flag(request, "lockResources", false);
             foreach (string path in request.GetAll("paths"))
             {
                 string relative = Relative(sandbox, path);
@@ -646,7 +642,7 @@ namespace com.ibm.team.stubs
         private object Ignore(Request request)
         {
             Sandbox sandbox = Open(request);
-            bool ignore = Flag(request, "ignore");
+            bool ignore = ScmPart.Flag(request, "ignore", false);
             foreach (string path in request.GetAll("paths"))
             {
                 string ignoreFile = Path.Combine(Path.GetDirectoryName(Full(sandbox, Relative(sandbox, path))), IGNORE_FILE);
@@ -722,7 +718,7 @@ namespace com.ibm.team.stubs
             foreach (string workItem in request.GetAll("workItemItemIds"))
             {
                 workItems.Remove(workItem);
-                if (!Flag(request, "remove"))
+                if (!ScmPart.Flag(request, "remove", false))
                 {
                     workItems.Add(workItem);
                 }
@@ -928,7 +924,7 @@ namespace com.ibm.team.stubs
             {
                 sandbox.Meta.shares.Remove(share);
                 sandbox.Meta.items.RemoveAll(i => i.componentItemId == share.componentItemId);
-                if (Flag(request, "delete"))
+                if (ScmPart.Flag(request, "delete", false))
                 {
                     Directory.Delete(Full(sandbox, share.root), true);
                 }
@@ -1002,14 +998,9 @@ namespace com.ibm.team.stubs
                         { "typeName", !stream ? "Contributor" : Equals(workspace["ownerItemId"], workspace["projectAreaItemId"]) ? "ProjectArea" : "TeamArea" },
                         { "itemId", workspace["ownerItemId"] }
                     }) },
-                { "flowTargetItemId", Flag(request, "includeFlowTarget") && target != null ? target["itemId"] : null },
-                { "componentItemIds", Flag(request, "includeComponents") ? ScmPart.WorkspaceComponents(workspace).Cast<Dictionary<string, object>>().Select(c => c["itemId"]).ToList() : null }
+                { "flowTargetItemId", ScmPart.Flag(request, "includeFlowTarget", false) && target != null ? target["itemId"] : null },
+                { "componentItemIds", ScmPart.Flag(request, "includeComponents", false) ? ScmPart.WorkspaceComponents(workspace).Cast<Dictionary<string, object>>().Select(c => c["itemId"]).ToList() : null }
             }));
-        }
-
-        private static bool Flag(Request request, string name)
-        {
-            return string.Equals(request.Get(name), "true", StringComparison.OrdinalIgnoreCase);
         }
     }
 }
