@@ -430,7 +430,7 @@ namespace com.ibm.team.stubs
                         List<string> theirs = ChangeSetIds(target, componentItemId);
                         return StandInServer.Dto(DTO + "sync:ComponentSyncDTO", new Dictionary<string, object>
                         {
-                            { "componentItemId", componentItemId },
+                            { "componentItemId", componentItemId }, { "componentName", Scm.FindComponent(componentItemId)["name"] },
                             { "outgoing", target == null ? new List<Dictionary<string, object>>() : ChangeSetSyncs(mine.Except(theirs)) },
                             { "incoming", ChangeSetSyncs(theirs.Except(mine)) },
                             { "conflicts", sandbox.Meta.items.Where(i => i.componentItemId == componentItemId && i.conflictStateId != null).Select(i => i.path).ToList() }

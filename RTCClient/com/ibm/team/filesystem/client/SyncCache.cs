@@ -156,7 +156,7 @@ namespace com.ibm.team.filesystem.client
                 sandboxPath = sandbox, path = Path.Combine(sandbox, PathUtil.GetResourcePath(c.Path)), versionId = c.VersionableItemId,
                 repositoryUrl = sync.Workspaces.Where(w => w.WorkspaceItemId == c.WorkspaceItemId).Select(w => w.RepositoryUrl).FirstOrDefault(),
                 workspaceItemId = c.WorkspaceItemId, componentItemId = c.ComponentItemId, deleted = c.Kind == "deleted",
-                componentName = Workspaces(sync).SelectMany(w => w.Components).Where(k => k.ComponentItemId == c.ComponentItemId).Select(k => k.ComponentName).FirstOrDefault(),
+                componentName = sync.Workspaces.SelectMany(w => w.Components).Where(k => k.ComponentItemId == c.ComponentItemId).Select(k => k.ComponentName).FirstOrDefault(),
                 versionableItemType = c.VersionableItemType
             }).ToArray();
         }

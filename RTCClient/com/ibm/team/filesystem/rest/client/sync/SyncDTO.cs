@@ -67,6 +67,9 @@ namespace com.ibm.team.filesystem.rest.client.sync
         [DataMember(Name = "componentItemId")]
         public string ComponentItemId { get; set; }
 
+        [DataMember(Name = "componentName")]
+        public string ComponentName { get; set; }
+
         /// <summary>Checked in, not yet in the flow target; the last one is the current change set.</summary>
         [DataMember(Name = "outgoing")]
         public ChangeSetSyncDTO[] Outgoing { get; set; }
