@@ -8,6 +8,8 @@ using System.Threading;
 using com.ibm.team.filesystem.client;
 using com.ibm.team.filesystem.common.wrappers;
 using com.ibm.team.filesystem.ui;
+using com.ibm.team.filesystem.ui.sandboxexplorer;
+using com.ibm.team.filesystem.ui.sandboxexplorer.events;
 using com.ibm.team.foundation.core.operationrunner;
 using com.ibm.team.foundation.ui;
 using com.ibm.team.process.client.internalimpl;
@@ -149,6 +151,14 @@ namespace com.ibm.team.tests
 
                 alice.Logout();
                 Assert.Equal(file.RepositoryURL, PendingChangesModel.FromCache().RepositoryToLogOnTo);
+
+                // unsetting the sandbox tells the band, which then shows its initial page
+                int updates = 0;
+                EventHandler<SandboxCacheEventArgs> updated = (sender, e) => updates++;
+                SandboxInformatonCache.DefaultInstance.SandboxCacheUpdated += updated;
+                FilesystemSandboxUtil.DisconnectSandbox(main);
+                SandboxInformatonCache.DefaultInstance.SandboxCacheUpdated -= updated;
+                Assert.True(updates > 0 && PendingChangesModel.FromCache().Sandbox == null);
             }
         }
     }

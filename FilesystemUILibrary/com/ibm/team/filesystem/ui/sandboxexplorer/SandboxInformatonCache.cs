@@ -217,7 +217,7 @@ namespace com.ibm.team.filesystem.ui.sandboxexplorer
             }
         }
 
-        /// <summary>Forgets the sandbox's items (it is no longer the current one).</summary>
+        /// <summary>Forgets the sandbox's items (it is no longer the current one); the views that show them hear of it.</summary>
         internal void Clear(string sandboxPath)
         {
             lock (cacheLock)
@@ -230,6 +230,11 @@ namespace com.ibm.team.filesystem.ui.sandboxexplorer
                     StructurallyUnresolvedFoldersCache.Clear();
                     sandbox = null;
                 }
+            }
+            EventHandler<SandboxCacheEventArgs> updated = SandboxCacheUpdated;
+            if (updated != null)
+            {
+                updated(this, new SandboxCacheEventArgs());
             }
         }
 
