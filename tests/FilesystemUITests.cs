@@ -156,10 +156,16 @@ namespace com.ibm.team.tests
                 FilesystemSandboxUtil.RefreshSandboxAndRemoteChangesWithProgress(main);
                 Assert.True(SandboxInformatonCache.DefaultInstance.GetSandboxItemSyncInfo(main).Unresolved);
 
-                // damaged metadata: the sandbox can't be set until it is repaired
-                File.WriteAllText(Path.Combine(sandbox, SandboxUtil.METADATA_FOLDER, "sandbox.json"), "{ damaged");
+                // truncated metadata: setting the sandbox announces it corrupt (ScmInitializer then offers the repair)
+                string metadata = Path.Combine(sandbox, SandboxUtil.METADATA_FOLDER, "sandbox.json");
+                File.WriteAllText(metadata, File.ReadAllText(metadata).Substring(0, 40));
                 FilesystemSandboxUtil.DisconnectSandbox(main);
+                List<string> corrupt = new List<string>();
+                System.EventHandler<SyncEventsMediator.SandboxCorruptionEventArgs> listener = (sender, e) => corrupt.Add(e.Sandbox);
+                SyncEventsMediator.DefaultInstance.SandboxCorruptionEvent += listener;
                 Assert.ThrowsAny<System.Exception>(() => SyncCache.Instance.SetCurrentCopyFileArea(sandbox, new NullProgressMonitor()));
+                SyncEventsMediator.DefaultInstance.SandboxCorruptionEvent -= listener;
+                Assert.Equal(new[] { sandbox }, corrupt);
                 RepairUtil.Repair(main, new NullProgressMonitor());
                 Assert.Equal(sandbox, SyncCache.Instance.GetCopyFileArea());
                 Assert.True(Dirty(sandbox, main));
@@ -184,11 +190,13 @@ namespace com.ibm.team.tests
                 Assert.Equal("int main() { return parse(); }\n", File.ReadAllText(CompareWithUtility.GetRemoteVersion(sandbox, main, false, new NullProgressMonitor())));
                 Assert.Equal("bob\n", File.ReadAllText(CompareWithUtility.GetRemoteVersion(sandbox, main, true, new NullProgressMonitor())));
 
-                AcceptScmPreferences prefs = new AcceptScmPreferences(false, AcceptScmPreferences.PendingChangesOption.IGNORE);
+                // the default preference (CheckInBeforeAccept): the local change of util.c is checked in first
+                AcceptScmPreferences prefs = new AcceptScmPreferences(false, AcceptScmPreferences.PendingChangesOption.CHECKIN_ALL);
                 Assert.True(new AcceptVersionablesOperation(new AcceptParameters { sandbox = sandbox, shareDir = share, versionables = Paths(main), acceptScmPrefs = prefs })
                     .Run(new NullProgressMonitor()));
                 Assert.Equal("bob\n", File.ReadAllText(main));
                 Assert.False(cache.GetSandboxItemSyncInfo(main).Incoming);
+                Assert.False(Dirty(sandbox, util));
 
                 // util.c changed on both sides: the accept leaves a conflict, resolved by keeping the local content
                 new AcceptVersionablesOperation(new AcceptParameters { sandbox = sandbox, shareDir = share, versionables = Paths(util), acceptScmPrefs = prefs })

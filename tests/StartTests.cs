@@ -119,7 +119,7 @@ namespace com.ibm.team.tests
         /// background work end with it. The work is found by name there: this domain neither compiles it nor loads the
         /// menu item types it names, which Mono, lacking WPF, can't load.
         /// </summary>
-        private static string InDomain(string work)
+        internal static string InDomain(string work)
         {
             AppDomain domain = AppDomain.CreateDomain("start", null, AppDomain.CurrentDomain.SetupInformation);
             try
@@ -134,9 +134,17 @@ namespace com.ibm.team.tests
             }
         }
 
+        /// <summary>A failure of the work is its result (an assertion's exception can't cross the domains under Mono).</summary>
         private static void Run()
         {
-            typeof(StartTests).Assembly.GetType("com.ibm.team.tests.Explorer").GetMethod((string) AppDomain.CurrentDomain.GetData("work"), BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null);
+            try
+            {
+                typeof(StartTests).Assembly.GetType("com.ibm.team.tests.Explorer").GetMethod((string) AppDomain.CurrentDomain.GetData("work"), BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null);
+            }
+            catch (TargetInvocationException e)
+            {
+                AppDomain.CurrentDomain.SetData("result", e.InnerException.ToString());
+            }
         }
 
         /// <summary>The provider's predicate, with the Memoizer over the items that its GetContributions hands its menu items.</summary>
@@ -153,7 +161,7 @@ namespace com.ibm.team.tests
     }
 
     /// <summary>The start as Explorer makes it, in an application domain of its own.</summary>
-    internal static class Explorer
+    internal static partial class Explorer
     {
         private static readonly bool Mono = Type.GetType("Mono.Runtime") != null;
 
@@ -164,6 +172,17 @@ namespace com.ibm.team.tests
         /// </summary>
         private static void Start()
         {
+            Initialize();
+            IList<MenuContribution> contributions = MenuContributionRegistry.INSTANCE.GetContextMenuContributions(typeof(FileItem));
+            ClientEnvironment.ModeOfOperation = ModeOfOperation.Basic;
+            Exception stopped = Record.Exception(() => contributions[0].CreateMenuItems(Selection.Create(null, new[] { new FileItem(Path.GetTempPath()) }), null));
+            bool basic = Mono ? stopped.StackTrace.Contains("CreateBasicModeMenuItems") : stopped == null;
+            AppDomain.CurrentDomain.SetData("result", string.Join(",", contributions.Select(c => c.GetType().Name)) + (basic ? " basic" : " " + stopped));
+        }
+
+        /// <summary>Starts the program as Explorer does, as a host without a display.</summary>
+        private static void Initialize()
+        {
             if (Mono)
             {
                 // Mono lacks WPF: a first failed load of the menu item types lets it load the contributions that name them
@@ -172,11 +191,6 @@ namespace com.ibm.team.tests
             UIEnvironmentInitializer explorer = UIEnvironmentInitializer.Instance;
             ClientUIEnvironment.CurrentClientUIProvider = new HiddenClientUIProvider();
             new PackageInitializer().Initialize();
-            IList<MenuContribution> contributions = MenuContributionRegistry.INSTANCE.GetContextMenuContributions(typeof(FileItem));
-            ClientEnvironment.ModeOfOperation = ModeOfOperation.Basic;
-            Exception stopped = Record.Exception(() => contributions[0].CreateMenuItems(Selection.Create(null, new[] { new FileItem(Path.GetTempPath()) }), null));
-            bool basic = Mono ? stopped.StackTrace.Contains("CreateBasicModeMenuItems") : stopped == null;
-            AppDomain.CurrentDomain.SetData("result", string.Join(",", contributions.Select(c => c.GetType().Name)) + (basic ? " basic" : " " + stopped));
         }
     }
 }

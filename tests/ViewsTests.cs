@@ -21,6 +21,7 @@ using com.ibm.team.repository.common;
 using com.ibm.team.repository.explorer.repositoryconnections;
 using com.ibm.team.scm.common.wrappers;
 using com.ibm.team.scm.ui.util;
+using com.ibm.team.scm.workitem.util;
 using Xunit;
 
 namespace com.ibm.team.tests
@@ -137,7 +138,16 @@ namespace com.ibm.team.tests
                 FilesystemSandboxUtil.RefreshSandboxChanges(sandbox, new NullProgressMonitor());
                 Assert.Empty(PendingChangesModel.FromCache().Components);
 
+                // all checked in, not delivered: the component with its change set; once delivered nothing is pending
                 File.WriteAllText(main, "int main() { return 1; }\n");
+                CheckinUndoUtility.CheckIn(sandbox, Path.Combine(sandbox, "src"), new List<string> { main }, false, "Main");
+                TreeItem checkedIn = PendingChangesModel.FromCache().Components.Single();
+                Assert.Equal(new[] { "Core", "Main" }, new[] { checkedIn.Name }.Concat(checkedIn.SubItems.Select(i => i.Name)));
+                FilesystemClient.DefaultInstance.Accept(sandbox, "_WorkspaceAlice0000000001", "_CompCore0000000000000001", null, new NullProgressMonitor());
+                DeliverAndAssociateWorkItem.DeliverWithProgress(sandbox, new[] { main });
+                Assert.Empty(PendingChangesModel.FromCache().Components);
+
+                File.WriteAllText(main, "int main() { return 2; }\n");
                 CheckinUndoUtility.CheckIn(sandbox, Path.Combine(sandbox, "src"), new List<string> { main }, false, "Main");
                 File.WriteAllText(util, "int util = 2;\n");
                 FilesystemSandboxUtil.RefreshSandboxChanges(sandbox, new NullProgressMonitor());

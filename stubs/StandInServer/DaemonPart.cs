@@ -59,6 +59,10 @@ namespace com.ibm.team.stubs
             Service("Unload", Unload);
             Service("CheckinPolicy", r =>
             {
+                if (r.Method != "POST")
+                {
+                    return StandInServer.Primitive(autoCheckin);
+                }
                 autoCheckin = ScmPart.Flag(r, "autoCheckin", false);
                 return StandInServer.Null();
             });
@@ -132,7 +136,7 @@ namespace com.ibm.team.stubs
             {
                 meta = server.Json.Deserialize<Metadata>(File.ReadAllText(file));
             }
-            catch (ArgumentException e)
+            catch (Exception e) when (e is ArgumentException || e is InvalidOperationException)
             {
                 throw new ServerError(500, "The metadata of the sandbox " + root + " is corrupt: " + e.Message, "com.ibm.team.filesystem.client.internal.CorruptedSandboxException");
             }
@@ -161,7 +165,11 @@ namespace com.ibm.team.stubs
 
         private static string Relative(Sandbox sandbox, string path)
         {
-            string full = Path.GetFullPath(path);
+            string full = Path.GetFullPath(path).TrimEnd(Path.DirectorySeparatorChar);
+            if (full == sandbox.Root)
+            {
+                return "";
+            }
             if (!full.StartsWith(sandbox.Root + Path.DirectorySeparatorChar))
             {
                 throw new ServerError(400, path + " is not in the sandbox " + sandbox.Root, NOT_FOUND);
@@ -995,7 +1003,7 @@ namespace com.ibm.team.stubs
                 { "itemId", workspace["itemId"] }, { "name", workspace["name"] }, { "stream", stream }, { "repositoryUrl", request.Get("repositoryUrl") },
                 { "owner", StandInServer.Dto(DTO + "core:OwnerDTO", new Dictionary<string, object>
                     {
-                        { "typeName", !stream ? "Contributor" : Equals(workspace["ownerItemId"], workspace["projectAreaItemId"]) ? "ProjectArea" : "TeamArea" },
+                        { "typeName", !stream ? "com.ibm.team.repository.Contributor" : Equals(workspace["ownerItemId"], workspace["projectAreaItemId"]) ? "com.ibm.team.process.ProjectArea" : "com.ibm.team.process.TeamArea" },
                         { "itemId", workspace["ownerItemId"] }
                     }) },
                 { "flowTargetItemId", ScmPart.Flag(request, "includeFlowTarget", false) && target != null ? target["itemId"] : null },

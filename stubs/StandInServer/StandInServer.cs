@@ -10,7 +10,11 @@ using System.Linq;
 using System.Net;
 using System.Text;
 using System.Threading;
+using System.Runtime.CompilerServices;
 using System.Web.Script.Serialization;
+
+// the tests set up the model's data (a workspace's flow target) as a user would in the repository
+[assembly: InternalsVisibleTo("Tests")]
 
 namespace com.ibm.team.stubs
 {

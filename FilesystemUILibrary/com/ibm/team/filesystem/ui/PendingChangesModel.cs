@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using com.ibm.team.filesystem.client;
+using com.ibm.team.filesystem.rest.client.sync;
 using com.ibm.team.filesystem.common.wrappers;
 using com.ibm.team.filesystem.ui.resources;
 using com.ibm.team.filesystem.ui.sandboxexplorer;
@@ -42,31 +43,37 @@ namespace com.ibm.team.filesystem.ui
                 return model;
             }
             SandboxInformatonCache cache = SandboxInformatonCache.DefaultInstance;
-            foreach (IGrouping<ChangeSetKey, UnresolvedFileSyncInfo> files in cache.UnresolvedFilesCache.GroupBy(f => new ChangeSetKey(f.componentItemId, f.workspaceItemId)))
+            foreach (WorkspaceSyncDTO workspace in cache.WorkspacesCache)
             {
-                UnresolvedFileSyncInfo first = files.First();
-                ITeamRepository repository = TeamPlatform.GetTeamRepositoryClient().GetTeamRepository(first.repositoryUrl);
-                if (repository == null || repository.State != TeamRepositoryState.LOGGED_IN)
+                foreach (ComponentSyncDTO componentSync in workspace.Components)
                 {
-                    model.RepositoryToLogOnTo = first.repositoryUrl;
-                }
-                TreeItem component = new TreeItem(first.componentName, null, null,
-                    new ComponentWrapper(first.repositoryUrl, first.workspaceItemId, first.componentItemId, first.componentName));
-                List<ChangesetInfo> changeSets;
-                if (cache.ChangesetInformationCache.TryGetValue(files.Key, out changeSets))
-                {
-                    foreach (ChangesetInfo changeSet in changeSets)
+                    List<ChangesetInfo> changeSets;
+                    cache.ChangesetInformationCache.TryGetValue(new ChangeSetKey(componentSync.ComponentItemId, workspace.WorkspaceItemId), out changeSets);
+                    List<UnresolvedFileSyncInfo> files = cache.UnresolvedFilesCache
+                        .Where(f => f.componentItemId == componentSync.ComponentItemId && f.workspaceItemId == workspace.WorkspaceItemId).ToList();
+                    if (changeSets == null && files.Count == 0)
+                    {
+                        continue;
+                    }
+                    ITeamRepository repository = TeamPlatform.GetTeamRepositoryClient().GetTeamRepository(workspace.RepositoryUrl);
+                    if (repository == null || repository.State != TeamRepositoryState.LOGGED_IN)
+                    {
+                        model.RepositoryToLogOnTo = workspace.RepositoryUrl;
+                    }
+                    TreeItem component = new TreeItem(componentSync.ComponentName, null, null,
+                        new ComponentWrapper(workspace.RepositoryUrl, workspace.WorkspaceItemId, componentSync.ComponentItemId, componentSync.ComponentName));
+                    foreach (ChangesetInfo changeSet in changeSets ?? new List<ChangesetInfo>())
                     {
                         component.Add(new TreeItem(string.IsNullOrEmpty(changeSet.ChangesetComment) ? FileSystemUILibraryCommonResources.NoComment : changeSet.ChangesetComment,
-                            null, component, new ChangeSetWrapper(first.repositoryUrl, first.componentItemId, changeSet.ChangeSetId)));
+                            null, component, new ChangeSetWrapper(workspace.RepositoryUrl, componentSync.ComponentItemId, changeSet.ChangeSetId)));
                     }
+                    foreach (UnresolvedFileSyncInfo file in files)
+                    {
+                        component.Add(new TreeItem(file.path.Substring(file.sandboxPath.Length).TrimStart(Path.DirectorySeparatorChar), null, component,
+                            new FileItemWrapper(file.repositoryUrl, file.sandboxPath, file.path, file.workspaceItemId, file.componentItemId, file.versionId, null)));
+                    }
+                    model.Components.Add(component);
                 }
-                foreach (UnresolvedFileSyncInfo file in files)
-                {
-                    component.Add(new TreeItem(file.path.Substring(file.sandboxPath.Length).TrimStart(Path.DirectorySeparatorChar), null, component,
-                        new FileItemWrapper(file.repositoryUrl, file.sandboxPath, file.path, file.workspaceItemId, file.componentItemId, file.versionId, null)));
-                }
-                model.Components.Add(component);
             }
             return model;
         }

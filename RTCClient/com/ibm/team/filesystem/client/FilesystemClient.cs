@@ -70,6 +70,12 @@ namespace com.ibm.team.filesystem.client
             Service().postCheckinPolicy(parms, monitor);
         }
 
+        /// <returns>whether the daemon's policy is to check in the sandboxes' local changes automatically</returns>
+        public bool IsAutoCheckinEnabled(IProgressMonitor monitor)
+        {
+            return Service().getCheckinPolicy(new ParmsCheckinPolicy(), monitor);
+        }
+
         /// <summary>Watches the files of the current sandbox: a change (but in the metadata folder) raises FilesystemEventMediator.SandboxChanged.</summary>
         public void EnableSandboxListening(IProgressMonitor monitor)
         {
@@ -136,7 +142,7 @@ namespace com.ibm.team.filesystem.client
         }
 
         /// <summary>The local changes of the sandbox, and its workspaces against their flow targets.</summary>
-        internal SyncDTO GetSync(string sandbox, IProgressMonitor monitor)
+        public SyncDTO GetSync(string sandbox, IProgressMonitor monitor)
         {
             ParmsSandbox parms = new ParmsSandbox();
             parms.sandboxPath = sandbox;

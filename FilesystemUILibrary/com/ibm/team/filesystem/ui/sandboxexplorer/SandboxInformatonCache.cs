@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using com.ibm.team.filesystem.client;
+using com.ibm.team.filesystem.rest.client.sync;
 using com.ibm.team.filesystem.ui.sandboxexplorer.events;
 using com.ibm.team.foundation.core.operationrunner;
 
@@ -11,8 +12,8 @@ namespace com.ibm.team.filesystem.ui.sandboxexplorer
     /// <summary>
     /// The synchronization state of the items of the current sandbox that Explorer shows, computed from
     /// SyncCache on first use and recomputed by each refresh, which announces what changed. It also keeps
-    /// the outgoing change sets of the components with local changes, and the folders with added or
-    /// deleted items below them.
+    /// the workspaces of the sandbox with the outgoing change sets of their components, and the folders
+    /// with added or deleted items below them.
     /// </summary>
     public class SandboxInformatonCache
     {
@@ -32,6 +33,7 @@ namespace com.ibm.team.filesystem.ui.sandboxexplorer
             FolderUpdates = new List<string>();
             AcceptedFoldersCache = new List<string>();
             UnresolvedFilesCache = new UnresolvedFileSyncInfo[0];
+            WorkspacesCache = new WorkspaceSyncDTO[0];
         }
 
         public static SandboxInformatonCache DefaultInstance
@@ -49,7 +51,7 @@ namespace com.ibm.team.filesystem.ui.sandboxexplorer
             }
         }
 
-        /// <summary>The outgoing change sets of each component (in its workspace) that has local changes.</summary>
+        /// <summary>The outgoing change sets of each component (in its workspace) that has some.</summary>
         public Dictionary<ChangeSetKey, List<ChangesetInfo>> ChangesetInformationCache { get; private set; }
 
         /// <summary>The folders with added or deleted items below them that are not checked in.</summary>
@@ -57,6 +59,9 @@ namespace com.ibm.team.filesystem.ui.sandboxexplorer
 
         /// <summary>The local changes of the current sandbox that the last refresh found.</summary>
         public UnresolvedFileSyncInfo[] UnresolvedFilesCache { get; private set; }
+
+        /// <summary>The workspaces of the current sandbox (repository, components, change sets) that the last refresh found.</summary>
+        public WorkspaceSyncDTO[] WorkspacesCache { get; private set; }
 
         /// <summary>The items whose state the last refresh changed.</summary>
         public List<string> CacheUpdates { get; private set; }
@@ -70,7 +75,7 @@ namespace com.ibm.team.filesystem.ui.sandboxexplorer
         /// <summary>Raised after each refresh.</summary>
         public event EventHandler<SandboxCacheEventArgs> SandboxCacheUpdated;
 
-        /// <summary>The delegate gets the local changes found by each refresh, to check them in.</summary>
+        /// <summary>The delegate gets the local changes found by each refresh, to check them in when the daemon's check-in policy is auto check-in.</summary>
         public void AddAutoCheckDelegate(EventHandler<AutoCheckinEventArgs> handler)
         {
             AutoCheckinChanges += handler;
@@ -194,13 +199,12 @@ namespace com.ibm.team.filesystem.ui.sandboxexplorer
                 }
                 ChangesetInformationCache.Clear();
                 UnresolvedFilesCache = unresolved;
-                if (unresolved.Length > 0)
+                WorkspacesCache = current ? FilesystemClient.DefaultInstance.GetSync(sandboxPath, monitor).Workspaces : new WorkspaceSyncDTO[0];
+                foreach (WorkspaceSyncDTO workspace in WorkspacesCache)
                 {
-                    OutgoingFileSyncInformation[] outgoing;
-                    SyncCache.Instance.GetActiveChangesetDataForOutgoingFiles(unresolved.Select(u => u.versionId).Where(id => id != null).ToArray(), out outgoing, monitor);
-                    foreach (OutgoingFileSyncInformation o in outgoing)
+                    foreach (ComponentSyncDTO component in workspace.Components.Where(c => c.Outgoing.Length > 0))
                     {
-                        ChangesetInformationCache[new ChangeSetKey(o.compSyncDTO.ComponentItemId, o.wkspSyncDTO.WorkspaceItemId)] = ChangesetInfo.From(o.compSyncDTO.Outgoing);
+                        ChangesetInformationCache[new ChangeSetKey(component.ComponentItemId, workspace.WorkspaceItemId)] = ChangesetInfo.From(component.Outgoing);
                     }
                 }
             }
@@ -211,7 +215,7 @@ namespace com.ibm.team.filesystem.ui.sandboxexplorer
             }
             SandboxExplorerEventMediator.DefaultInstance.OnRefresh(new List<string>(CacheUpdates), conflicts, localConflicts, incoming, newUnresolved);
             EventHandler<AutoCheckinEventArgs> autoCheckin = AutoCheckinChanges;
-            if (autoCheckin != null && unresolved.Length > 0)
+            if (autoCheckin != null && unresolved.Length > 0 && FilesystemClient.DefaultInstance.IsAutoCheckinEnabled(monitor))
             {
                 autoCheckin(this, new AutoCheckinEventArgs(sandboxPath, unresolved.GroupBy(u => u.path).ToDictionary(g => g.Key, g => g.First())));
             }
@@ -227,6 +231,7 @@ namespace com.ibm.team.filesystem.ui.sandboxexplorer
                     items.Clear();
                     ChangesetInformationCache.Clear();
                     UnresolvedFilesCache = new UnresolvedFileSyncInfo[0];
+                    WorkspacesCache = new WorkspaceSyncDTO[0];
                     StructurallyUnresolvedFoldersCache.Clear();
                     sandbox = null;
                 }

@@ -63,6 +63,8 @@ namespace com.ibm.team.filesystem.client.rest
         /// <summary>Sets the check-in policy of all the daemon's sandboxes: whether their local changes are to be checked in automatically.</summary>
         void postCheckinPolicy(ParmsCheckinPolicy parms, IProgressMonitor monitor);
 
+        bool getCheckinPolicy(ParmsCheckinPolicy parms, IProgressMonitor monitor);
+
         /// <summary>Associates work items with a change set of the workspace, or removes the associations.</summary>
         void postLinkWorkItems(ParmsLinkWorkItems parms, IProgressMonitor monitor);
 

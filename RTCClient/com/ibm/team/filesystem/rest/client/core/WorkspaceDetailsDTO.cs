@@ -30,7 +30,7 @@ namespace com.ibm.team.filesystem.rest.client.core
         public string[] ComponentItemIds { get; set; }
     }
 
-    /// <summary>An item by its type name ("Contributor", "ProjectArea", "TeamArea") and id.</summary>
+    /// <summary>An item by its type name ("com.ibm.team.repository.Contributor", "com.ibm.team.process.ProjectArea", "com.ibm.team.process.TeamArea") and id.</summary>
     [DataContract(Name = "OwnerDTO", Namespace = "com.ibm.team.filesystem.rest.client.core")]
     public class OwnerDTO : Value
     {

@@ -136,7 +136,7 @@ namespace com.ibm.team.explorer.scm
 					String user = null;
 					if (lockInfo.IsUserLock == true)
 					{
-						user = lockInfo.ContributorName;
+						user = ScmWinExplorerResources.LOCKED_USER;
 						readonlyStatus = String.Empty;
 					}
 					else
@@ -145,10 +145,10 @@ namespace com.ibm.team.explorer.scm
 						readonlyStatus = ScmWinExplorerResources.LOCKS_WERE_HELD_FILE;
 					}
 
-					lockedStatus = String.Format(ScmWinExplorerResources.LOCKED_USER, user);
+					lockedStatus = String.Format(ScmWinExplorerResources.LOCKED_FILE_INFO, user);
 				}
 					
-				_Status_Locked.Status = lockedStatus;
+				_Status_Locked.Status = String.Format(ScmWinExplorerResources.LOCKED_FILE_HELP, lockedStatus);
 				_Status_ReadOnly.Status = String.Format(ScmWinExplorerResources.READONLY_FILE, readonlyStatus);
                
 				
