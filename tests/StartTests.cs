@@ -11,6 +11,7 @@ using com.ibm.team.scm.client;
 using com.ibm.team.scm.workitem.util;
 using com.ibm.team.filesystem.client;
 using com.ibm.team.foundation.core.client;
+using com.ibm.team.foundation.core.explorer.preferences;
 using com.ibm.team.foundation.core.operationrunner;
 using com.ibm.team.foundation.ui.client;
 using com.ibm.team.foundation.ui.explorer.client;
@@ -69,8 +70,13 @@ namespace com.ibm.team.tests
                 Assert.False(Enabled("CheckinUndoMenuProvider", "CanShowCheckin", outside) || Enabled("CheckinUndoMenuProvider", "CanShowUndo", outside)
                     || Enabled("HistoryMenuProvider", "CanShowHistory", outside));
 
-                // the start, as Explorer makes it, registers the FileItem menus of 007 and 020; in basic mode SccMenuContribution takes the basic list
-                Assert.Equal("SccMenuContribution,ScmWorkItemMenuConribution basic", InDomain("Start"));
+                // the start, as Explorer makes it, registers the FileItem menus of 007 and 020; with IsBasicMode in the preference file
+                // it runs in basic mode, where SccMenuContribution takes the basic list
+                string prefs = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "IBM", "RTC", RTCShellPreferencesManager.PREFERENCES_FILE);
+                File.WriteAllText(prefs, "<shellPreferences><shellMode id='shellMode'><value key='IsBasicMode'>True</value></shellMode></shellPreferences>");
+                string started = InDomain("Start");
+                File.Delete(prefs);
+                Assert.Equal("SccMenuContribution,ScmWorkItemMenuConribution in basic mode, basic list", started);
             }
         }
 
@@ -158,8 +164,8 @@ namespace com.ibm.team.tests
         private static readonly bool Mono = Type.GetType("Mono.Runtime") != null;
 
         /// <summary>
-        /// Starts the program as a host without a display, names the FileItem contributions, and makes the file menu of
-        /// a folder in basic mode: where WPF runs the menu is made; under Mono its first item stops it, and the stack
+        /// Starts the program as a host without a display, names the FileItem contributions and the mode, and makes the
+        /// file menu of a folder: where WPF runs the menu is made; under Mono its first item stops it, and the stack
         /// tells which provider list it was.
         /// </summary>
         private static void Start()
@@ -173,10 +179,13 @@ namespace com.ibm.team.tests
             ClientUIEnvironment.CurrentClientUIProvider = new HiddenClientUIProvider();
             new PackageInitializer().Initialize();
             IList<MenuContribution> contributions = MenuContributionRegistry.INSTANCE.GetContextMenuContributions(typeof(FileItem));
-            ClientEnvironment.ModeOfOperation = ModeOfOperation.Basic;
             Exception stopped = Record.Exception(() => contributions[0].CreateMenuItems(Selection.Create(null, new[] { new FileItem(Path.GetTempPath()) }), null));
-            bool basic = Mono ? stopped.StackTrace.Contains("CreateBasicModeMenuItems") : stopped == null;
-            AppDomain.CurrentDomain.SetData("result", string.Join(",", contributions.Select(c => c.GetType().Name)) + (basic ? " basic" : " " + stopped));
+            // under Mono what stops it is the menu item type, a WPF MenuItem, whose assembly is missing
+            bool basic = Mono ? stopped is TypeLoadException && stopped.Message.Contains("ExplorerMenuItem") && stopped.StackTrace.Contains("CreateBasicModeMenuItems")
+                && Record.Exception(() => typeof(FileItem).Assembly.GetType(typeof(FileItem).Namespace + ".ExplorerMenuItem", true)).Message.Contains("PresentationFramework")
+                : stopped == null;
+            AppDomain.CurrentDomain.SetData("result", string.Join(",", contributions.Select(c => c.GetType().Name))
+                + (ClientEnvironment.ModeOfOperation == ModeOfOperation.Basic ? " in basic mode" : " in full mode") + (basic ? ", basic list" : ", " + stopped));
         }
     }
 }

@@ -1,5 +1,7 @@
 using com.ibm.team.foundation.ui.explorer.client;
 using com.ibm.team.foundation.core.explorer.preferences;
+using com.ibm.team.foundation.core.client;
+using com.ibm.team.explorer.scm;
 
 namespace com.ibm.team.explorer.initializer
 {
@@ -27,6 +29,7 @@ namespace com.ibm.team.explorer.initializer
             {
                 UIEnvironmentInitializer ignoredUIEnvInit = UIEnvironmentInitializer.Instance;
                 RTCShellPreferencesManager rtcShellPrefDefaultInstance = RTCShellPreferencesManager.DefaultInstance;
+                ClientEnvironment.ModeOfOperation = ScmWinExplorerUtils.IsBasicMode() ? ModeOfOperation.Basic : ModeOfOperation.WorkspaceMode;
             }
         }
     }
