@@ -88,14 +88,14 @@ namespace com.ibm.team.tests
                 ITeamRepository repository;
                 string sandbox = FilesystemTests.Sandbox(standIn, out repository);
 
-                // the create-work-area wizard's Finish: a workspace from the stream (by its URL), loaded into the folder
+                // the create-work-area wizard's Finish: a workspace from the stream (the URL of a connect file that names the repository first),
+                // loaded into the folder
                 string workArea = Path.Combine(Path.GetTempPath(), "workarea-" + Guid.NewGuid().ToString("N"));
                 Directory.CreateDirectory(workArea);
-                BasicModeAcceptTeamInviteWizardData data = new BasicModeAcceptTeamInviteWizardData
-                {
-                    Repository = repository, WorkAreaString = workArea,
-                    RepositoryWorkspaceStreamUrl = repository.ConnectionInfo.RepositoryURI + "resource/itemOid/com.ibm.team.scm.Workspace/_StreamMain00000000000001"
-                };
+                string connect = workArea + ".xml";
+                File.WriteAllText(connect, "<connect><repository url='" + repository.ConnectionInfo.RepositoryURI + "'/><stream url='"
+                    + repository.ConnectionInfo.RepositoryURI + "resource/itemOid/com.ibm.team.scm.Workspace/_StreamMain00000000000001'/></connect>");
+                BasicModeAcceptTeamInviteWizardData data = new BasicModeAcceptTeamInviteWizardData { Repository = repository, WorkAreaString = workArea, RepositoryWorkspaceRuleFile = connect };
                 string workspace = data.CreateAndLoadWorkArea(new NullProgressMonitor());
                 Assert.True(File.Exists(Path.Combine(workArea, "src", "main.c")) && File.Exists(Path.Combine(workArea, "ui", "window.c")));
                 Assert.NotEqual("_StreamMain00000000000001", workspace);

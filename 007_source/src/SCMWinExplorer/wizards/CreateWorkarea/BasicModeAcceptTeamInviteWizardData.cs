@@ -103,7 +103,7 @@ namespace com.ibm.team.explorer.scm.wizards.createworkarea
             }
         }
 
-        /// <summary>The stream URL a connect file gives: the first absolute URI among its attributes and texts.</summary>
+        /// <summary>The stream URL a connect file gives: the first absolute URI among its attributes and texts that names a stream (resource/itemOid/com.ibm.team.scm.Workspace/&lt;id&gt;).</summary>
         private static string StreamUrlOfConnectFile(string file)
         {
             if (string.IsNullOrEmpty(file))
@@ -113,7 +113,7 @@ namespace com.ibm.team.explorer.scm.wizards.createworkarea
             XDocument document = XDocument.Load(file);
             IEnumerable<string> values = document.Descendants().SelectMany(el => el.Attributes().Select(a => a.Value))
                 .Concat(document.Descendants().Where(el => !el.HasElements).Select(el => el.Value.Trim()));
-            return values.FirstOrDefault(v => Uri.IsWellFormedUriString(v, UriKind.Absolute));
+            return values.FirstOrDefault(v => Uri.IsWellFormedUriString(v, UriKind.Absolute) && v.Contains("/resource/itemOid/com.ibm.team.scm.Workspace/"));
         }
 
         private void OnFinalButtonStatus()
