@@ -11,6 +11,7 @@ using com.ibm.team.scm.client;
 using com.ibm.team.scm.workitem.util;
 using com.ibm.team.filesystem.client;
 using com.ibm.team.foundation.core.client;
+using com.ibm.team.foundation.core.explorer.preferences;
 using com.ibm.team.foundation.core.operationrunner;
 using com.ibm.team.foundation.ui.client;
 using com.ibm.team.foundation.ui.explorer.client;
@@ -69,8 +70,14 @@ namespace com.ibm.team.tests
                 Assert.False(Enabled("CheckinUndoMenuProvider", "CanShowCheckin", outside) || Enabled("CheckinUndoMenuProvider", "CanShowUndo", outside)
                     || Enabled("HistoryMenuProvider", "CanShowHistory", outside));
 
-                // the start, as Explorer makes it, registers the FileItem menus of 007 and 020; in basic mode SccMenuContribution takes the basic list
-                Assert.Equal("SccMenuContribution,ScmWorkItemMenuConribution basic", InDomain("Start"));
+                // the start, as Explorer makes it, registers the FileItem menus of 007 and 020; with IsBasicMode in the preference file
+                // it runs in basic mode, where SccMenuContribution takes the basic list
+                string prefs = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "IBM", "RTC", RTCShellPreferencesManager.PREFERENCES_FILE);
+                Directory.CreateDirectory(Path.GetDirectoryName(prefs));
+                File.WriteAllText(prefs, "<shellPreferences><shellMode id='shellMode'><value key='IsBasicMode'>True</value></shellMode></shellPreferences>");
+                string started = InDomain("Start");
+                File.Delete(prefs);
+                Assert.Equal("SccMenuContribution,ScmWorkItemMenuConribution in basic mode, basic list", started);
             }
         }
 
@@ -82,14 +89,14 @@ namespace com.ibm.team.tests
                 ITeamRepository repository;
                 string sandbox = FilesystemTests.Sandbox(standIn, out repository);
 
-                // the create-work-area wizard's Finish: a workspace from the stream (by its URL), loaded into the folder
+                // the create-work-area wizard's Finish: a workspace from the stream (the URL of a connect file that names the repository first),
+                // loaded into the folder
                 string workArea = Path.Combine(Path.GetTempPath(), "workarea-" + Guid.NewGuid().ToString("N"));
                 Directory.CreateDirectory(workArea);
-                BasicModeAcceptTeamInviteWizardData data = new BasicModeAcceptTeamInviteWizardData
-                {
-                    Repository = repository, WorkAreaString = workArea,
-                    RepositoryWorkspaceStreamUrl = repository.ConnectionInfo.RepositoryURI + "resource/itemOid/com.ibm.team.scm.Workspace/_StreamMain00000000000001"
-                };
+                string connect = workArea + ".xml";
+                File.WriteAllText(connect, "<connect><repository url='" + repository.ConnectionInfo.RepositoryURI + "'/><stream url='"
+                    + repository.ConnectionInfo.RepositoryURI + "resource/itemOid/com.ibm.team.scm.Workspace/_StreamMain00000000000001'/></connect>");
+                BasicModeAcceptTeamInviteWizardData data = new BasicModeAcceptTeamInviteWizardData { Repository = repository, WorkAreaString = workArea, RepositoryWorkspaceRuleFile = connect };
                 string workspace = data.CreateAndLoadWorkArea(new NullProgressMonitor());
                 Assert.True(File.Exists(Path.Combine(workArea, "src", "main.c")) && File.Exists(Path.Combine(workArea, "ui", "window.c")));
                 Assert.NotEqual("_StreamMain00000000000001", workspace);
@@ -166,18 +173,21 @@ namespace com.ibm.team.tests
         private static readonly bool Mono = Type.GetType("Mono.Runtime") != null;
 
         /// <summary>
-        /// Starts the program as a host without a display, names the FileItem contributions, and makes the file menu of
-        /// a folder in basic mode: where WPF runs the menu is made; under Mono its first item stops it, and the stack
+        /// Starts the program as a host without a display, names the FileItem contributions and the mode, and makes the
+        /// file menu of a folder: where WPF runs the menu is made; under Mono its first item stops it, and the stack
         /// tells which provider list it was.
         /// </summary>
         private static void Start()
         {
             Initialize();
             IList<MenuContribution> contributions = MenuContributionRegistry.INSTANCE.GetContextMenuContributions(typeof(FileItem));
-            ClientEnvironment.ModeOfOperation = ModeOfOperation.Basic;
             Exception stopped = Record.Exception(() => contributions[0].CreateMenuItems(Selection.Create(null, new[] { new FileItem(Path.GetTempPath()) }), null));
-            bool basic = Mono ? stopped.StackTrace.Contains("CreateBasicModeMenuItems") : stopped == null;
-            AppDomain.CurrentDomain.SetData("result", string.Join(",", contributions.Select(c => c.GetType().Name)) + (basic ? " basic" : " " + stopped));
+            // under Mono what stops it is the menu item type, a WPF MenuItem, whose assembly is missing
+            bool basic = Mono ? stopped is TypeLoadException && stopped.Message.Contains("ExplorerMenuItem") && stopped.StackTrace.Contains("CreateBasicModeMenuItems")
+                && Record.Exception(() => typeof(FileItem).Assembly.GetType(typeof(FileItem).Namespace + ".ExplorerMenuItem", true)).Message.Contains("PresentationFramework")
+                : stopped == null;
+            AppDomain.CurrentDomain.SetData("result", string.Join(",", contributions.Select(c => c.GetType().Name))
+                + (ClientEnvironment.ModeOfOperation == ModeOfOperation.Basic ? " in basic mode" : " in full mode") + (basic ? ", basic list" : ", " + stopped));
         }
 
         /// <summary>Starts the program as Explorer does, as a host without a display.</summary>
