@@ -131,5 +131,22 @@ namespace com.ibm.team.scm.ui
         public static readonly string PropertyComponent = resources.GetString("PropertyComponent");
         public static readonly string PropertyRemotePath = resources.GetString("PropertyRemotePath");
         public static readonly string PropertyLockedBy = resources.GetString("PropertyLockedBy");
+        public static readonly string OpenInWeb = resources.GetString("OpenInWeb");
+        public static readonly string CopyUrl = resources.GetString("CopyUrl");
+        public static readonly string EditCommentMenu = resources.GetString("EditCommentMenu");
+        public static readonly string EditComment = resources.GetString("EditComment");
+        public static readonly string Reverse = resources.GetString("Reverse");
+        public static readonly string AssociateWorkItemMenu = resources.GetString("AssociateWorkItemMenu");
+        public static readonly string AssociateWorkItem = resources.GetString("AssociateWorkItem");
+        public static readonly string ReplaceInFlowTarget = resources.GetString("ReplaceInFlowTarget");
+        public static readonly string ReplaceWithBaselineMenu = resources.GetString("ReplaceWithBaselineMenu");
+        public static readonly string ReplaceWithBaseline = resources.GetString("ReplaceWithBaseline");
+        public static readonly string ShowBaselines = resources.GetString("ShowBaselines");
+        public static readonly string BaselineProperties = resources.GetString("BaselineProperties");
+        public static readonly string Unignore = resources.GetString("Unignore");
+        public static readonly string Discard = resources.GetString("Discard");
+        public static readonly string ShowHistory = resources.GetString("ShowHistory");
+        public static readonly string ShowWorkspaceHistory = resources.GetString("ShowWorkspaceHistory");
+        public static readonly string DeliverTitle = resources.GetString("DeliverTitle");
     }
 }

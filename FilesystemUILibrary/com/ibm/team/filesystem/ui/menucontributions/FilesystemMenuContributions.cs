@@ -8,6 +8,7 @@ using com.ibm.team.foundation.core.wrappers;
 using com.ibm.team.foundation.ui.registry;
 using com.ibm.team.repository.client.internalimpl;
 using com.ibm.team.scm.common.wrappers;
+using com.ibm.team.scm.ui;
 using com.ibm.team.scm.ui.util;
 using com.ibm.team.scm.ui.wizards.loadrepositoryworkspace;
 
@@ -17,7 +18,7 @@ namespace com.ibm.team.filesystem.ui.menucontributions
     public class IgnoreMenuContribution : ActionMenuContribution<ResourceWrapper>
     {
         public IgnoreMenuContribution()
-            : base("Ignore", MenuGroup.LOCAL, (elements, view) =>
+            : base(ScmUILibraryCommonMessages.IgnoreTitle, MenuGroup.LOCAL, (elements, view) =>
             {
                 foreach (IGrouping<string, ResourceWrapper> sandbox in elements.GroupBy(e => e.Sandbox))
                 {
@@ -32,7 +33,7 @@ namespace com.ibm.team.filesystem.ui.menucontributions
     public class UnIgnoreMenuContribution : ActionMenuContribution<ResourceWrapper>
     {
         public UnIgnoreMenuContribution()
-            : base("Unignore", MenuGroup.LOCAL, (elements, view) =>
+            : base(ScmUILibraryCommonMessages.Unignore, MenuGroup.LOCAL, (elements, view) =>
             {
                 foreach (IGrouping<string, ResourceWrapper> sandbox in elements.GroupBy(e => e.Sandbox))
                 {
@@ -47,7 +48,7 @@ namespace com.ibm.team.filesystem.ui.menucontributions
     public class LockResourcesMenuContribution : ActionMenuContribution<FileItemWrapper>
     {
         public LockResourcesMenuContribution()
-            : base("Lock", MenuGroup.REPOSITORY, (elements, view) => LockUnlockUtility.LockResources(elements.Select(e => e.Path).ToList()))
+            : base(ScmUILibraryCommonMessages.LockTitle, MenuGroup.REPOSITORY, (elements, view) => LockUnlockUtility.LockResources(elements.Select(e => e.Path).ToList()))
         {
         }
     }
@@ -56,7 +57,7 @@ namespace com.ibm.team.filesystem.ui.menucontributions
     public class UnlockResourcesMenuContribution : ActionMenuContribution<FileItemWrapper>
     {
         public UnlockResourcesMenuContribution()
-            : base("Unlock", MenuGroup.REPOSITORY, (elements, view) => LockUnlockUtility.UnlockResources(elements.Select(e => e.Path).ToList()))
+            : base(ScmUILibraryCommonMessages.UnlockTitle, MenuGroup.REPOSITORY, (elements, view) => LockUnlockUtility.UnlockResources(elements.Select(e => e.Path).ToList()))
         {
         }
     }
@@ -65,7 +66,7 @@ namespace com.ibm.team.filesystem.ui.menucontributions
     public class DiscardChangeSetMenuContribution : ActionMenuContribution<ChangeSetWrapper>
     {
         public DiscardChangeSetMenuContribution(FilesystemOperationContextManager context)
-            : base("Discard", MenuGroup.REPOSITORY, (elements, view) => OperationUtil.Run("Discard", "The change sets could not be discarded.", monitor =>
+            : base(ScmUILibraryCommonMessages.Discard, MenuGroup.REPOSITORY, (elements, view) => OperationUtil.Run(ScmUILibraryCommonMessages.Discard, "The change sets could not be discarded.", monitor =>
             {
                 foreach (IGrouping<string, ChangeSetWrapper> component in elements.GroupBy(c => c.ComponentItemId))
                 {

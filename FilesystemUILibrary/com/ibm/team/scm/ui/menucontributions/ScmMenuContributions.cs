@@ -26,7 +26,7 @@ namespace com.ibm.team.scm.ui.menucontributions
     public class OpenChangeSetInWebMenuContribution : ActionMenuContribution<ChangeSetWrapper>
     {
         public OpenChangeSetInWebMenuContribution()
-            : base("Open in Web", MenuGroup.PROPERTIES, (elements, view) =>
+            : base(ScmUILibraryCommonMessages.OpenInWeb, MenuGroup.PROPERTIES, (elements, view) =>
             {
                 foreach (ChangeSetWrapper changeSet in elements)
                 {
@@ -41,7 +41,7 @@ namespace com.ibm.team.scm.ui.menucontributions
     public class CopyUrlTextChangeSetMenuContribution : ActionMenuContribution<ChangeSetWrapper>
     {
         public CopyUrlTextChangeSetMenuContribution()
-            : base("Copy URL", MenuGroup.PROPERTIES, (elements, view) => Clipboard.SetText(string.Join(Environment.NewLine, elements.Select(ChangeSetActions.Url))))
+            : base(ScmUILibraryCommonMessages.CopyUrl, MenuGroup.PROPERTIES, (elements, view) => Clipboard.SetText(string.Join(Environment.NewLine, elements.Select(ChangeSetActions.Url))))
         {
         }
     }
@@ -50,12 +50,12 @@ namespace com.ibm.team.scm.ui.menucontributions
     public class EditChangeSetCommentMenuContribution : ActionMenuContribution<ChangeSetWrapper>
     {
         public EditChangeSetCommentMenuContribution()
-            : base("Edit Comment...", MenuGroup.REPOSITORY, (elements, view) =>
+            : base(ScmUILibraryCommonMessages.EditCommentMenu, MenuGroup.REPOSITORY, (elements, view) =>
             {
-                string comment = ChangeSetActions.Ask("Edit Comment", ScmUILibraryCommonMessages.ChangeSetCommentLabel);
+                string comment = ChangeSetActions.Ask(ScmUILibraryCommonMessages.EditComment, ScmUILibraryCommonMessages.ChangeSetCommentLabel);
                 if (comment != null)
                 {
-                    ChangeSetActions.Run("Edit Comment", elements[0], (sandbox, workspace, monitor) =>
+                    ChangeSetActions.Run(ScmUILibraryCommonMessages.EditComment, elements[0], (sandbox, workspace, monitor) =>
                         FilesystemClient.DefaultInstance.SetChangeSetComment(sandbox, workspace, elements[0].ComponentItemId, elements[0].ItemId, comment, monitor));
                 }
             }, elements => elements.Count == 1)
@@ -67,7 +67,7 @@ namespace com.ibm.team.scm.ui.menucontributions
     public class ReverseChangeSetMenuContribution : ActionMenuContribution<ChangeSetWrapper>
     {
         public ReverseChangeSetMenuContribution()
-            : base("Reverse", MenuGroup.REPOSITORY, (elements, view) => ChangeSetActions.Run("Reverse", elements[0], (sandbox, workspace, monitor) =>
+            : base(ScmUILibraryCommonMessages.Reverse, MenuGroup.REPOSITORY, (elements, view) => ChangeSetActions.Run(ScmUILibraryCommonMessages.Reverse, elements[0], (sandbox, workspace, monitor) =>
                 FilesystemClient.DefaultInstance.Reverse(sandbox, workspace, elements[0].ComponentItemId, elements[0].ItemId, monitor)),
                 elements => elements.Count == 1)
         {
@@ -78,12 +78,12 @@ namespace com.ibm.team.scm.ui.menucontributions
     public class OslcChangeSetMenuContribution : ActionMenuContribution<ChangeSetWrapper>
     {
         public OslcChangeSetMenuContribution()
-            : base("Associate Work Item...", MenuGroup.REPOSITORY, (elements, view) =>
+            : base(ScmUILibraryCommonMessages.AssociateWorkItemMenu, MenuGroup.REPOSITORY, (elements, view) =>
             {
-                string numbers = ChangeSetActions.Ask("Associate Work Item", "Work item numbers, separated by commas:");
+                string numbers = ChangeSetActions.Ask(ScmUILibraryCommonMessages.AssociateWorkItem, "Work item numbers, separated by commas:");
                 if (numbers != null)
                 {
-                    ChangeSetActions.Run("Associate Work Item", elements[0], (sandbox, workspace, monitor) =>
+                    ChangeSetActions.Run(ScmUILibraryCommonMessages.AssociateWorkItem, elements[0], (sandbox, workspace, monitor) =>
                     {
                         ITeamRepository repository = TeamRepositoryClient.DefaultInstance.GetTeamRepository(elements[0].RepositoryURL);
                         string[] workItems = numbers.Split(new[] { ',', ' ' }, StringSplitOptions.RemoveEmptyEntries)
@@ -100,7 +100,7 @@ namespace com.ibm.team.scm.ui.menucontributions
     public class ReplaceInFlowTargetMenuContribution : ActionMenuContribution<Wrapper>
     {
         public ReplaceInFlowTargetMenuContribution()
-            : base("Replace in Flow Target", MenuGroup.REPOSITORY, (elements, view) => OperationUtil.Run("Replace in Flow Target", "The flow target could not be replaced.", monitor =>
+            : base(ScmUILibraryCommonMessages.ReplaceInFlowTarget, MenuGroup.REPOSITORY, (elements, view) => OperationUtil.Run(ScmUILibraryCommonMessages.ReplaceInFlowTarget, "The flow target could not be replaced.", monitor =>
             {
                 ITeamRepository repository = TeamRepositoryClient.DefaultInstance.GetTeamRepository(elements[0].RepositoryURL);
                 WorkspaceWrapper selected = elements[0] as WorkspaceWrapper;
@@ -129,12 +129,12 @@ namespace com.ibm.team.scm.ui.menucontributions
     public class ComponentReplaceWithMenuContribution : ActionMenuContribution<ComponentWrapper>
     {
         public ComponentReplaceWithMenuContribution()
-            : base("Replace With Baseline...", MenuGroup.REPOSITORY, (elements, view) =>
+            : base(ScmUILibraryCommonMessages.ReplaceWithBaselineMenu, MenuGroup.REPOSITORY, (elements, view) =>
             {
-                string name = ChangeSetActions.Ask("Replace With Baseline", "Baseline name:");
+                string name = ChangeSetActions.Ask(ScmUILibraryCommonMessages.ReplaceWithBaseline, "Baseline name:");
                 if (name != null)
                 {
-                    OperationUtil.Run("Replace With Baseline", "The component could not be replaced.", monitor =>
+                    OperationUtil.Run(ScmUILibraryCommonMessages.ReplaceWithBaseline, "The component could not be replaced.", monitor =>
                     {
                         ComponentWrapper component = elements[0];
                         ITeamRepository repository = TeamRepositoryClient.DefaultInstance.GetTeamRepository(component.RepositoryURL);
@@ -156,10 +156,10 @@ namespace com.ibm.team.scm.ui.menucontributions
     public class GraphicalBaselineMenuContribution : ActionMenuContribution<ComponentWrapper>
     {
         public GraphicalBaselineMenuContribution()
-            : base("Show Baselines", MenuGroup.PROPERTIES, (elements, view) =>
+            : base(ScmUILibraryCommonMessages.ShowBaselines, MenuGroup.PROPERTIES, (elements, view) =>
             {
                 BaselineSet[] baselines = null;
-                if (OperationUtil.Run("Show Baselines", "The baselines could not be read.", monitor => baselines = ScmClient.DefaultInstance.GetBaselines(
+                if (OperationUtil.Run(ScmUILibraryCommonMessages.ShowBaselines, "The baselines could not be read.", monitor => baselines = ScmClient.DefaultInstance.GetBaselines(
                     TeamRepositoryClient.DefaultInstance.GetTeamRepository(elements[0].RepositoryURL), elements[0].WorkspaceItemId, monitor)))
                 {
                     new Window { Title = elements[0].Name, Width = 400, Height = 300, Content = new ListBox { ItemsSource = baselines.Select(b => b.Name).ToList() } }.Show();
@@ -173,7 +173,7 @@ namespace com.ibm.team.scm.ui.menucontributions
     public class BaselinePropertiesMenuContribution : ActionMenuContribution<BaselineWrapper>
     {
         public BaselinePropertiesMenuContribution()
-            : base("Properties", MenuGroup.PROPERTIES, (elements, view) =>
+            : base(ScmUILibraryCommonMessages.BaselineProperties, MenuGroup.PROPERTIES, (elements, view) =>
                 MessageBox.Show(elements[0].Name + Environment.NewLine + elements[0].ItemId + Environment.NewLine + elements[0].ComponentItemId, elements[0].Name),
                 elements => elements.Count == 1)
         {

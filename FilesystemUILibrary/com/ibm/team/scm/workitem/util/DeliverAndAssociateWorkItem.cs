@@ -9,6 +9,7 @@ using com.ibm.team.foundation.core.operationrunner;
 using com.ibm.team.foundation.ui;
 using com.ibm.team.foundation.ui.dialogs;
 using com.ibm.team.foundation.ui.wpf;
+using com.ibm.team.scm.ui;
 using com.ibm.team.scm.ui.operationparms;
 using com.ibm.team.scm.ui.util;
 using com.ibm.team.scm.workitem.data;
@@ -21,7 +22,7 @@ namespace com.ibm.team.scm.workitem.util
     /// </summary>
     public static class DeliverAndAssociateWorkItem
     {
-        internal const string DeliverTitle = "Deliver";
+        internal static readonly string DeliverTitle = ScmUILibraryCommonMessages.DeliverTitle;
         internal const string DeliverError = "The changes could not be delivered.";
         private const string DeliverAllQuestion = "All the outgoing change sets of the components of the selection will be delivered, not only those of the selected files. Deliver them?";
         private const string WorkItemNumbers = "Work items to associate with the change sets, by number, separated by commas:";

@@ -61,17 +61,19 @@ namespace com.ibm.team.explorer.scm.contextmenus
 
 namespace com.ibm.team.explorer.scm.contextmenus.sandbox
 {
+    using com.ibm.team.explorer.scm.resources;
     using com.ibm.team.filesystem.common;
     using com.ibm.team.foundation.core.utils;
+    using com.ibm.team.repository.explorer.repositoryconnections.resources;
 
     /// <summary>The context menu of a sandbox: explore it, refresh its changes, stop using it.</summary>
     public class SandboxWinExplorerContextMenu : WinExplorerContextMenu
     {
         public SandboxWinExplorerContextMenu()
-            : base(new ActionMenuContribution<SandboxWorkingCopy>("Explore", MenuGroup.NEW, (elements, view) => Shell32.ExploreFolder(elements[0].DisplayName), OnlyOne),
-                new ActionMenuContribution<SandboxWorkingCopy>("Refresh", MenuGroup.LOCAL,
+            : base(new ActionMenuContribution<SandboxWorkingCopy>(ScmWinExplorerResources.EXPLORE, MenuGroup.NEW, (elements, view) => Shell32.ExploreFolder(elements[0].DisplayName), OnlyOne),
+                new ActionMenuContribution<SandboxWorkingCopy>(RepositoryConnectionsNamespaceResources.REFRESH_MENU, MenuGroup.LOCAL,
                     (elements, view) => FilesystemSandboxUtil.RefreshSandboxAndRemoteChangesWithProgress(elements[0].DisplayName), OnlyOne),
-                new ActionMenuContribution<SandboxWorkingCopy>("Unset", MenuGroup.LOCAL, (elements, view) => FilesystemSandboxUtil.DisconnectSandbox(elements[0].DisplayName), OnlyOne))
+                new ActionMenuContribution<SandboxWorkingCopy>(ScmWinExplorerResources.Unset, MenuGroup.LOCAL, (elements, view) => FilesystemSandboxUtil.DisconnectSandbox(elements[0].DisplayName), OnlyOne))
         {
         }
 
@@ -84,6 +86,7 @@ namespace com.ibm.team.explorer.scm.contextmenus.sandbox
 
 namespace com.ibm.team.explorer.scm.contextmenus.stream
 {
+    using com.ibm.team.explorer.scm.resources;
     using com.ibm.team.foundation.core.utils;
     using com.ibm.team.scm.common.wrappers;
 
@@ -91,7 +94,7 @@ namespace com.ibm.team.explorer.scm.contextmenus.stream
     public class StreamWinExplorerContextMenu : WinExplorerContextMenu
     {
         public StreamWinExplorerContextMenu()
-            : base(new ActionMenuContribution<WorkspaceWrapper>("Open in Web", MenuGroup.PROPERTIES,
+            : base(new ActionMenuContribution<WorkspaceWrapper>(ScmWinExplorerResources.OPEN_IN_WEB, MenuGroup.PROPERTIES,
                 (elements, view) => Shell32.OpenFile(elements[0].RepositoryURL.TrimEnd('/') + "/resource/itemOid/com.ibm.team.scm.Workspace/" + elements[0].ItemId),
                 elements => elements.Count == 1 && elements[0].IsStream))
         {
@@ -101,14 +104,16 @@ namespace com.ibm.team.explorer.scm.contextmenus.stream
 
 namespace com.ibm.team.explorer.scm.contextmenus.workspace
 {
+    using com.ibm.team.explorer.scm.resources;
+    using com.ibm.team.explorer.scm.workitems.resources;
     using com.ibm.team.scm.common.wrappers;
 
     /// <summary>The context menu of a repository workspace loaded in the current sandbox: accept all incoming changes, deliver all outgoing ones.</summary>
     public class WorkspaceWinExplorerContextMenu : WinExplorerContextMenu
     {
         public WorkspaceWinExplorerContextMenu()
-            : base(new ActionMenuContribution<WorkspaceWrapper>("Accept", MenuGroup.REPOSITORY, (elements, view) => Flow("Accept", elements[0], true), IsLoadedWorkspace),
-                new ActionMenuContribution<WorkspaceWrapper>("Deliver", MenuGroup.REPOSITORY, (elements, view) => Flow("Deliver", elements[0], false), IsLoadedWorkspace))
+            : base(new ActionMenuContribution<WorkspaceWrapper>(ScmWinExplorerResources.ACCEPT_CHANGES, MenuGroup.REPOSITORY, (elements, view) => Flow(ScmWinExplorerResources.ACCEPT_CHANGES, elements[0], true), IsLoadedWorkspace),
+                new ActionMenuContribution<WorkspaceWrapper>(ScmWinExplorerWorkItemResources.DELIVER_HELP, MenuGroup.REPOSITORY, (elements, view) => Flow(ScmWinExplorerWorkItemResources.DELIVER_HELP, elements[0], false), IsLoadedWorkspace))
         {
         }
 
@@ -128,14 +133,16 @@ namespace com.ibm.team.explorer.scm.contextmenus.workspace
 
 namespace com.ibm.team.explorer.scm.contextmenus.component
 {
+    using com.ibm.team.explorer.scm.resources;
+    using com.ibm.team.explorer.scm.workitems.resources;
     using com.ibm.team.scm.common.wrappers;
 
     /// <summary>The context menu of components loaded in the current sandbox: accept their incoming changes, deliver their outgoing ones.</summary>
     public class ComponentWinExplorerContextMenu : WinExplorerContextMenu
     {
         public ComponentWinExplorerContextMenu()
-            : base(new ActionMenuContribution<ComponentWrapper>("Accept", MenuGroup.REPOSITORY, (elements, view) => Flow("Accept", null, elements.Select(c => c.ItemId), true), IsLoaded),
-                new ActionMenuContribution<ComponentWrapper>("Deliver", MenuGroup.REPOSITORY, (elements, view) => Flow("Deliver", null, elements.Select(c => c.ItemId), false), IsLoaded))
+            : base(new ActionMenuContribution<ComponentWrapper>(ScmWinExplorerResources.ACCEPT_CHANGES, MenuGroup.REPOSITORY, (elements, view) => Flow(ScmWinExplorerResources.ACCEPT_CHANGES, null, elements.Select(c => c.ItemId), true), IsLoaded),
+                new ActionMenuContribution<ComponentWrapper>(ScmWinExplorerWorkItemResources.DELIVER_HELP, MenuGroup.REPOSITORY, (elements, view) => Flow(ScmWinExplorerWorkItemResources.DELIVER_HELP, null, elements.Select(c => c.ItemId), false), IsLoaded))
         {
         }
 

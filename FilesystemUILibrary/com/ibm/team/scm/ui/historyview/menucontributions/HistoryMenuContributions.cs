@@ -18,7 +18,7 @@ namespace com.ibm.team.scm.ui.historyview.menucontributions
     public class FileHistoryMenuContribution : ActionMenuContribution<FileItemWrapper>
     {
         public FileHistoryMenuContribution(HistoryWindowManager manager)
-            : base("Show History", MenuGroup.PROPERTIES,
+            : base(ScmUILibraryCommonMessages.ShowHistory, MenuGroup.PROPERTIES,
                 (elements, view) => manager.ShowHistory(Path.GetFileName(elements[0].Path), new ChangeSetsFromExternalFile(elements[0].Sandbox, elements[0].Path)),
                 elements => elements.Count == 1)
         {
@@ -29,7 +29,7 @@ namespace com.ibm.team.scm.ui.historyview.menucontributions
     public class ComponentHistoryMenuContribution : ActionMenuContribution<ComponentWrapper>
     {
         public ComponentHistoryMenuContribution(HistoryWindowManager manager)
-            : base("Show History", MenuGroup.PROPERTIES,
+            : base(ScmUILibraryCommonMessages.ShowHistory, MenuGroup.PROPERTIES,
                 (elements, view) => manager.ShowHistory(elements[0].Name, monitor => History.Of(elements[0], elements[0].WorkspaceItemId, elements[0].ItemId, monitor)),
                 elements => elements.Count == 1)
         {
@@ -40,7 +40,7 @@ namespace com.ibm.team.scm.ui.historyview.menucontributions
     public class OperationHistoryMenuContribution : ActionMenuContribution<Wrapper>
     {
         public OperationHistoryMenuContribution(HistoryWindowManager manager)
-            : base("Show Workspace History", MenuGroup.PROPERTIES, (elements, view) =>
+            : base(ScmUILibraryCommonMessages.ShowWorkspaceHistory, MenuGroup.PROPERTIES, (elements, view) =>
             {
                 WorkspaceWrapper workspace = (WorkspaceWrapper) elements[0];
                 manager.ShowHistory(workspace.Name, monitor => ScmClient.DefaultInstance.GetComponentsByWorkspace(History.Repository(workspace), workspace.ItemId, monitor)

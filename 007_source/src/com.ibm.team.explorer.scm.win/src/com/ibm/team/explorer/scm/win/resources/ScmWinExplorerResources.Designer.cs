@@ -2210,5 +2210,32 @@ namespace com.ibm.team.explorer.scm.resources {
                 return ResourceManager.GetString("Sharing_Folder_Message", resourceCulture);
             }
         }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Explore.
+        /// </summary>
+        internal static string EXPLORE {
+            get {
+                return ResourceManager.GetString("EXPLORE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Open in Web.
+        /// </summary>
+        internal static string OPEN_IN_WEB {
+            get {
+                return ResourceManager.GetString("OPEN_IN_WEB", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Accept.
+        /// </summary>
+        internal static string ACCEPT_CHANGES {
+            get {
+                return ResourceManager.GetString("ACCEPT_CHANGES", resourceCulture);
+            }
+        }
     }
 }
