@@ -20,6 +20,11 @@ namespace com.ibm.team.tests
     {
         static StandIn()
         {
+            if (AppDomain.CurrentDomain.GetData("work") != null)
+            {
+                // a start's domain (StartTests.InDomain) keeps the folder of the run: the variables are the process's
+                return;
+            }
             string config = Path.Combine(Path.GetTempPath(), "rtc-tests-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(config);
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", config);
