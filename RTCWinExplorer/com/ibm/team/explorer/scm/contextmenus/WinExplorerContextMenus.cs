@@ -4,6 +4,7 @@ using com.ibm.team.filesystem.client;
 using com.ibm.team.filesystem.client.operations;
 using com.ibm.team.foundation.core.operationrunner;
 using com.ibm.team.foundation.ui.registry;
+using com.ibm.team.scm.ui;
 using com.ibm.team.scm.ui.util;
 
 namespace com.ibm.team.explorer.scm.contextmenus
@@ -86,7 +87,6 @@ namespace com.ibm.team.explorer.scm.contextmenus.sandbox
 
 namespace com.ibm.team.explorer.scm.contextmenus.stream
 {
-    using com.ibm.team.explorer.scm.resources;
     using com.ibm.team.foundation.core.utils;
     using com.ibm.team.scm.common.wrappers;
 
@@ -94,7 +94,7 @@ namespace com.ibm.team.explorer.scm.contextmenus.stream
     public class StreamWinExplorerContextMenu : WinExplorerContextMenu
     {
         public StreamWinExplorerContextMenu()
-            : base(new ActionMenuContribution<WorkspaceWrapper>(ScmWinExplorerResources.OPEN_IN_WEB, MenuGroup.PROPERTIES,
+            : base(new ActionMenuContribution<WorkspaceWrapper>(ScmUILibraryCommonMessages.OpenInWeb, MenuGroup.PROPERTIES,
                 (elements, view) => Shell32.OpenFile(elements[0].RepositoryURL.TrimEnd('/') + "/resource/itemOid/com.ibm.team.scm.Workspace/" + elements[0].ItemId),
                 elements => elements.Count == 1 && elements[0].IsStream))
         {
@@ -104,16 +104,14 @@ namespace com.ibm.team.explorer.scm.contextmenus.stream
 
 namespace com.ibm.team.explorer.scm.contextmenus.workspace
 {
-    using com.ibm.team.explorer.scm.resources;
-    using com.ibm.team.explorer.scm.workitems.resources;
     using com.ibm.team.scm.common.wrappers;
 
     /// <summary>The context menu of a repository workspace loaded in the current sandbox: accept all incoming changes, deliver all outgoing ones.</summary>
     public class WorkspaceWinExplorerContextMenu : WinExplorerContextMenu
     {
         public WorkspaceWinExplorerContextMenu()
-            : base(new ActionMenuContribution<WorkspaceWrapper>(ScmWinExplorerResources.ACCEPT_CHANGES, MenuGroup.REPOSITORY, (elements, view) => Flow(ScmWinExplorerResources.ACCEPT_CHANGES, elements[0], true), IsLoadedWorkspace),
-                new ActionMenuContribution<WorkspaceWrapper>(ScmWinExplorerWorkItemResources.DELIVER_HELP, MenuGroup.REPOSITORY, (elements, view) => Flow(ScmWinExplorerWorkItemResources.DELIVER_HELP, elements[0], false), IsLoadedWorkspace))
+            : base(new ActionMenuContribution<WorkspaceWrapper>(ScmUILibraryCommonMessages.ACCEPT_TITLE, MenuGroup.REPOSITORY, (elements, view) => Flow(ScmUILibraryCommonMessages.ACCEPT_TITLE, elements[0], true), IsLoadedWorkspace),
+                new ActionMenuContribution<WorkspaceWrapper>(ScmUILibraryCommonMessages.DeliverTitle, MenuGroup.REPOSITORY, (elements, view) => Flow(ScmUILibraryCommonMessages.DeliverTitle, elements[0], false), IsLoadedWorkspace))
         {
         }
 
@@ -133,16 +131,14 @@ namespace com.ibm.team.explorer.scm.contextmenus.workspace
 
 namespace com.ibm.team.explorer.scm.contextmenus.component
 {
-    using com.ibm.team.explorer.scm.resources;
-    using com.ibm.team.explorer.scm.workitems.resources;
     using com.ibm.team.scm.common.wrappers;
 
     /// <summary>The context menu of components loaded in the current sandbox: accept their incoming changes, deliver their outgoing ones.</summary>
     public class ComponentWinExplorerContextMenu : WinExplorerContextMenu
     {
         public ComponentWinExplorerContextMenu()
-            : base(new ActionMenuContribution<ComponentWrapper>(ScmWinExplorerResources.ACCEPT_CHANGES, MenuGroup.REPOSITORY, (elements, view) => Flow(ScmWinExplorerResources.ACCEPT_CHANGES, null, elements.Select(c => c.ItemId), true), IsLoaded),
-                new ActionMenuContribution<ComponentWrapper>(ScmWinExplorerWorkItemResources.DELIVER_HELP, MenuGroup.REPOSITORY, (elements, view) => Flow(ScmWinExplorerWorkItemResources.DELIVER_HELP, null, elements.Select(c => c.ItemId), false), IsLoaded))
+            : base(new ActionMenuContribution<ComponentWrapper>(ScmUILibraryCommonMessages.ACCEPT_TITLE, MenuGroup.REPOSITORY, (elements, view) => Flow(ScmUILibraryCommonMessages.ACCEPT_TITLE, null, elements.Select(c => c.ItemId), true), IsLoaded),
+                new ActionMenuContribution<ComponentWrapper>(ScmUILibraryCommonMessages.DeliverTitle, MenuGroup.REPOSITORY, (elements, view) => Flow(ScmUILibraryCommonMessages.DeliverTitle, null, elements.Select(c => c.ItemId), false), IsLoaded))
         {
         }
 

@@ -2219,23 +2219,5 @@ namespace com.ibm.team.explorer.scm.resources {
                 return ResourceManager.GetString("EXPLORE", resourceCulture);
             }
         }
-        
-        /// <summary>
-        ///   Looks up a localized string similar to Open in Web.
-        /// </summary>
-        internal static string OPEN_IN_WEB {
-            get {
-                return ResourceManager.GetString("OPEN_IN_WEB", resourceCulture);
-            }
-        }
-        
-        /// <summary>
-        ///   Looks up a localized string similar to Accept.
-        /// </summary>
-        internal static string ACCEPT_CHANGES {
-            get {
-                return ResourceManager.GetString("ACCEPT_CHANGES", resourceCulture);
-            }
-        }
     }
 }
