@@ -11,6 +11,8 @@ using com.ibm.team.feeds.model;
 using com.ibm.team.filesystem.client;
 using com.ibm.team.filesystem.common.events;
 using com.ibm.team.filesystem.ui.sandboxexplorer;
+using com.ibm.team.foundation.core.client;
+using com.ibm.team.foundation.core.explorer.events;
 using com.ibm.team.foundation.core.explorer.preferences;
 using com.ibm.team.foundation.core.operationrunner;
 using com.ibm.team.repository.common;
@@ -27,6 +29,12 @@ namespace com.ibm.team.tests
         public void ARefreshChecksInTheLocalChangesOnlyWhenAutoCheckInIsOn()
         {
             Assert.Equal("checked in", StartTests.InDomain("AutoCheckIn"));
+        }
+
+        [Fact]
+        public void TheShellsModeChangeToHeadlessTakesAutoCheckInOffAndBackToGuiPutsItBack()
+        {
+            Assert.Equal("checked in", StartTests.InDomain("ModeChange"));
         }
 
         [Fact]
@@ -71,6 +79,29 @@ namespace com.ibm.team.tests
                 // the preference page changes the policy and says so
                 RTCShellPreferencesManager.DefaultInstance.GetShellPreferences().CheckInPoliciesPreferences.AutoCheckIn = true;
                 ScmWinExplorerEventsMediator.DefaultInstance.OnCheckPoliciesChanged();
+                FilesystemSandboxUtil.RefreshSandboxChanges(sandbox, new NullProgressMonitor());
+                Assert.Empty(SyncCache.Instance.GetUnresolvedFiles(new NullProgressMonitor()));
+                AppDomain.CurrentDomain.SetData("result", "checked in");
+            }
+        }
+
+        /// <summary>With auto check-in on, the shell's change to HEADLESS leaves a changed file a local change through a refresh; back to GUI, the refresh checks it in.</summary>
+        private static void ModeChange()
+        {
+            using (StandIn standIn = new StandIn())
+            {
+                ITeamRepository repository;
+                string sandbox = StartedSandbox(standIn, out repository);
+                RTCShellPreferencesManager.DefaultInstance.GetShellPreferences().CheckInPoliciesPreferences.AutoCheckIn = true;
+                ScmWinExplorerEventsMediator.DefaultInstance.OnCheckPoliciesChanged();
+
+                ShellModeEventsMediator.DefaultInstance.OnModeChangeEvent(ModeOfOperation.HEADLESS, new NullProgressMonitor());
+                string main = Path.Combine(sandbox, "src", "main.c");
+                File.AppendAllText(main, "// changed\n");
+                FilesystemSandboxUtil.RefreshSandboxChanges(sandbox, new NullProgressMonitor());
+                Assert.Equal(new[] { main }, SyncCache.Instance.GetUnresolvedFiles(new NullProgressMonitor()).Select(u => u.path));
+
+                ShellModeEventsMediator.DefaultInstance.OnModeChangeEvent(ModeOfOperation.GUI, new NullProgressMonitor());
                 FilesystemSandboxUtil.RefreshSandboxChanges(sandbox, new NullProgressMonitor());
                 Assert.Empty(SyncCache.Instance.GetUnresolvedFiles(new NullProgressMonitor()));
                 AppDomain.CurrentDomain.SetData("result", "checked in");

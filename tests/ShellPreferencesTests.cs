@@ -1,6 +1,9 @@
 using System;
 using System.IO;
+using com.ibm.team.filesystem.ui.handlers;
+using com.ibm.team.foundation.core.explorer.events;
 using com.ibm.team.foundation.core.explorer.preferences;
+using com.ibm.team.foundation.core.preferences;
 using Xunit;
 
 namespace com.ibm.team.tests
@@ -60,6 +63,24 @@ namespace com.ibm.team.tests
             {
                 File.Delete(file);
             }
+        }
+
+        [Fact]
+        public void TheShellsChoiceOfCompareToolReachesTheCompareEditor()
+        {
+            Assert.Equal("merge.exe \"{0}\" \"{1}\"", StartTests.InDomain("CompareEditorSet"));
+        }
+    }
+
+    internal static partial class Explorer
+    {
+        /// <summary>After the start, the tool the shell sets is the one the compare editor runs, with its arguments.</summary>
+        private static void CompareEditorSet()
+        {
+            Initialize();
+            ExternalCompareTool tool = new ExternalCompareTool { Name = "merge", TwoWayExecutable = "merge.exe", TwoWayLocalArguments = "\"{0}\" \"{1}\"", SupportsCompare = true };
+            CoreWinExplorerEventsMediator.DefaultInstance.OnCompareEditorSet(tool, new ExternalCompareToolPreferences { CurrentTool = tool, UseExternalEditor = true });
+            AppDomain.CurrentDomain.SetData("result", OpenCompareEditor.Options.TwoWayExecutable + " " + OpenCompareEditor.Options.TwoWayLocalArguments);
         }
     }
 }

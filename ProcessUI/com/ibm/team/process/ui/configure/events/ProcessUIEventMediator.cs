@@ -28,5 +28,13 @@ namespace com.ibm.team.process.ui.configure.events
         }
 
         public event EventHandler CollapseAllNodes;
+
+        public void OnCollapseAllNodes(object sender)
+        {
+            if (CollapseAllNodes != null)
+            {
+                CollapseAllNodes(sender, EventArgs.Empty);
+            }
+        }
     }
 }

@@ -22,5 +22,13 @@ namespace com.ibm.team.foundation.core.explorer.events
         public static readonly CoreWinExplorerEventsMediator DefaultInstance = new CoreWinExplorerEventsMediator();
 
         public event EventHandler<CompareEditorSetEventArgs> CompareEditorSet;
+
+        public void OnCompareEditorSet(IExternalCompareTool externalCompareTool, IExternalCompareConfiguration externalCompareConfiguration)
+        {
+            if (CompareEditorSet != null)
+            {
+                CompareEditorSet(this, new CompareEditorSetEventArgs(externalCompareTool, externalCompareConfiguration));
+            }
+        }
     }
 }

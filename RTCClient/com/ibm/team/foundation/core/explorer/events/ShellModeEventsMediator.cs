@@ -24,5 +24,13 @@ namespace com.ibm.team.foundation.core.explorer.events
         public static readonly ShellModeEventsMediator DefaultInstance = new ShellModeEventsMediator();
 
         public event EventHandler<ShellModeEventArgs> ModeChangeEvent;
+
+        public void OnModeChangeEvent(ModeOfOperation mode, IProgressMonitor monitor)
+        {
+            if (ModeChangeEvent != null)
+            {
+                ModeChangeEvent(this, new ShellModeEventArgs(mode, monitor));
+            }
+        }
     }
 }
