@@ -1116,7 +1116,7 @@ namespace com.ibm.team.scm.client
                 {
                     ScmProcessAreaResult areas = GetProjectAreaDetails(repository, projectAreasForComponents,
                         new SubProgressMonitor(monitor, 20));
-                    foreach (ScmProcessArea item in areas.ProcessAreas)
+                    foreach (ScmProcessArea item in (areas != null && areas.ProcessAreas != null) ? areas.ProcessAreas : new ScmProcessArea[0])
                     {
                         if (!itemNameMap.ContainsKey(item.ItemId))
                         {
@@ -1135,8 +1135,11 @@ namespace com.ibm.team.scm.client
                     if (parent != null && projectAreasForComponents.Contains(parent.ItemId))
                     {
                         definingParent = parent.ItemId;
-                        String areaName = itemNameMap[definingParent];
-                        ownerDetails.OptionalProjectAreaName = areaName;
+                        String areaName;
+                        if (itemNameMap.TryGetValue(definingParent, out areaName))
+                        {
+                            ownerDetails.OptionalProjectAreaName = areaName;
+                        }
                     }
 
                     ComponentWorkingCopy componentWorkingCopy = new ComponentWorkingCopy(repository,
