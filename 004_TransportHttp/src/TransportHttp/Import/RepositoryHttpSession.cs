@@ -461,9 +461,12 @@ namespace com.ibm.team.repository.service.transport.http
 			if (e.Response is HttpWebResponse)
 			{
 				HttpWebResponse webResp = (HttpWebResponse)e.Response;
-                if (webResp.StatusCode == HttpStatusCode.Unauthorized)
+                HttpStatusCode statusCode = webResp.StatusCode;
+                bool redirectRequired = IsRedirectRequired(webResp);
+                webResp.Close();
+                if (statusCode == HttpStatusCode.Unauthorized)
                 {
-                    if (IsRedirectRequired(webResp))
+                    if (redirectRequired)
                     {
                         RTCTrace.Msg(System.Diagnostics.TraceLevel.Warning, "Login needs a redirect at the client");
                         // Special case; we have a response from the other server.  This is valid.
@@ -474,7 +477,7 @@ namespace com.ibm.team.repository.service.transport.http
                         throw new com.ibm.team.repository.common.exception.AuthenticationFailedException(e.Message, repository);
                     }
                 }
-                else if (webResp.StatusCode == HttpStatusCode.ProxyAuthenticationRequired)
+                else if (statusCode == HttpStatusCode.ProxyAuthenticationRequired)
                 {
                     throw new com.ibm.team.repository.common.exception.ProxyAuthenticationRequiredException(repository);
                 }
@@ -545,11 +548,13 @@ namespace com.ibm.team.repository.service.transport.http
                     if (e.Response is HttpWebResponse)
                     {
                         HttpWebResponse webResp = (HttpWebResponse)e.Response;
-                        if (webResp.StatusCode == HttpStatusCode.Unauthorized)
+                        HttpStatusCode statusCode = webResp.StatusCode;
+                        webResp.Close();
+                        if (statusCode == HttpStatusCode.Unauthorized)
                         {
                             throw new com.ibm.team.repository.common.exception.AuthenticationFailedException(e.Message, repository);
                         }
-                        else if (webResp.StatusCode == HttpStatusCode.ProxyAuthenticationRequired)
+                        else if (statusCode == HttpStatusCode.ProxyAuthenticationRequired)
                         {
                             throw new com.ibm.team.repository.common.exception.ProxyAuthenticationRequiredException(repository);
                         }
