@@ -19,7 +19,9 @@ namespace com.ibm.team.process.common
 
         public override int GetHashCode(ProjectAreaWorkingCopy obj)
         {
-            return obj.GetHashCode();
+            string projectAreaId = ((ProjectAreaDTO)obj.DTO).ItemId;
+            String repositoryURI = obj.Parent.ConnectionInfo.RepositoryURI;
+            return ((projectAreaId == null ? 0 : projectAreaId.GetHashCode()) * 31) ^ (repositoryURI == null ? 0 : repositoryURI.GetHashCode());
         }
     }
 }
