@@ -20,7 +20,7 @@ namespace com.ibm.team.process.common
 
         public override int GetHashCode(TeamAreaWorkingCopy obj)
         {
-            return obj.GetHashCode();
+            return obj.ItemId == null ? 0 : obj.ItemId.GetHashCode();
         }
     }
 }
