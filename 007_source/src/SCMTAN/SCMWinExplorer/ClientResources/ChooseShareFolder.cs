@@ -118,6 +118,12 @@ namespace com.ibm.team.explorer.scm
             {
                 if(!String.IsNullOrEmpty(ShareFolder) && Directory.Exists(ShareFolder))
                 {
+                    if (SandboxUtil.IsAnExistingSandbox(ResilientPath.GetResilientPath(ShareFolder)))
+                    {
+                        TopStackPanel.OnError(ScmWinExplorerResources.EXISTING_SANDBOX_NO_SHARE);
+                        ButtonPanel.EnableActionButton = false;
+                        return;
+                    }
                     String existingSandbox = SandboxUtil.FindExistingSandboxInParentHieracrchy(ShareFolder);
                     if (existingSandbox != null)
                     {
