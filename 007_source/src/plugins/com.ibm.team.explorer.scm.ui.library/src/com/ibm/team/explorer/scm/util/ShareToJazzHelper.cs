@@ -181,6 +181,8 @@ namespace com.ibm.team.explorer.scm.util
                         ExceptionHandler.Handle(ScmWinExplorerResources.SHARE, ScmWinExplorerResources.ERROR_SHARING, error);
                     }
                 }
+                FilesystemClientUIEnvironment.CurrentSandboxHelper.SwitchSandboxCompleted(shareArguments.Sandbox);
+                return;
             }
 
             FilesystemClientUIEnvironment.CurrentSandboxHelper.SwitchSandboxCompleted(shareArguments.Sandbox);
