@@ -686,6 +686,9 @@ namespace com.ibm.team.workitem.client.internalimpl {
 
                     // Retrieve each work item and resolve
                     foreach (com.ibm.team.filesystem.rest.client.sync.WorkItemSyncDTO workItemSyncDTO in workItemSyncDTOs) {
+                        action = null;
+                        resolutionValue = null;
+
                         // Check for cancellation
                         com.ibm.team.foundation.core.operationrunner.ProgressMonitorUtil.CheckCancel(monitor);
 
