@@ -125,6 +125,7 @@ namespace com.ibm.team.repository.service.rest.internalimpl
             catch (Exception x)
             {
                 RTCTrace.Msg(TraceLevel.Error, "Error Generating MultiPartBodyFile " + x.Message);
+                throw;
             }
          
             return null;
