@@ -373,7 +373,7 @@ namespace com.ibm.team.repository.service.rest.internalimpl
                         ret.IsDatabaseAvailable = info.DatabaseAvailable;
                         ret.Version = info.Version;
                         ret.PublicUri = info.PublicURI;
-                        if (ret.StateId != null)
+                        if (info.ServerState != null)
                         { /* addressing mode */
                             ret.StateId = info.ServerState.ServerStateId;
                             ret.ServerRenamedMessage = info.ServerState.LastStateChangeMessage;
