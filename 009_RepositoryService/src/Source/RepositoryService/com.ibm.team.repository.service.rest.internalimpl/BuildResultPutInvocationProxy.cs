@@ -109,7 +109,7 @@ namespace com.ibm.team.repository.service.rest.internalimpl
 			buffer.Append('"');
 			buffer.Append(':');
 			buffer.Append('"');
-			buffer.Append(parameterValue);
+			buffer.Append(parameterValue.Replace("\\", "\\\\").Replace("\"", "\\\""));
 			buffer.Append('"');
 			return buffer.ToString();
 		}
