@@ -228,9 +228,14 @@ namespace com.ibm.team.repository.service.rest.internalimpl
 				if (ShouldRetry(requestState))
 				{
 					requestState.IsRetry = true;
+					requestState.ThrownException = null;
+					requestState.RequestDone.Reset();
 					base.PerformRequest(requestState);
 				}
-				requestState.ThrownException = new WebAuthenticationFailedException(webConnectionInfo.ServerUrl);
+				if (requestState.ThrownException != null)
+				{
+					requestState.ThrownException = new WebAuthenticationFailedException(webConnectionInfo.ServerUrl);
+				}
 			}
 			else if (thrownException is WebAuthenticationFailedException)
 			{
@@ -246,7 +251,7 @@ namespace com.ibm.team.repository.service.rest.internalimpl
 		{
 			HttpWebRequest hwr = rs.Request;
 
-			if (webConnectionInfo.NetworkCredentials != null && hwr.Method == "get")
+			if (webConnectionInfo.NetworkCredentials != null && hwr.Method == "GET")
 			{
 				return true;
 			}
