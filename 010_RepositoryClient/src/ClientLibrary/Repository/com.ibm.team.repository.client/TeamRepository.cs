@@ -83,6 +83,12 @@ namespace com.ibm.team.repository.client.internalimpl
                     {
                         if (lck.HasLock)
                         {
+                            if (State == TeamRepositoryState.AUTHENTICATED && ErrorState == TeamRepositoryErrorState.NONE)
+                            {
+                                /* Already logged in no need to do anything.  */
+                                return;
+                            }
+
                             bool reAuthenticateFlag = false;
                             _Login(loginHandler, reAuthenticateFlag, monitor);
 
@@ -177,7 +183,7 @@ namespace com.ibm.team.repository.client.internalimpl
                     userCredentialsProvided = false;
                 }
 
-                if (State == TeamRepositoryState.AUTHENTICATED && ErrorState == TeamRepositoryErrorState.NONE)
+                if (!reAuthenticateFlag && State == TeamRepositoryState.AUTHENTICATED && ErrorState == TeamRepositoryErrorState.NONE)
                 {
                     /* Already logged in no need to do anything.  */
                     return;
