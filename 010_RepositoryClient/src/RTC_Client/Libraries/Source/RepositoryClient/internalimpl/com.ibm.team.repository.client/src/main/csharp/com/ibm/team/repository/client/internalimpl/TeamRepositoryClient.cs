@@ -571,7 +571,7 @@ namespace com.ibm.team.repository.client.internalimpl
 							
 							// Also set the error state to repository moved so whoever is holding on to this repository
 							// object knows of the state is was forced into..i.e changed.
-							repository.ErrorState = TeamRepositoryErrorState.REPOSITORY_MOVED;
+							repo.ErrorState = TeamRepositoryErrorState.REPOSITORY_MOVED;
 						}
 					}
 				}
