@@ -126,6 +126,10 @@ namespace com.ibm.team.repository.client.internalimpl
                 if (encryptedPassword != null)
                     repositoryPreference.Put(PASSWORD, encryptedPassword);
             }
+            else
+            {
+                repositoryPreference.Put(PASSWORD, null);
+            }
             repositoryPreference.Put(USERNAME, connInfo.UserName);
             if (!string.IsNullOrEmpty(repository.RepositoryId))
                 repositoryPreference.Put(UUID, repository.RepositoryId);
