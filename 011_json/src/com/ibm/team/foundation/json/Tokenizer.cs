@@ -208,8 +208,8 @@ namespace com.ibm.team.foundation.json {
             }
             var str = sb.ToString();
             try {
-                if (str.IndexOf('.') != -1)
-                    return double.Parse(str);
+                if (str.IndexOf('.') != -1 || (str.IndexOfAny(new[] {'e', 'E'}) != -1 && str.ToUpper().IndexOf('X') == -1))
+                    return double.Parse(str, System.Globalization.CultureInfo.InvariantCulture);
                 var sex = string.Empty;
                 if (str.StartsWith("-")) {
                     sex = "-";
