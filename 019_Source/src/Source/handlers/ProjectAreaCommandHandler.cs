@@ -122,7 +122,7 @@ namespace com.ibm.team.repository.explorer.repositoryconnections.handlers
                     TATreeItem item = selection as TATreeItem;
                     if (item != null)
                     {
-                        ProjectAreaWorkingCopy proj = (ProjectAreaWorkingCopy)item.Handle;
+                        ProjectAreaWorkingCopy proj = item.Handle as ProjectAreaWorkingCopy;
                         if (proj != null)
                         {
                             IProgressViewer progressViewer = ClientUIEnvironment.CurrentClientUIProvider.GetStatusViewer(tree.Dispatcher, RepositoryConnectionsNamespaceResources.REFRESH_MENU);
