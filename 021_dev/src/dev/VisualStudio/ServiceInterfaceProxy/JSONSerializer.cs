@@ -139,7 +139,7 @@ namespace com.ibm.team.foundation.service.jsonserializer
             Object[] attributes = info.GetCustomAttributes(typeof(DataMemberAttribute), false);
             if (attributes.Length > 0)
             {
-                return ((DataMemberAttribute)attributes[0]).Name;
+                return ((DataMemberAttribute)attributes[0]).Name ?? info.Name;
             }
             return null;
         }
