@@ -190,7 +190,7 @@ namespace com.ibm.team.foundation.service
                 }
 
                 IAsyncResult iar = hreq.BeginGetResponse(new AsyncCallback(ResponseCallback), rs);
-                rs.WaitHandle = ThreadPool.RegisterWaitForSingleObject(iar.AsyncWaitHandle, new WaitOrTimerCallback(ScanTimeoutCallback), rs, DEFAULT_TIMEOUT, true);
+                rs.WaitHandle = ThreadPool.RegisterWaitForSingleObject(iar.AsyncWaitHandle, new WaitOrTimerCallback(ScanTimeoutCallback), rs, DEFAULT_TIMEOUT, false);
                 rs.RequestDone.WaitOne();
             }
             catch (Exception ex)
@@ -199,6 +199,10 @@ namespace com.ibm.team.foundation.service
             }
             finally
             {
+                if (rs.WaitHandle != null)
+                {
+                    rs.WaitHandle.Unregister(null);
+                }
                 CloseRequest(rs);
                 ProgressMonitorUtil.IncrementParentMonitorCount(rs.ProgressMonitor, rs.RequestId);
                 EndCall(rs);
@@ -459,6 +463,10 @@ namespace com.ibm.team.foundation.service
                     {
                         rs.Request.Abort();
                     }
+                }
+                else if (!timedOut && rs.WaitHandle != null)
+                {
+                    rs.WaitHandle.Unregister(null);
                 }
             }
         }
