@@ -141,7 +141,7 @@ namespace com.ibm.team.foundation.service.jsondeserializer
                 RTCTrace.Msg(System.Diagnostics.TraceLevel.Verbose, "-----------");
                 RTCTrace.Msg(System.Diagnostics.TraceLevel.Verbose, JSONObject.PrettyPrint(json));
                 RTCTrace.Msg(System.Diagnostics.TraceLevel.Verbose, "-----------");
-                using (MemoryStream stream = new MemoryStream(Encoding.Default.GetBytes(json)))
+                using (MemoryStream stream = new MemoryStream(Encoding.UTF8.GetBytes(json)))
                 {
                     DataContractJsonSerializer serializer = new DataContractJsonSerializer(typeof(Envelope));
                     Envelope result = (Envelope)serializer.ReadObject(stream);
