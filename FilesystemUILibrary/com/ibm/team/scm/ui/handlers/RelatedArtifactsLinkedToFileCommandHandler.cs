@@ -1,3 +1,4 @@
+using System;
 using System.Windows;
 using System.Windows.Controls;
 using com.ibm.team.filesystem.client;
@@ -48,7 +49,11 @@ namespace com.ibm.team.scm.ui.handlers
             }
             else
             {
-                Shell32.OpenFile(url);
+                Uri uri;
+                if (Uri.TryCreate(url, UriKind.Absolute, out uri) && (uri.Scheme == Uri.UriSchemeHttp || uri.Scheme == Uri.UriSchemeHttps))
+                {
+                    Shell32.OpenFile(url);
+                }
             }
         }
 
