@@ -120,7 +120,7 @@ namespace com.ibm.team.scm.ui.menucontributions
                     ScmClient.DefaultInstance.AddComponentsToWorkspace(repository, target, seed,
                         new List<ComponentWorkingCopy> { new ComponentWorkingCopy(repository, component, null, null, null) }, monitor);
                 }
-            }), elements => elements.All(e => e is ComponentWrapper) || (elements.Count == 1 && elements[0] is WorkspaceWrapper))
+            }), elements => elements.All(e => e is ComponentWrapper && ((ComponentWrapper) e).WorkspaceItemId == ((ComponentWrapper) elements[0]).WorkspaceItemId) || (elements.Count == 1 && elements[0] is WorkspaceWrapper))
         {
         }
     }
