@@ -27,6 +27,10 @@ namespace com.ibm.team.foundation.core.io
             if (path.StartsWith(LONG_PATH_PREFIX, StringComparison.Ordinal))
             {
                 path = path.Substring(LONG_PATH_PREFIX.Length);
+                if (path.StartsWith(@"UNC\", StringComparison.OrdinalIgnoreCase))
+                {
+                    path = @"\\" + path.Substring(4);
+                }
             }
             path = Path.GetFullPath(path.Replace(Path.AltDirectorySeparatorChar, Path.DirectorySeparatorChar));
             string root = Path.GetPathRoot(path);
