@@ -197,11 +197,20 @@ namespace com.ibm.team.foundation.json
         /// <returns>the FileStream of that file, positioned at its start</returns>
         public Stream ToStream(bool verbose)
         {
-            FileStream stream = new FileStream(Path.GetTempFileName(), FileMode.Create, FileAccess.ReadWrite);
-            StreamWriter writer = new StreamWriter(stream, new UTF8Encoding(false));
-            Serialize(writer, verbose);
-            writer.Flush();
-            stream.Position = 0;
+            FileStream stream = new FileStream(Path.GetTempFileName(), FileMode.Create, FileAccess.ReadWrite,
+                FileShare.None, 4096, FileOptions.DeleteOnClose);
+            try
+            {
+                StreamWriter writer = new StreamWriter(stream, new UTF8Encoding(false));
+                Serialize(writer, verbose);
+                writer.Flush();
+                stream.Position = 0;
+            }
+            catch
+            {
+                stream.Dispose();
+                throw;
+            }
             return stream;
         }
 
