@@ -50,7 +50,7 @@ namespace com.ibm.team.foundation.ui.operationrunner
         {
             if (clearWhenDone)
             {
-                block.Dispatcher.BeginInvoke(new Action(() => block.Text = string.Empty));
+                block.Dispatcher.BeginInvoke(DispatcherPriority.Background, new Action(() => block.Text = string.Empty));
             }
         }
 
