@@ -35,7 +35,7 @@ namespace com.ibm.team.examples
                 List<FileItem> items = new List<FileItem>();
                 for (int i = 0; i < args.Length; i++)
                 {
-                    if (i != option && i != option + 1)
+                    if (option < 0 || (i != option && i != option + 1))
                     {
                         items.Add(new FileItem(Path.GetFullPath(args[i])));
                     }
