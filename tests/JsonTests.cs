@@ -1,6 +1,8 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Runtime.Serialization;
+using System.Threading;
 using com.ibm.team.foundation.json;
 using com.ibm.team.foundation.service.jsondeserializer;
 using com.ibm.team.foundation.service.jsonserializer;
@@ -90,13 +92,22 @@ namespace com.ibm.team.tests
         [Fact]
         public void TokenizerReadsValidJson()
         {
-            Tokenizer tokenizer = new Tokenizer(new StringReader("{'a\\tb': [0x10, 017, -2.5, \"\\u0041\"], \"c\": false}"));
+            Tokenizer tokenizer = new Tokenizer(new StringReader("{'a\\tb': [0x10, 017, -2.5, 1e3, \"\\u0041\"], \"c\": false}"));
             List<object> tokens = new List<object>();
-            for (Token t = tokenizer.Next(); t != Token.TokenEOF; t = tokenizer.Next())
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
             {
-                tokens.Add(t.Value);
+                for (Token t = tokenizer.Next(); t != Token.TokenEOF; t = tokenizer.Next())
+                {
+                    tokens.Add(t.Value);
+                }
             }
-            Assert.Equal(new object[] { "{", "a\tb", ":", "[", 16L, ",", 15L, ",", -2.5, ",", "A", "]", ",", "c", ":", false, "}" },
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
+            Assert.Equal(new object[] { "{", "a\tb", ":", "[", 16L, ",", 15L, ",", -2.5, ",", 1000.0, ",", "A", "]", ",", "c", ":", false, "}" },
                 tokens.ToArray());
         }
 

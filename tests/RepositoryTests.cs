@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using com.ibm.team.foundation.core.preferences;
 using com.ibm.team.repository.client;
 using com.ibm.team.repository.client.internalimpl;
 using com.ibm.team.process.client.internalimpl;
@@ -63,13 +64,25 @@ namespace com.ibm.team.tests
         {
             using (StandIn standIn = new StandIn())
             {
-                standIn.Repository("carol", "carol-pw");
+                ITeamRepository repository = standIn.Repository("carol", "carol-pw");
                 string prefs = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "IBM", "RTC", "repository.prefs");
+                TeamRepositoryConnectionInfo info = new TeamRepositoryConnectionInfo();
+                info.RepositoryURI = standIn.Server.Url;
+                info.UserName = "carol";
+                info.Password = "carol-pw";
+                info.Name = "stand-in";
+                info.SavePassword = true;
+                TeamPlatform.GetTeamRepositoryClient().ChangeTeamRepositoryProperties(repository, info);
+                Assert.Equal("carol-pw", new TeamRepositoryClient(prefs).GetTeamRepository(standIn.Server.Url).ConnectionInfo.Password);
 
+                // a password saved before is no longer kept once saving it is turned off
+                info.SavePassword = false;
+                TeamPlatform.GetTeamRepositoryClient().ChangeTeamRepositoryProperties(repository, info);
                 ITeamRepository read = new TeamRepositoryClient(prefs).GetTeamRepository(standIn.Server.Url);
 
                 Assert.Equal("carol", read.ConnectionInfo.UserName);
                 Assert.Equal("stand-in", read.ConnectionInfo.Name);
+                Assert.Null(UserPreferences.GetCurrentPreferences(prefs).GetPreferences("repository", standIn.Server.Url).Get("password"));
             }
         }
     }
