@@ -210,16 +210,16 @@ namespace com.ibm.team.foundation.json {
             try {
                 if (str.IndexOf('.') != -1 || (str.IndexOfAny(new[] {'e', 'E'}) != -1 && str.ToUpper().IndexOf('X') == -1))
                     return double.Parse(str, System.Globalization.CultureInfo.InvariantCulture);
-                var sex = string.Empty;
+                var sign = string.Empty;
                 if (str.StartsWith("-")) {
-                    sex = "-";
+                    sign = "-";
                     str = str.Substring(1);
                 }
                 if (str.ToUpper().StartsWith("0X"))
-                    return System.Convert.ToInt64(sex + str.Substring(2), 16);
+                    return System.Convert.ToInt64(sign + str.Substring(2), 16);
                 if (str.StartsWith("0") && str.Length > 1)
-                    return System.Convert.ToInt64(sex + str.Substring(1), 8);
-                return System.Convert.ToInt64(sex + str, 10);
+                    return System.Convert.ToInt64(sign + str.Substring(1), 8);
+                return System.Convert.ToInt64(sign + str, 10);
             }
             catch (System.FormatException e) {
                 throw new IOException(string.Format(JSONResources.Tokenizer_error_invalid_number, str, CurrentOffset()), e);
