@@ -122,7 +122,7 @@ namespace com.ibm.team.repository.service.rest.internalimpl
 		/// A constructor.
 		/// </summary>
 		/// <param name="myType">The proxy type.</param>
-		public WebRestInvocationProxy(Type myType) : base (myType)
+		protected WebRestInvocationProxy(Type myType) : base (myType)
 		{			
 		}
 
