@@ -6,6 +6,7 @@ using com.ibm.team.repository.client.internalimpl;
 using com.ibm.team.process.client.internalimpl;
 using com.ibm.team.repository.common;
 using com.ibm.team.repository.common.exception;
+using com.ibm.team.stubs;
 using Xunit;
 
 namespace com.ibm.team.tests
@@ -52,9 +53,25 @@ namespace com.ibm.team.tests
                     Assert.Null(TeamPlatform.GetTeamRepositoryClient().GetCurrentLoggedInContributor(repository));
                 }
 
-                // each failed login closed its response: the third does not wait for a free connection
+                // each failed login closed its response: the third does not wait for a free connection;
+                // the server answers its form with an authenticate challenge, and gets the form sent again
+                bool challenged = false;
+                string sentForm = null;
+                standIn.Server.Route("j_security_check", r =>
+                {
+                    if (!challenged)
+                    {
+                        challenged = true;
+                        r.Response.AddHeader("WWW-Authenticate", "Form realm=\"jazz\"");
+                        throw new ServerError(401, "Authentication required", "com.ibm.team.repository.common.AuthenticationRequiredException");
+                    }
+                    sentForm = r.Get("j_username") + ":" + r.Get("j_password");
+                    r.Response.AppendCookie(new System.Net.Cookie("JSESSIONID", standIn.Server.NewSession(r.Get("j_username")), "/"));
+                    return "";
+                });
                 repository.ConnectionInfo.Password = "bob-pw";
                 repository.Login(handler);
+                Assert.Equal("bob:bob-pw", sentForm);
                 Assert.Equal(TeamRepositoryState.AUTHENTICATED, repository.State);
             }
         }

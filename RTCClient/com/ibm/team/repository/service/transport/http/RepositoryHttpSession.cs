@@ -243,9 +243,10 @@ namespace com.ibm.team.repository.service.transport.http
 		/// <param name="parameters">Any request parameters</param>
 		/// <param name="timeout">connection timout in miilis</param>
 		/// <param name="responseFormat">How to format the response</param>
+		/// <param name="requestString">The form body written to the request</param>
         /// <returns></returns>
         private HttpWebRequest BuildPostRequest(com.ibm.team.repository.common.ITeamRepository repository, string serviceURI, 
-            RequestParameter[] parameters, int timeout, ResponseFormat responseFormat)
+            RequestParameter[] parameters, int timeout, ResponseFormat responseFormat, out string requestString)
         {
             string requestURI = this.repository.ConnectionInfo.RepositoryURI;
             if (!requestURI.EndsWith(RepositoryHttpConstants.SLASH_SEPARATOR))
@@ -256,7 +257,7 @@ namespace com.ibm.team.repository.service.transport.http
             HttpWebRequest webRequest = CreateWebRequest(requestURI, repository.ConnectionInfo.OptionalProxy, RepositoryHttpConstants.HTTP_METHOD_POST, timeout, true, responseFormat);
 
 
-            string requestString = string.Empty;
+            requestString = string.Empty;
             if (parameters != null)
             {
                 for (int i = 0; i < parameters.Length; i++)
@@ -342,9 +343,10 @@ namespace com.ibm.team.repository.service.transport.http
 			IProgressMonitor monitor)
         {
             HttpWebRequest httpWebRequest = null;
+            string requestString = null;
             try
             {
-                httpWebRequest = BuildPostRequest(repository, serviceURI, parameters, timeout, responseFormat);
+                httpWebRequest = BuildPostRequest(repository, serviceURI, parameters, timeout, responseFormat, out requestString);
 				return SendRequest(httpWebRequest, monitor);
 			}
 			catch (WebException e)
@@ -359,7 +361,7 @@ namespace com.ibm.team.repository.service.transport.http
                 }
                 else if (e.Status == WebExceptionStatus.ProtocolError)
                 {
-                    return HandleProtocolErrors(repository, httpWebRequest, timeout, e, monitor);
+                    return HandleProtocolErrors(repository, httpWebRequest, requestString, timeout, e, monitor);
                 }
                 else if (monitor.Canceled)
                 {
@@ -406,7 +408,7 @@ namespace com.ibm.team.repository.service.transport.http
                 }
                 else if (e.Status == WebExceptionStatus.ProtocolError)
                 {
-                    return HandleProtocolErrors(repository, webRequest, timeout, e, monitor);
+                    return HandleProtocolErrors(repository, webRequest, null, timeout, e, monitor);
                 }
                 else if (monitor.Canceled)
                 {
@@ -454,9 +456,10 @@ namespace com.ibm.team.repository.service.transport.http
 		/// Checks to see if the web exception is caused by requiring server auth or not
 		/// </summary>
 		/// <param name="e"></param>
+		/// <param name="requestString">The form body of a POST request, sent again with it; null for a GET</param>
 		/// <param name="timeout"></param>
 		/// <returns></returns>
-		private ServerResponse HandleProtocolErrors(com.ibm.team.repository.common.ITeamRepository repository, HttpWebRequest request, int timeout, WebException e, IProgressMonitor monitor)
+		private ServerResponse HandleProtocolErrors(com.ibm.team.repository.common.ITeamRepository repository, HttpWebRequest request, string requestString, int timeout, WebException e, IProgressMonitor monitor)
 		{
 			if (e.Response is HttpWebResponse)
 			{
@@ -470,7 +473,7 @@ namespace com.ibm.team.repository.service.transport.http
                     {
                         RTCTrace.Msg(System.Diagnostics.TraceLevel.Warning, "Login needs a redirect at the client");
                         // Special case; we have a response from the other server.  This is valid.
-                        return RedirectRequest(request, timeout, new SubProgressMonitor(monitor, 50));
+                        return RedirectRequest(request, requestString, timeout, new SubProgressMonitor(monitor, 50));
                     }
                     else
                     {
@@ -489,7 +492,7 @@ namespace com.ibm.team.repository.service.transport.http
 
         #region private Redirect
 
-        private ServerResponse RedirectRequest(HttpWebRequest request, int timeout, IProgressMonitor monitor)
+        private ServerResponse RedirectRequest(HttpWebRequest request, string requestString, int timeout, IProgressMonitor monitor)
         {
             HttpWebRequest redirectedRequest = null;
             try
@@ -504,7 +507,7 @@ namespace com.ibm.team.repository.service.transport.http
 
                 RTCTrace.Msg(System.Diagnostics.TraceLevel.Warning, "Configuring the redirect request with Uri " + request.RequestUri);
 
-                ServerResponse serverResponse = SendRequestHandleRedirects(redirectedRequest, timeout);
+                ServerResponse serverResponse = SendRequestHandleRedirects(redirectedRequest, timeout, requestString);
 
                 HttpWebResponse webResponse = serverResponse.WebResponse;
 
@@ -516,7 +519,7 @@ namespace com.ibm.team.repository.service.transport.http
 
                     RTCTrace.Msg(System.Diagnostics.TraceLevel.Warning, "Configuring the redirect request with Uri " + webResponse.ResponseUri);
 
-                    serverResponse = SendRequestHandleRedirects(redirectedRequest, timeout);
+                    serverResponse = SendRequestHandleRedirects(redirectedRequest, timeout, null);
                     webResponse = serverResponse.WebResponse;
                             
                     redirects++;
@@ -584,8 +587,9 @@ namespace com.ibm.team.repository.service.transport.http
 		/// </summary>
         /// <param name="redirectedRequest">The outbound redirected request</param>
         /// <param name="timeout">The timeout between redirects</param>
+        /// <param name="requestString">The form body to send, or null</param>
 		/// <returns>ServerResponse</returns>
-		private ServerResponse SendRequestHandleRedirects(HttpWebRequest redirectedRequest, int timeout)
+		private ServerResponse SendRequestHandleRedirects(HttpWebRequest redirectedRequest, int timeout, string requestString)
 		{			
             
             ConfigureRequestHeader(redirectedRequest);
@@ -598,6 +602,8 @@ namespace com.ibm.team.repository.service.transport.http
                 redirectedRequest.Headers.Remove(HttpRequestHeader.Authorization);
                 redirectedRequest.Credentials = null;
             }
+
+            BuildPostRequestStream(redirectedRequest, requestString);
 
 			ServerResponse serverResponse = new ServerResponse((HttpWebResponse)redirectedRequest.GetResponse());
 
