@@ -6,8 +6,9 @@ using System.Text;
 namespace com.ibm.team.foundation.core.encryption
 {
     /// <summary>
-    /// Encrypts the secrets kept in the user's preference files (saved passwords) with Rijndael,
-    /// under a key derived from the user and the machine.
+    /// Encrypts the secrets kept in the user's preference files (saved passwords) with the data protection
+    /// of the current user (DPAPI). Secrets saved before with Rijndael, under a key derived from the user and
+    /// the machine, are still read.
     /// </summary>
     public static class DataEncryption
     {
@@ -19,16 +20,7 @@ namespace com.ibm.team.foundation.core.encryption
             {
                 return null;
             }
-            using (Rijndael rijndael = CreateRijndael())
-            using (MemoryStream stream = new MemoryStream())
-            {
-                using (CryptoStream crypto = new CryptoStream(stream, rijndael.CreateEncryptor(), CryptoStreamMode.Write))
-                {
-                    byte[] bytes = Encoding.UTF8.GetBytes(plainText);
-                    crypto.Write(bytes, 0, bytes.Length);
-                }
-                return Convert.ToBase64String(stream.ToArray());
-            }
+            return Convert.ToBase64String(ProtectedData.Protect(Encoding.UTF8.GetBytes(plainText), SALT, DataProtectionScope.CurrentUser));
         }
 
         /// <exception cref="FormatException">when the text was not written by EncryptRijndael for this user</exception>
@@ -40,6 +32,14 @@ namespace com.ibm.team.foundation.core.encryption
             }
             try
             {
+                try
+                {
+                    return Encoding.UTF8.GetString(ProtectedData.Unprotect(Convert.FromBase64String(cipherText), SALT, DataProtectionScope.CurrentUser));
+                }
+                catch (CryptographicException)
+                {
+                    // saved before with Rijndael
+                }
                 using (Rijndael rijndael = CreateRijndael())
                 using (MemoryStream stream = new MemoryStream(Convert.FromBase64String(cipherText)))
                 using (CryptoStream crypto = new CryptoStream(stream, rijndael.CreateDecryptor(), CryptoStreamMode.Read))
